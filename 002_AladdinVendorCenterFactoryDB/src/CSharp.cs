@@ -258,7 +258,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
 						// Only features with a free parameter other than NA create an entry, one
 						// per feature, to be filled in later.
-						if (objProdFeature.freeParams != FreeParam.NA)
+						if (objProdFeature.freeParams != FreeParam.NONE)
 						{
 							var licenseFreeParameter = new LicenseFreeParameter(objProdFeature);
 							_licenseFreeParameters.Add(licenseFreeParameter);

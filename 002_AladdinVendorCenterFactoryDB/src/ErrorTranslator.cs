@@ -1,5 +1,5 @@
 using System;
-using PRILEREN.CCF.MsgInvoker;
+using static PRILEREN.CCF.MsgInvoker;
 
 namespace Aladdin.VendorCenter.FactoryDB
 {
@@ -1104,150 +1104,150 @@ namespace Aladdin.VendorCenter.FactoryDB
             {
                 // This case maps invoker success to the same HASPSRMDB_OK that a server success
                 // gives. Unlike the server path, it does not clear the session time-out flag.
-                case ReturnCode.DBERR_SUCCESS:
+                case ReturnCode.SRM_INVOKER_SUCCESS:
                     returnCode = FdbReturnCode.HASPSRMDB_OK;
                     break;
 
                 // This maps only the invoker's own report of a server error. The server's numeric
                 // code, if any, goes through TranslateServerError instead.
-                case ReturnCode.INVOKER_ERR_SERVER_ERROR:
+                case ReturnCode.SRM_INVOKER_SERVER_ERROR:
                     returnCode = FdbReturnCode.FDB_INVOKER_SERVER_ERROR;
                     break;
 
-                case ReturnCode.INVOKER_ERR_GENERAL_ERROR:
+                case ReturnCode.SRM_INVOKER_GENERAL_ERROR:
                     returnCode = FdbReturnCode.FDB_INVOKER_GENERAL_ERROR;
                     break;
 
-                case ReturnCode.INVOKER_ERR_INVALID_HANDLE:
+                case ReturnCode.SRM_INVOKER_INVALID_HANDLE:
                     returnCode = FdbReturnCode.FDB_INVOKER_INVALID_HANDLE;
                     break;
 
-                case ReturnCode.INVOKER_ERR_METHOD_NOT_DEFINED:
+                case ReturnCode.SRM_INVOKER_METHOD_NOT_DEFINED:
                     returnCode = FdbReturnCode.FDB_INVOKER_METHOD_NOT_DEFINED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_RESPONSE_HASH_IS_NULL:
+                case ReturnCode.SRM_INVOKER_RESPONSE_HASH_IS_NULL:
                     returnCode = FdbReturnCode.FDB_INVOKER_RESPONSE_HASH_IS_NULL;
                     break;
 
-                case ReturnCode.INVOKER_ERR_REQUEST_HASH_IS_NULL:
+                case ReturnCode.SRM_INVOKER_REQUEST_HASH_IS_NULL:
                     returnCode = FdbReturnCode.FDB_INVOKER_REQUEST_HASH_IS_NULL;
                     break;
 
-                case ReturnCode.INVOKER_ERR_ALLOC_TAGLIST_FAILED:
+                case ReturnCode.SRM_INVOKER_ALLOC_TAGLIST_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_ALLOC_TAGLIST_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_ENCODE_REQUEST_FAILED:
+                case ReturnCode.SRM_INVOKER_ENCODE_REQUEST_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_ENCODE_REQUEST_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_CONNECTION_FAILED:
+                case ReturnCode.SRM_INVOKER_CONNECTION_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_CONNECTION_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_HTTP_ERROR:
+                case ReturnCode.SRM_INVOKER_HTTP_ERROR:
                     returnCode = FdbReturnCode.FDB_INVOKER_HTTP_ERROR;
                     break;
 
-                case ReturnCode.INVOKER_ERR_DECODE_RESPONSE_FAILED:
+                case ReturnCode.SRM_INVOKER_DECODE_RESPONSE_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_DECODE_RESPONSE_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_NO_STATUS:
+                case ReturnCode.SRM_INVOKER_NO_STATUS:
                     returnCode = FdbReturnCode.FDB_INVOKER_NO_STATUS;
                     break;
 
-                case ReturnCode.INVOKER_ERR_INVALID_STATUS:
+                case ReturnCode.SRM_INVOKER_INVALID_STATUS:
                     returnCode = FdbReturnCode.FDB_INVOKER_INVALID_STATUS;
                     break;
 
                 // A not-logged-in status from the invoker is kept as its own code here. It is
                 // separate from the server-side session time-out, and it does not set the time-out
                 // flag.
-                case ReturnCode.INVOKER_ERR_NOT_LOGGEDIN:
+                case ReturnCode.SRM_INVOKER_NOT_LOGGEDIN:
                     returnCode = FdbReturnCode.FDB_INVOKER_NOT_LOGGEDIN;
                     break;
 
-                case ReturnCode.INVOKER_ERR_INVALID_SERVICE:
+                case ReturnCode.SRM_INVOKER_INVALID_SERVICE:
                     returnCode = FdbReturnCode.FDB_INVOKER_INVALID_SERVICE;
                     break;
 
-                case ReturnCode.INVOKER_ERR_HASH_ALLOCATION_FAILED:
+                case ReturnCode.SRM_INVOKER_HASH_ALLOCATION_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_HASH_ALLOCATION_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_NO_SESSION_ID_RETURNED:
+                case ReturnCode.SRM_INVOKER_NO_SESSION_ID_RETURNED:
                     returnCode = FdbReturnCode.FDB_INVOKER_NO_SESSION_ID_RETURNED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_NO_SERVICES_RETURNED:
+                case ReturnCode.SRM_INVOKER_NO_SERVICES_RETURNED:
                     returnCode = FdbReturnCode.FDB_INVOKER_NO_SERVICES_RETURNED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_INET_LOAD_LIBRARY_FAILED:
+                case ReturnCode.SRM_INET_ERROR_LOAD_LIBRARY_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_INET_ERROR_LOAD_LIBRARY_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_INET_GET_PROC_ADDRESS_FAILED:
+                case ReturnCode.SRM_INET_ERROR_GET_PROC_ADRESS_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_INET_ERROR_GET_PROC_ADRESS_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_INET_INITIALIZATION_FAILED:
+                case ReturnCode.SRM_INET_ERROR_INITIALIZATION_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_INET_ERROR_INITIALIZATION_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_INET_SET_CONNECT_TIMEOUT_FAILED:
+                case ReturnCode.SRM_INET_ERROR_SET_CONNECT_TIMEOUT_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_INET_ERROR_SET_CONNECT_TIMEOUT_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_INET_SET_SEND_TIMEOUT_FAILED:
+                case ReturnCode.SRM_INET_ERROR_SET_SEND_TIMEOUT_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_INET_ERROR_SET_SEND_TIMEOUT_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_INET_SET_RECEIVE_TIMEOUT_FAILED:
+                case ReturnCode.SRM_INET_ERROR_SET_RECEIVE_TIMEOUT_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_INET_ERROR_SET_RECEIVE_TIMEOUT_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_INET_INVALID_URL:
+                case ReturnCode.SRM_INET_ERROR_INVALID_URL:
                     returnCode = FdbReturnCode.FDB_INVOKER_INET_ERROR_INVALID_URL;
                     break;
 
-                case ReturnCode.INVOKER_ERR_INET_CONNECT_FAILED:
+                case ReturnCode.SRM_INET_ERROR_CONNECT_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_INET_ERROR_CONNECT_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_INET_OPEN_REQUEST_FAILED:
+                case ReturnCode.SRM_INET_ERROR_OPEN_REQUEST_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_INET_ERROR_OPEN_REQUEST_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_INET_SEND_REQUEST_FAILED:
+                case ReturnCode.SRM_INET_ERROR_SEND_REQUEST_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_INET_ERROR_SEND_REQUEST_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_INET_BUFFER_REALOC_FAILED:
+                case ReturnCode.SRM_INET_ERROR_BUFFER_REALOC_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_INET_ERROR_BUFFER_REALOC_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_INET_INTERNET_READ_FAILED:
+                case ReturnCode.SRM_INET_ERROR_INTERNET_READ_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_INET_ERROR_INTERNET_READ_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_INET_HTTP_QUERY_INFO_FAILED:
+                case ReturnCode.SRM_INET_ERROR_HTTP_QUERY_INFO_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_INET_ERROR_HTTP_QUERY_INFO_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_LOGIN_FAILED:
+                case ReturnCode.SRM_INVOKER_LOGIN_FAILED:
                     returnCode = FdbReturnCode.FDB_INVOKER_LOGIN_FAILED;
                     break;
 
-                case ReturnCode.INVOKER_ERR_USER_IS_LOCKED:
+                case ReturnCode.SRM_INVOKER_USER_IS_LOCKED:
                     returnCode = FdbReturnCode.FDB_INVOKER_USER_IS_LOCKED;
                     break;
 
                 // This case is listed but assigns nothing, so a bad request is reported as
                 // FDB_GENERAL_ERROR, the same as an invoker code with no case.
-                case ReturnCode.INVOKER_ERR_BAD_REQUEST:
+                case ReturnCode.SRM_INVOKER_BAD_REQUEST:
                     break;
             }
 

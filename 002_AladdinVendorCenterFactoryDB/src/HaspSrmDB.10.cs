@@ -40,7 +40,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 								MultiplicateAxisY(report.ChartColumns, multipliableColumns);
 							report.ChartType = multiplicableOutputName == OutputName.None
 												? ReportRepresentationType.Bar
-												: ReportRepresentationType.MultiBar;
+												: ReportRepresentationType.BarStacked;
 							report.MultiplicableColumn = multiplicableOutputName;
 							break;
 

@@ -406,7 +406,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     ExtructPendingOrders(inRespons, out pendingOrders);
                     foreach (IPendingOrder o in pendingOrders)
                     {
-                        myKeyInfo.AddPendingOrder((IPendingOrder)o);
+                        myKeyInfo.AddPendingOrder((PendingOrder)o);
                     }
                 }
 

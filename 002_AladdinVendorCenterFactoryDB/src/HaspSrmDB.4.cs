@@ -4,7 +4,6 @@ using System.Data;
 using System.Collections.Generic;
 using PRILEREN.CCF;
 using Aladdin.VendorCenter.FactoryDB;
-using FDB_BO_Objects;
 
 namespace Aladdin.VendorCenter.FactoryDB
 {
@@ -214,7 +213,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         }
         public FdbReturnCode HaspLogout()
         {
-            MsgInvoker.ReturnCode invokerRc = MsgInvoker.ReturnCode.INVOKER_NOT_INITIALIZED;
+            MsgInvoker.ReturnCode invokerRc = MsgInvoker.ReturnCode.SRM_INVOKER_INVALID_HANDLE;
             FdbReturnCode fdbRc = FdbReturnCode.FDB_GENERAL_ERROR;
 
 

@@ -626,7 +626,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 					Hash response;
 					// Vendor users also send the vendors they are linked to. Roles are sent for
 					// every user type.
-					if (tempUser.Type == UserType.Vendor)
+					if (tempUser.Type == UserType.System)
 					{
 						DataSet vendorsDS;
 						CreateUserVendorsDS(tempUser, out vendorsDS);
@@ -661,7 +661,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 					Hash request = new Hash();
 					Hash response = null;
 					AddUserParametersToHash(refIUser, ref request);
-					if (tempUser.Type == UserType.Vendor)
+					if (tempUser.Type == UserType.System)
 					{
 						DataSet vendorsDS = null;
 						CreateUserVendorsDS(tempUser, out vendorsDS);

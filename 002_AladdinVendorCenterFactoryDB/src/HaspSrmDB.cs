@@ -212,7 +212,7 @@ namespace Aladdin.VendorCenter.FactoryDB
             //
             // These are HASP SRM and AKSCCF server return codes
             //
-            PRILEREN.CCF.MsgInvoker.ReturnCode retSrv = PRILEREN.CCF.MsgInvoker.ReturnCode.AKPMI_CI_INTERNAL_ERR;
+            PRILEREN.CCF.MsgInvoker.ReturnCode retSrv = PRILEREN.CCF.MsgInvoker.ReturnCode.SRM_INVOKER_GENERAL_ERROR;
             FdbReturnCode ret = FdbReturnCode.FDB_INVALID_INPUT;
 
             string stSrv = string.Empty;

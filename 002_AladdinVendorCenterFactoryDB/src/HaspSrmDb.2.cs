@@ -1,17 +1,8 @@
 using System;
 using System.Collections;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Channels;
-using System.Runtime.Remoting.Channels.Tcp;
 using PRILEREN;
-using PRILEREN.Communication;
 using PRILEREN.CCF;
-using Debug;
-using Microsoft.Win32;
 using System.Collections.Generic;
-using ErrorHandle;
-using Aladdin.FDB.Interfaces;
-using StatusCollection = Aladdin.FDB.Lib.StatusCollection;
 
 namespace Aladdin.VendorCenter.FactoryDB
 {

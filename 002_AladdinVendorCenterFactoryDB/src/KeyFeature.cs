@@ -1,5 +1,4 @@
 using System;
-using Aladdin.VendorCenter.Contracts;
 
 namespace Aladdin.VendorCenter.FactoryDB
 {

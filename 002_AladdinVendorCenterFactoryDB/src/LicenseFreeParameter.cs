@@ -3,11 +3,6 @@ using System;
 namespace Aladdin.VendorCenter.FactoryDB
 {
     /// <summary>
-    /// ParamStatus starts as EMPTY and becomes EDIT only when Parameter is set to a non-empty
-    /// string.
-    /// </summary>
-    public enum FreeParam { EMPTY = 1, EDIT = 2};
-    /// <summary>
     /// Free licence parameter of one product feature, built either from a ProductFeature or from
     /// plain database values.
     /// </summary>
@@ -95,9 +90,9 @@ namespace Aladdin.VendorCenter.FactoryDB
             }
             set
             {
-                // Assigning null gives EDIT, because only the empty string counts as EMPTY.
+                // Assigning null gives FILLED, because only the empty string counts as EMPTY.
                 _parameter = value;
-                _freeParam = _parameter != string.Empty ? FreeParam.EDIT : FreeParam.EMPTY;
+                _freeParam = _parameter != string.Empty ? FreeParam.FILLED : FreeParam.EMPTY;
             }
         }
 

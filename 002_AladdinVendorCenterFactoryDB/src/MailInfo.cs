@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Aladdin.VendorCenter.Contracts;
 
 namespace Aladdin.VendorCenter.FactoryDB
 {

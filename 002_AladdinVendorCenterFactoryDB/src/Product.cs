@@ -198,7 +198,7 @@ namespace Aladdin.VendorCenter.FactoryDB
             bool freeParams = false;
             foreach (ProductFeature pf in _productFeatures)
             {
-                if (pf.freeParams != FdbFreeParams.FP_NONE)
+                if (pf.freeParams != FreeParam.NONE)
                 {
                     freeParams = true;
                     break;
