@@ -129,7 +129,7 @@ namespace Aladdin.HaspBss
         [WebMethod(EnableSession = true, Description = "Retrieves an array of unprocessed orders")]
         public HaspBssStatus GetNewOrders(int inBatchID, string inReference, out Order[] outOrders)
         {
-            HaspBssStatus retVal = GetOrdersList(inBatchID, inReference, ObjectFilter.Vendor, OrderStatusType.New, out outOrders);
+            HaspBssStatus retVal = GetOrdersList(inBatchID, inReference, ObjectFilter.HIDE_PROVISIONAL, OrderStatusType.NEW, out outOrders);
             return retVal;
         }
 
@@ -143,7 +143,7 @@ namespace Aladdin.HaspBss
         [WebMethod(EnableSession = true, Description = "Retrieves a list of all orders in the system")]
         public HaspBssStatus GetAllOrders(int inBatchID, string inReference, out Order[] outOrders)
         {
-            HaspBssStatus retVal = GetOrdersList(inBatchID, inReference, ObjectFilter.Vendor, OrderStatusType.All, out outOrders); 
+            HaspBssStatus retVal = GetOrdersList(inBatchID, inReference, ObjectFilter.HIDE_PROVISIONAL, OrderStatusType.NONE, out outOrders); 
             return retVal;
         }
 
@@ -158,7 +158,7 @@ namespace Aladdin.HaspBss
         [WebMethod(EnableSession = true, Description = "Retrieves an array of orders that are ready to be burned to a HASP HL key, or for Product Keys or a Vendor-to-Customer (V2C) file to be generated")]
         public HaspBssStatus GetProductionOrders(int inBatchID, string inReference, out Order[] outOrders)
         {
-            HaspBssStatus retVal = GetOrdersList(inBatchID, inReference, ObjectFilter.Vendor, OrderStatusType.Finalized, out outOrders);
+            HaspBssStatus retVal = GetOrdersList(inBatchID, inReference, ObjectFilter.HIDE_PROVISIONAL, OrderStatusType.FINALIZE, out outOrders);
             return retVal;
         }
 
@@ -172,7 +172,7 @@ namespace Aladdin.HaspBss
         [WebMethod(EnableSession = true, Description = "Retrieve an array of Provisional orders")]
         public HaspBssStatus GetProvisionalOrders(int inBatchID, string inReference, out Order[] outOrders)
         {
-            HaspBssStatus retVal = GetOrdersList(inBatchID, inReference, ObjectFilter.Provisional, OrderStatusType.All, out outOrders);
+            HaspBssStatus retVal = GetOrdersList(inBatchID, inReference, ObjectFilter.HIDE_NORMAL, OrderStatusType.NONE, out outOrders);
             return retVal;
         }
 
@@ -214,7 +214,7 @@ namespace Aladdin.HaspBss
         [WebMethod(EnableSession = true, Description = "Retrieves an array of Products for a specific vendor")]
         public HaspBssStatus GetProducts(int inBatchID, string inReference, out Product[] outProducts)
         {
-            return GetFilteredProducts(inBatchID, inReference, ObjectFilter.VendorAndActiveForSaleOnly, out outProducts);
+            return GetFilteredProducts(inBatchID, inReference, ObjectFilter.HIDE_PROVISIONAL | ObjectFilter.HIDE_EMPTY, out outProducts);
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace Aladdin.HaspBss
         [WebMethod(EnableSession = true, Description = "Retrieve an array of Provisional Products")]
         public HaspBssStatus GetProvisionalProducts(int inBatchID, string inReference, out Product[] outProducts)
         {
-            return GetFilteredProducts(inBatchID, inReference, ObjectFilter.Provisional, out outProducts);
+            return GetFilteredProducts(inBatchID, inReference, ObjectFilter.HIDE_NORMAL, out outProducts);
         }
 
         /// <summary>
@@ -247,7 +247,7 @@ namespace Aladdin.HaspBss
             if (HaspBssStatus.HASP_BA_OK == status)
             {
                 List<IOrder> fdbOrders;
-                status = GetOrders(inBatchID, ObjectFilter.ID, null, OrderStatusType.All, out fdbOrders);
+                status = GetOrders(inBatchID, ObjectFilter.NO_FILTER, null, OrderStatusType.NONE, out fdbOrders);
                 if (HaspBssStatus.HASP_BA_OK == status)
                 {
                     status = HaspBssStatus.HASP_BA_ORDER_DOES_NOT_EXIST; // No order exists with specified ID
@@ -431,7 +431,7 @@ namespace Aladdin.HaspBss
                     else if (HaspBssStatus.HASP_BA_OK == status)
                     {
                         // if this is an update order
-                        if (OrderType.UPDATE == outOrder.Type)
+                        if (OrderType.UPDATE == (OrderType)outOrder.Type)
                         {
                             int keysNumber;
                             status = GetOrderKeysNumber(inOrderID, out keysNumber);
@@ -495,7 +495,7 @@ namespace Aladdin.HaspBss
                     // Get Order by ID.
                     if (HaspBssStatus.HASP_BA_OK == haspBssStatus)
                     {
-                        if (OrderType.PRODUCT_KEYS == fdbOrder.Type) // Order type is Order.PRODUCT_KEYS.
+                        if (OrderType.PRODUCT_KEYS == (OrderType)fdbOrder.Type) // Order type is Order.PRODUCT_KEYS.
                         {
                             haspBssStatus = HaspBssStatus.HASP_BA_CANNOT_CREATE_UPDATE_WITH_PRODUCT_KEYS_ORDER;
                         }
@@ -526,7 +526,7 @@ namespace Aladdin.HaspBss
                 haspBssStatus = GetOrderData(inOrderID, out fdbOrder);
                 // Get Order by ID.
                 if ((HaspBssStatus.HASP_BA_OK == haspBssStatus) && 
-                    (OrderType.PROVISIONAL != fdbOrder.Type))
+                    (OrderType.PROVISIONAL != (OrderType)fdbOrder.Type))
                 {
                     haspBssStatus = HaspBssStatus.HASP_BA_NOT_PROVISIONAL_ORDER;
                 }
@@ -561,7 +561,7 @@ namespace Aladdin.HaspBss
                     // Get Order by ID.
                     if (HaspBssStatus.HASP_BA_OK == haspBssStatus)
                     {
-                        if (OrderType.PRODUCT_KEYS == fdbOrder.Type) // Order type is Order.PRODUCT_KEYS.
+                        if (OrderType.PRODUCT_KEYS == (OrderType)fdbOrder.Type) // Order type is Order.PRODUCT_KEYS.
                         {
                             haspBssStatus = HaspBssStatus.HASP_BA_CANNOT_CREATE_UPDATE_WITH_PRODUCT_KEYS_ORDER;
                         }
@@ -597,7 +597,7 @@ namespace Aladdin.HaspBss
                     // Get Order by ID.
                     if (HaspBssStatus.HASP_BA_OK == haspBssStatus)
                     {
-                        if (OrderType.PRODUCT_KEYS == fdbOrder.Type) // Order type is Order.PRODUCT_KEYS.
+                        if (OrderType.PRODUCT_KEYS == (OrderType)fdbOrder.Type) // Order type is Order.PRODUCT_KEYS.
                         {
                             haspBssStatus = HaspBssStatus.HASP_BA_CANNOT_CREATE_UPDATE_WITH_PRODUCT_KEYS_ORDER;
                         }
@@ -631,7 +631,7 @@ namespace Aladdin.HaspBss
                     IOrder fdbOrder;
                     haspBssStatus = GetOrderData(inOrderID, out fdbOrder);
                     // Get Order by ID.
-                    if (HaspBssStatus.HASP_BA_OK == haspBssStatus && OrderType.PRODUCT_KEYS == fdbOrder.Type) // Order type is Order.PRODUCT_KEYS.
+                    if (HaspBssStatus.HASP_BA_OK == haspBssStatus && OrderType.PRODUCT_KEYS == (OrderType)fdbOrder.Type) // Order type is Order.PRODUCT_KEYS.
                     {
                         haspBssStatus = HaspBssStatus.HASP_BA_CANNOT_CREATE_UPDATE_WITH_PRODUCT_KEYS_ORDER;
                     }
@@ -686,7 +686,7 @@ namespace Aladdin.HaspBss
                     // Get Order by ID.
                     if (HaspBssStatus.HASP_BA_OK == haspBssStatus)
                     {
-                        if (OrderType.PRODUCT_KEYS != fdbOrder.Type) // Order type is not Order.PRODUCT_KEYS.
+                        if (OrderType.PRODUCT_KEYS != (OrderType)fdbOrder.Type) // Order type is not Order.PRODUCT_KEYS.
                         {
                             haspBssStatus = HaspBssStatus.HASP_BA_CANNOT_GENERATE_PRODUCT_KEYS_FOR_NON_PRODUCT_KEYS_ORDER;
                         }
@@ -721,7 +721,7 @@ namespace Aladdin.HaspBss
                     // Get Order by ID.
                     if (HaspBssStatus.HASP_BA_OK == haspBssStatus)
                     {
-                        if (OrderType.PRODUCT_KEYS != fdbOrder.Type)
+                        if (OrderType.PRODUCT_KEYS != (OrderType)fdbOrder.Type)
                         {
                             haspBssStatus = HaspBssStatus.HASP_BA_CANNOT_GET_PRODUCT_KEYS_FOR_NON_PRODUCT_KEYS_ORDER;
                         }
@@ -2190,7 +2190,7 @@ namespace Aladdin.HaspBss
         private static HaspBssStatus CheckCollisionBetweenOrderAndProductLockTypes(IProduct product, IOrder order)
         {
             HaspBssStatus status = HaspBssStatus.HASP_BA_OK;
-            if (2 == product.LockType && OrderType.HASP_HL == order.Type) // Order type is Order.HASP_HL.
+            if (2 == product.LockType && OrderType.HASP_HL == (OrderType)order.Type) // Order type is Order.HASP_HL.
             {
                 status = HaspBssStatus.HASP_BA_COLLISION_BETWEEN_ORDER_AND_PRODUCTS_LOCK_TYPES;
             }
@@ -2201,8 +2201,8 @@ namespace Aladdin.HaspBss
         {
             HaspBssStatus status = HaspBssStatus.HASP_BA_OK;
 
-            if ((OrderType.PROVISIONAL == order.Type && ProductType.PROVISIONAL != product.Type)||
-                (ProductType.PROVISIONAL == product.Type && OrderType.PROVISIONAL != order.Type))
+            if ((OrderType.PROVISIONAL == (OrderType)order.Type && ProductType.PROVISIONAL != (ProductType)product.Type)||
+                (ProductType.PROVISIONAL == (ProductType)product.Type && OrderType.PROVISIONAL != (OrderType)order.Type))
             {
                 status = HaspBssStatus.HASP_BA_COLLISION_BETWEEN_ORDER_AND_PRODUCTS_TYPES;
             }
@@ -2504,7 +2504,7 @@ namespace Aladdin.HaspBss
         {
             refIProduct.Description = inProduct.Description;
             refIProduct.ExternalData = inProduct.Reference;
-            refIProduct.Type = inProduct.Type;
+            refIProduct.Type = (VendorCenter.FactoryDB.ProductType)inProduct.Type;
             refIProduct.Name = inProduct.Name;
         }
 
@@ -2512,7 +2512,7 @@ namespace Aladdin.HaspBss
         {
             refFdbOrder.Description = inOrder.Description;
             refFdbOrder.OrderRef = inOrder.Reference;
-            refFdbOrder.Type = inOrder.Type;
+            refFdbOrder.Type = (VendorCenter.FactoryDB.OrderType)inOrder.Type;
             refFdbOrder.KeyCount = inOrder.NumberOfKeys;
             refFdbOrder.MaxActivations = inOrder.MaxActivations;
             refFdbOrder.Acknowledge = inOrder.NeedConfirmation;
@@ -2526,7 +2526,7 @@ namespace Aladdin.HaspBss
         private static void TranslateFdbProduct(IProduct inIProduct, ref Product refProduct)
         {
             refProduct = new Product(inIProduct.ID, inIProduct.Name, inIProduct.Description, inIProduct.ExternalData,
-            inIProduct.Status, (ProductLockType)inIProduct.LockType, inIProduct.Type, inIProduct.ProductScope, inIProduct.CloneProtection);
+            (ProductStatus)inIProduct.Status, (ProductLockType)inIProduct.LockType, (ProductType)inIProduct.Type, inIProduct.ProductScope, inIProduct.CloneProtection);
         }
 
         private static void TranslateFdbOrder(IOrder inFdbOrder, ref Order refOrder)
@@ -2536,9 +2536,9 @@ namespace Aladdin.HaspBss
             {
                 customerID = inFdbOrder.CustomerID;
             }
-            refOrder = new Order(inFdbOrder.ID, inFdbOrder.Description, inFdbOrder.OrderRef, inFdbOrder.Type,
+            refOrder = new Order(inFdbOrder.ID, inFdbOrder.Description, inFdbOrder.OrderRef, (OrderType)inFdbOrder.Type,
             inFdbOrder.KeyCount, inFdbOrder.MaxActivations, inFdbOrder.CreationDate, inFdbOrder.ProductionDate,
-            customerID, inFdbOrder.Status, inFdbOrder.Acknowledge);
+            customerID, (OrderStatus)inFdbOrder.Status, inFdbOrder.Acknowledge);
         }
 
         private static void TranslateBsaCustomer(Customer customer, ICustomer fdbCustomer)
@@ -2556,7 +2556,7 @@ namespace Aladdin.HaspBss
 
         private static void TranslateFdbCustomer(ICustomer fdbCustomer, ref Customer customer)
         {
-            customer = new Customer(fdbCustomer.ID, fdbCustomer.Status, fdbCustomer.Name, fdbCustomer.Phone,
+            customer = new Customer(fdbCustomer.ID, (CustomerStatus)fdbCustomer.Status, fdbCustomer.Name, fdbCustomer.Phone,
             fdbCustomer.Fax, fdbCustomer.eMail, fdbCustomer.Reference, fdbCustomer.Address, fdbCustomer.ZipCode,
             fdbCustomer.Contact);
         }
@@ -2795,7 +2795,7 @@ namespace Aladdin.HaspBss
                 }
                 freeParam.License = license;
             }
-            FreeParameterStatus status = (LicenseType.NONE != freeParam.License.Type) ? FreeParameterStatus.Valid : FreeParameterStatus.NotValid;
+            FreeParameterStatus status = (LicenseType.NONE != freeParam.License.Type) ? FreeParameterStatus.FILLED : FreeParameterStatus.EMPTY;
             freeParam.SetStatus(status);
             return freeParam;
         }
@@ -3339,7 +3339,7 @@ namespace Aladdin.HaspBss
                     TranslateFdbOrder(fdbOrder, ref currOrder);
                     orders[i] = currOrder;
                 }
-                outKeyOrders = new KeyOrders(inKeyID, formatType.KeyFormatType, updRndNum, orders);
+                outKeyOrders = new KeyOrders(inKeyID, (KeyFormatType)formatType.KeyFormatType, updRndNum, orders);
             }
             return status;
         }
