@@ -1,0 +1,34 @@
+#!/usr/bin/env python3
+"""stubs/srm-server/server.py - a small working stand-in of the licensing server.
+
+The real licensing server cannot be had. This one listens on 127.0.0.1, holds its data in memory,
+loaded at start from seed.json beside it, and answers the messages that HaspSrmDB sends through
+stubs/prileren's invoker (wire format: stubs/prileren/prileren.c). An unknown user or a wrong
+password fails the login; an unknown message answers a server error.
+
+Usage: server.py [--port PORT] [--seed FILE] [--pid-file FILE]
+"""
+import argparse
+import http.server
+import json
+import os
+import sys
+
+import srm
+import admin  # noqa: F401 - each handler module registers its messages
+
+parser = argparse.ArgumentParser()
+parser.add_argument('--port', type=int, default=int(os.environ.get('SRM_PORT', 8765)))
+parser.add_argument('--seed', default=os.path.join(srm.HERE, 'seed.json'))
+parser.add_argument('--pid-file')
+args = parser.parse_args()
+
+with open(args.seed, encoding='utf-8') as seed:
+    srm.data.update(json.load(seed))
+
+server = http.server.ThreadingHTTPServer(('127.0.0.1', args.port), srm.Handler)
+if args.pid_file:
+    with open(args.pid_file, 'w') as pid:
+        pid.write(str(os.getpid()))
+print('srm-server listening on 127.0.0.1:%d' % args.port, file=sys.stderr, flush=True)
+server.serve_forever()
