@@ -16,6 +16,8 @@ import sys
 
 import srm
 import admin  # noqa: F401 - each handler module registers its messages
+import products  # noqa: F401
+import orders  # noqa: F401
 
 parser = argparse.ArgumentParser()
 parser.add_argument('--port', type=int, default=int(os.environ.get('SRM_PORT', 8765)))

@@ -171,6 +171,8 @@ class Handler(http.server.BaseHTTPRequestHandler):
                 response['Status'] = '0'
             except ServerError as error:
                 response = dict(error.response, Status=str(error.status))
+            except (KeyError, TypeError, ValueError):
+                response = {'Status': str(CODES['FDB_SERVER_WRONG_INPUT_PARAMETER'])}
         self.answer(200, encode(response))
 
     def login(self, request):
