@@ -247,11 +247,11 @@ namespace Aladdin.HaspBss
                     {
                         return
                             HaspBssStatus
-                                .HASP_BA_FREE_MEMORY_SUBSEGMENT_SIZE_IS_GREATER_THAN_SEGMENT_SIZE;
+                                .HASP_BA_FREE_MEMORY_SUBSEGMENT_DATA_ISNT_CORRECT;
                     }
                     if (biggerSize)
                     {
-                        return HaspBssStatus.HASP_BA_FREE_MEMORY_SUBSEGMENT_DATA_ISNT_CORRECT;
+                        return HaspBssStatus.HASP_BA_FREE_MEMORY_SUBSEGMENT_SIZE_IS_GREATER_THAN_SEGMENT_SIZE;
                     }
                     if (sizesAreNotEqual)
                     {

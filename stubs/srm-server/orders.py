@@ -1,6 +1,6 @@
 """stubs/srm-server/orders.py - the stand-in's order messages: order lists, an order's data, insert,
-update (its products, excluded features, license data), delete, finalize, unfinalize, and the
-features an order may leave out (HASPOrder).
+update (its products, excluded features, license data and free memory), delete, finalize,
+unfinalize, and the features an order may leave out (HASPOrder).
 
 Order statuses follow FactoryDB's OrderStatusType: 1 new, 2 finalized, 3 supplied, 4 complete,
 8 product keys generated. Only a new order can be changed; a finalized one is unfinalized first."""
@@ -60,6 +60,57 @@ def apply_rows(rows, items, match, make):
             items.append(make(r))
 
 
+def terms(license_data):
+    """"Name=>Value" terms of a license script, in order."""
+    return [tuple(t.split('=>', 1)) for t in (license_data or '').split(',') if '=>' in t]
+
+
+def apply_license_data(rows, items):
+    """Delete drops a feature's license data; Add and Update merge their terms into it."""
+    for r in rows or []:
+        key = (integer(r, 'ProductID'), integer(r, 'FeatureIdentifier'))
+        entry = next((i for i in items if (i['ProductID'], i['FeatureIdentifier']) == key), None)
+        if r.get('Action') == 'Delete':
+            if entry:
+                items.remove(entry)
+            continue
+        if entry is None:
+            entry = {'ProductID': key[0], 'FeatureIdentifier': key[1], 'LicenseData': ''}
+            items.append(entry)
+        merged = dict(terms(entry['LicenseData']))
+        merged.update(terms(r.get('LicenseData')))
+        entry['LicenseData'] = ','.join('%s=>%s' % t for t in merged.items())
+
+
+def free_segments(o):
+    """The free memory segments of the order's products, each with its memory."""
+    return [(m, seg) for op in o['Products'] for m in product(op['ProductID']).get('Memories', [])
+            for seg in m['Segments'] if seg['FreeParam'] == 1]
+
+
+def free_segment(o, segment_id):
+    found = [(m, seg) for m, seg in free_segments(o) if seg['MemorySegmentID'] == segment_id]
+    if not found:
+        fail('FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB')
+    return found[0]
+
+
+def apply_memory(rows, o):
+    """Delete drops a sub-segment by OrderMemorySegmentID; Add puts data into a free segment."""
+    for r in rows or []:
+        if r.get('Action') == 'Delete':
+            o['MemorySegments'][:] = [m for m in o['MemorySegments']
+                                      if m['OrderMemorySegmentID'] != integer(r, 'OrderMemorySegmentID')]
+        elif r.get('Action') == 'Add':
+            memory, seg = free_segment(o, integer(r, 'MemorySegmentID'))
+            offset, size = integer(r, 'MemoryOffset'), integer(r, 'MemorySize')
+            if offset < seg['MemoryOffset'] or size <= 0 or offset + size > seg['MemoryOffset'] + seg['MemorySize']:
+                fail('FDB_SERVER_ORDER_MEMORY_SEGMENT_EXCEEDED_BOUNDARIES')
+            o['MemorySegments'].append({'OrderMemorySegmentID': next_id('segment'),
+                                        'MemorySegmentID': seg['MemorySegmentID'], 'MemoryOffset': offset,
+                                        'MemorySize': size, 'MemoryData': r.get('MemoryData')})
+
+
 def update_order(o, request):
     for key, kind in ORDER_FIELDS.items():
         if key in request:
@@ -77,12 +128,13 @@ def update_order(o, request):
                lambda r: {'ProductID': integer(r, 'ProductID'), 'Sequence': integer(r, 'Sequence')})
     apply_rows(request.get('ExcludedFeaturesDS'), o['ExcludedFeatures'], same_feature,
                lambda r: {'ProductID': integer(r, 'ProductID'), 'FeatureIdentifier': integer(r, 'FeatureIdentifier')})
-    apply_rows(request.get('LicenseDataDS'), o['LicenseData'], same_feature,
-               lambda r: {'ProductID': integer(r, 'ProductID'), 'FeatureIdentifier': integer(r, 'FeatureIdentifier'),
-                          'LicenseData': r.get('LicenseData')})
+    apply_license_data(request.get('LicenseDataDS'), o['LicenseData'])
+    apply_memory(request.get('MemorySegmentsDS'), o)
     kept = {p['ProductID'] for p in o['Products']}
     o['ExcludedFeatures'][:] = [e for e in o['ExcludedFeatures'] if e['ProductID'] in kept]
     o['LicenseData'][:] = [e for e in o['LicenseData'] if e['ProductID'] in kept]
+    free = {seg['MemorySegmentID'] for m, seg in free_segments(o)}
+    o['MemorySegments'][:] = [m for m in o['MemorySegments'] if m['MemorySegmentID'] in free]
 
 
 def editable(order_id):
@@ -119,7 +171,7 @@ def insert_order(request, session):
     o = {'OrderID': next_id('order'), 'VendorID': vendor(request)['VendorID'], 'StatusID': NEW, 'CreationDate': now(),
          'ProductionDate': '', 'Description': '', 'OrderExternalData': '', 'KeyCount': 0, 'MaxActivations': 0,
          'OrderType': 0, 'Priority': 0, 'Acknowledge': 0, 'AutoDelivery': 0, 'CustomerID': None, 'Products': [],
-         'ExcludedFeatures': [], 'LicenseData': [], 'Keys': []}
+         'ExcludedFeatures': [], 'LicenseData': [], 'MemorySegments': [], 'Keys': []}
     update_order(o, request)
     data['orders'].append(o)
     return order_data(o)
@@ -129,7 +181,7 @@ def insert_order(request, session):
 def update(request, session):
     o = editable(integer(request, 'OrderID'))
     changed = dict(o, Products=list(o['Products']), ExcludedFeatures=list(o['ExcludedFeatures']),
-                   LicenseData=list(o['LicenseData']))
+                   LicenseData=[dict(e) for e in o['LicenseData']], MemorySegments=list(o['MemorySegments']))
     update_order(changed, request)
     o.update(changed)
     return order_data(o)

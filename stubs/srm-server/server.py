@@ -18,6 +18,10 @@ import srm
 import admin  # noqa: F401 - each handler module registers its messages
 import products  # noqa: F401
 import orders  # noqa: F401
+import customers  # noqa: F401
+import freeparams  # noqa: F401
+import production  # noqa: F401
+import keys  # noqa: F401
 
 parser = argparse.ArgumentParser()
 parser.add_argument('--port', type=int, default=int(os.environ.get('SRM_PORT', 8765)))
