@@ -21,6 +21,7 @@ import orders  # noqa: F401
 import customers  # noqa: F401
 import freeparams  # noqa: F401
 import production  # noqa: F401
+import productkeys  # noqa: F401
 import keys  # noqa: F401
 
 parser = argparse.ArgumentParser()
