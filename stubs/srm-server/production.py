@@ -16,7 +16,7 @@ import binascii
 import xml.etree.ElementTree as ET
 
 from srm import Dataset, data, fail, integer, message, next_id
-from orders import FINALIZED, now, order, terms
+from orders import FINALIZED, PK_GENERATED, now, order, terms
 from products import PROVISIONAL, feature, product, row
 
 SUPPLIED, COMPLETE = 3, 4
@@ -137,8 +137,9 @@ def pending_rows(key):
 
 
 def produce(o, key, clean=False, remove_pending=False, publisher_data=None):
-    """Puts a finalized order on a key and answers its V2C."""
-    if o['StatusID'] not in (FINALIZED, SUPPLIED):
+    """Puts a finalized order (or a product-key order's, once its keys are made) on a key and
+    answers its V2C."""
+    if o['StatusID'] not in (FINALIZED, SUPPLIED, PK_GENERATED):
         fail('FDB_SERVER_CAN_NOT_PRODUCE_NON_FINALIZED_ORDER')
     if key['VendorID'] != o['VendorID']:
         fail('FDB_SERVER_VENDOR_MISSMATCH_IN_ORDER_AND_C2V')
@@ -166,7 +167,8 @@ def produce(o, key, clean=False, remove_pending=False, publisher_data=None):
     if key['KeyIdentifier'] not in o['Keys']:
         o['Keys'].append(key['KeyIdentifier'])
     o['ProductionDate'] = now()
-    o['StatusID'] = COMPLETE if len(o['Keys']) >= o['KeyCount'] else SUPPLIED
+    if o['StatusID'] != PK_GENERATED:
+        o['StatusID'] = COMPLETE if len(o['Keys']) >= o['KeyCount'] else SUPPLIED
     return {'V2C': answer}
 
 

@@ -95,7 +95,7 @@ def disable(request, session):
 
 @message('HASPClient', 'HASPClientActivate')
 def activate(request, session):
-    """Produces the product key's order on the C2V's key; the order keeps its status."""
+    """Produces the product key's order on the C2V's key."""
     pk = product_key(request, 'FDB_SERVER_PRODUCTKEY_LOCKED_OR_NO_EXIST')
     if pk['Locked']:
         fail('FDB_SERVER_PRODUCTKEY_LOCKED_OR_NO_EXIST')
@@ -105,15 +105,12 @@ def activate(request, session):
     if o['StatusID'] != PK_GENERATED:
         fail('FDB_SERVER_CAN_NOT_PRODUCE_NON_FINALIZED_ORDER')
     key = key_of_c2v(request.get('C2V'))
-    o['StatusID'] = FINALIZED
     try:
         answer = produce(o, key)
     except ServerError as error:
         if error.response.get('PendingOrdersDS'):
             fail('FDB_SERVER_FAILED_TO_USE_C2V_NOT_UP_TO_DATE', error.response)
         raise
-    finally:
-        o['StatusID'] = PK_GENERATED
     pk['Activations'] += 1
     if key['KeyIdentifier'] not in pk['Keys']:
         pk['Keys'].append(key['KeyIdentifier'])
