@@ -214,7 +214,8 @@ namespace HaspBss.Tests
             Assert.Equal(HaspBssStatus.HASP_BA_OK, _service.AddProductsToOrder(order.ID, 1, new[] { new Product { ID = 106 } }));
             Assert.Equal(HaspBssStatus.HASP_BA_KEYS_MISSING_IN_UPDATE_ORDER, _service.FinalizeOrder(order.ID));
             Assert.Equal(HaspBssStatus.HASP_BA_KEY_DOES_NOT_EXIST, _service.LocateC2VKey(Keys.C2V(hl), 2, out found));
-            Assert.Equal(HaspBssStatus.HASP_BA_INVALID_INPUT, _service.CheckInC2V("<hasp_info><haspscope><hasp id=\"5\"><vendor id=\"37515\"/></hasp></haspscope></hasp_info>"));
+            // A C2V without a key ID.
+            Assert.Equal(HaspBssStatus.HASP_BA_INVALID_INPUT, _service.CheckInC2V("<hasp_info><haspscope><hasp><vendor id=\"37515\"/></hasp></haspscope><c2v>QUJD</c2v></hasp_info>"));
             Assert.Equal(HaspBssStatus.HASP_BA_INVALID_INPUT, _service.CheckInC2V(Keys.C2V(Keys.NewID(), "", "99999")));
             Assert.Equal(HaspBssStatus.HASP_BA_INVALID_INPUT, _service.GetFingerprintByKeyID(hl.ToString(), out devices));
             Assert.Equal(HaspBssStatus.HASP_BA_INVALID_KEY_ID, _service.GetKeyHistoryByKeyID(0, 0, out info));
