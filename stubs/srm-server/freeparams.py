@@ -4,7 +4,7 @@ license terms and memory segments that a product leaves to be filled per order (
 A product feature's "FreeParams" names the terms filled per order (MaxActivations, Days, Date,
 Seats); "FullFreeParams" leaves its whole license to the order. What the order has filled is its
 license data (orders.py)."""
-from srm import Dataset, data, integer, message
+from srm import Dataset, integer, message
 from orders import free_segments, order, terms
 from products import feature, product, row
 

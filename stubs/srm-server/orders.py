@@ -47,9 +47,10 @@ def order_data(o):
     return response
 
 
-def key_rows(o):
+def key_rows(o, idents=None):
+    """Rows of the order's keys, or of the given keys with the order's data."""
     return [dict(data['keys'][k], OrderID=o['OrderID'], OrderDescription=o['Description'],
-                 CustomerID=o.get('CustomerID'), CustomerName=customer_name(o)) for k in o['Keys']]
+                 CustomerID=o.get('CustomerID'), CustomerName=customer_name(o)) for k in (idents or o['Keys'])]
 
 
 def apply_rows(rows, items, match, make):

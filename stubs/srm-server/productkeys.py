@@ -9,7 +9,7 @@ does (production.py), and uses one activation."""
 import uuid
 
 from srm import Dataset, ServerError, data, fail, integer, message
-from orders import FINALIZED, KEY_COLS, PK_GENERATED, customer_name, order
+from orders import FINALIZED, KEY_COLS, PK_GENERATED, key_rows, order
 from production import key_of_c2v, produce
 
 PRODUCT_KEY_ORDER = 2
@@ -61,10 +61,7 @@ def order_product_keys(request, session):
 @message('HASPSupport', 'HASPSupportGetProductKeyKeysList')
 def activated_keys(request, session):
     pk = product_key(request)
-    o = order(pk['OrderID'])
-    return {'KeysDS': Dataset(KEY_COLS, [dict(data['keys'][k], OrderID=o['OrderID'], OrderDescription=o['Description'],
-                                              CustomerID=o.get('CustomerID'), CustomerName=customer_name(o))
-                                         for k in pk['Keys']])}
+    return {'KeysDS': Dataset(KEY_COLS, key_rows(order(pk['OrderID']), pk['Keys']) if pk['Keys'] else [])}
 
 
 @message('HASPSupport', 'HASPSupportGetProductKeyData')
