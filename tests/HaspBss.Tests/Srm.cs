@@ -1,5 +1,6 @@
 using System;
 using Aladdin.HaspBss;
+using Aladdin.VendorCenter.FactoryDB;
 
 namespace HaspBss.Tests
 {
@@ -25,6 +26,26 @@ namespace HaspBss.Tests
                 throw new InvalidOperationException("Initialize as " + user + ": " + status);
             }
             return service;
+        }
+
+        /// <summary>
+        /// The stand-in's URL as a library caller passes it to HaspInit.
+        /// </summary>
+        public static string Url { get { return "https://" + Host + ":" + Port + "/HASPLogin"; } }
+
+        /// <summary>
+        /// The library as a vendor-center program uses it: new HaspSrmDB() and HaspInit as the
+        /// seed's user "admin", or as another user with its password.
+        /// </summary>
+        public static HaspSrmDB Db(string user = "admin", string password = null)
+        {
+            HaspSrmDB db = new HaspSrmDB();
+            FdbReturnCode rc = db.HaspInit(Url, user, password ?? user + "-pass", "FactoryDbTests");
+            if (rc != FdbReturnCode.HASPSRMDB_OK)
+            {
+                throw new InvalidOperationException("HaspInit as " + user + ": " + rc);
+            }
+            return db;
         }
     }
 }
