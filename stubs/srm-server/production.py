@@ -10,7 +10,8 @@ A C2V is <hasp_info><haspscope><hasp id="KEY"><vendor id="VENDOR IDENTIFIER"/></
 UpdateCounter (the updates applied to it, which acknowledges them), KeyType, CloneDetected and, for
 the machine a HASP SL key is on, Fingerprint<DeviceTypeID> (a number per device).
 A V2C is <hasp_info><haspscope><vendor id="..."><hasp id="..."/></vendor></haspscope>
-<v2c>BASE64</v2c></hasp_info>; its decoded <v2c> lists the update in "Name=Value" lines."""
+<v2c>BASE64</v2c></hasp_info>; its decoded <v2c> lists the update in "Name=Value" lines, among them
+Feature<identifier> and the key's memory after it, Memory<type> (base64)."""
 import base64
 import binascii
 import xml.etree.ElementTree as ET
@@ -117,7 +118,9 @@ def order_features(o):
 
 
 def write_memory(key, o):
-    """The order's products' memory, and what the order filled in free segments, go onto the key."""
+    """The order's products' memory, and what the order filled in free segments, go onto the key;
+    answers the memory types written."""
+    written = set()
     for op in o['Products']:
         for memory in product(op['ProductID']).get('Memories', []):
             content = bytearray(base64.b64decode(key['Memory'][memory['MemoryType']]))
@@ -129,6 +132,8 @@ def write_memory(key, o):
                 content[len(content):] = bytes(max(0, offset + len(raw) - len(content)))
                 content[offset:offset + len(raw)] = raw
             key['Memory'][memory['MemoryType']] = base64.b64encode(bytes(content)).decode()
+            written.add(memory['MemoryType'])
+    return sorted(written)
 
 
 def pending_rows(key):
@@ -156,9 +161,9 @@ def produce(o, key, clean=False, remove_pending=False, publisher_data=None):
         key['Features'] = []
     brought = {f['FeatureIdentifier'] for f in features}
     key['Features'] = [f for f in key['Features'] if f['FeatureIdentifier'] not in brought] + features
-    write_memory(key, o)
     lines = ['OrderID=%d' % o['OrderID'], 'Clean=%d' % int(clean)]
     lines += ['Feature%d=%s' % (f['FeatureIdentifier'], f['LicenseData']) for f in features]
+    lines += ['Memory%d=%s' % (t, key['Memory'][t]) for t in write_memory(key, o)]
     if publisher_data is not None:
         lines.append('PublisherData=%s' % publisher_data)
     answer = v2c(key, lines)

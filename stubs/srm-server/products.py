@@ -22,7 +22,8 @@ def product(product_id):
 
 
 def row(p):
-    scope = next((b for b in data['products'] if b['ProductID'] == p['ProductScope']), p)
+    """The scope is named after the vendor's first product in it, its base."""
+    scope = next(b for b in data['products'] if b['VendorID'] == p['VendorID'] and b['ProductScope'] == p['ProductScope'])
     return dict(p, ProductScopeName=scope['Name'])
 
 
