@@ -24,6 +24,7 @@ import production  # noqa: F401
 import productkeys  # noqa: F401
 import keys  # noqa: F401
 import define  # noqa: F401
+import rnd  # noqa: F401
 
 parser = argparse.ArgumentParser()
 parser.add_argument('--port', type=int, default=int(os.environ.get('SRM_PORT', 8765)))
