@@ -25,6 +25,10 @@ import productkeys  # noqa: F401
 import keys  # noqa: F401
 import define  # noqa: F401
 import rnd  # noqa: F401
+import vendors  # noqa: F401
+import mail  # noqa: F401
+import channels  # noqa: F401
+import masters  # noqa: F401
 
 parser = argparse.ArgumentParser()
 parser.add_argument('--port', type=int, default=int(os.environ.get('SRM_PORT', 8765)))
