@@ -9,6 +9,7 @@ Add and Update put an item in place, Delete takes it out."""
 import copy
 
 from srm import Dataset, data, fail, integer, message, next_id
+from channels import channel
 from products import product_data, vendor
 
 READY, USED, OBSOLETE = 1, 2, 3
@@ -195,11 +196,32 @@ def define_product(p, request):
     apply_memories(p, request.get('MemoriesDS'), request.get('MemorySegmentsDS'))
 
 
+def apply_channels(p, rows, new=False):
+    """ChannelsDS rows put the product into a distribution channel of its vendor, or with Action
+    Delete take it out; a new product also goes into the channels that add new products."""
+    changes = [(channel(integer(r, 'ChannelID')), r.get('Action', 'Add')) for r in rows or []]
+    if new:
+        changes += [(c, 'Add') for c in data['channels']
+                    if c['VendorID'] == p['VendorID'] and c['AutoProduct'] == 1 and not c['Obsolete']]
+    if any(c['VendorID'] != p['VendorID'] for c, action in changes):
+        fail('FDB_SERVER_CANNOT_ADD_PRODUCT_TO_DC')
+    for c, action in changes:
+        c['Products'] = [i for i in c['Products'] if i != p['ProductID']] + [p['ProductID']] * (action != 'Delete')
+
+
+def remove_products(found):
+    ids = {p['ProductID'] for p in found}
+    data['products'][:] = [p for p in data['products'] if p['ProductID'] not in ids]
+    for c in data['channels']:
+        c['Products'] = [i for i in c['Products'] if i not in ids]
+
+
 @message('HASPDefine', 'HASPDefineInsertProduct')
 def insert_product(request, session):
     p = {'ProductID': next_id('product'), 'VendorID': vendor(request)['VendorID'], 'StatusID': READY,
          'AutoCreated': 0, 'ForceIntroduce': 0, 'Features': [], 'Memories': []}
     define_product(p, request)
+    apply_channels(p, request.get('ChannelsDS'), True)
     data['products'].append(p)
     return product_data({'ProductID': p['ProductID'], 'ReturnSubData': request.get('ReturnSubData')}, session)
 
@@ -209,6 +231,7 @@ def update_product(request, session):
     p = defined('Product', request)
     changed = copy.deepcopy(p)
     define_product(changed, request)
+    apply_channels(changed, request.get('ChannelsDS'))
     p.update(changed)
     return product_data({'ProductID': p['ProductID'], 'ReturnSubData': request.get('ReturnSubData')}, session)
 
@@ -218,7 +241,7 @@ def delete_product(request, session):
     p = defined('Product', request)
     if in_orders(p):
         fail('FDB_SERVER_PRODUCT_EMBEDDED_IN_ORDER_CANT_DELETE')
-    data['products'].remove(p)
+    remove_products([p])
 
 
 @message('HASPDefine', 'HASPDefineDeleteProductScope')
@@ -230,7 +253,7 @@ def delete_product_scope(request, session):
         fail('FDB_SERVER_NO_DATA_FOUND')
     if any(in_orders(p) for p in found):
         fail('FDB_SERVER_PRODUCT_SCOPE_IN_USE')
-    data['products'][:] = [p for p in data['products'] if p not in found]
+    remove_products(found)
 
 
 @message('HASPDefine', 'HASPDefineObsoleteProduct')

@@ -21,10 +21,16 @@ def product(product_id):
     return found
 
 
+def channels_of(p):
+    """The distribution channels (channels.py) that carry the product; such a channel is used (2)
+    unless it is obsolete (3)."""
+    return [dict(c, StatusID=3 if c['Obsolete'] else 2) for c in data.get('channels', []) if p['ProductID'] in c['Products']]
+
+
 def row(p):
     """The scope is named after the vendor's first product in it, its base."""
     scope = next(b for b in data['products'] if b['VendorID'] == p['VendorID'] and b['ProductScope'] == p['ProductScope'])
-    return dict(p, ProductScopeName=scope['Name'])
+    return dict(p, ProductScopeName=scope['Name'], ChannelNames=','.join(c['ChannelName'] for c in channels_of(p)))
 
 
 def feature(feature_id):
@@ -83,4 +89,6 @@ def product_data(request, session):
             ['MemoryID', 'MemorySegmentID', 'MemorySize', 'MemoryOffset', 'DisplayColor', 'MemoryName', 'SegmentName',
              'SegmentDescription', 'MemoryData', 'FreeParam'],
             [dict(s, MemoryID=m['MemoryID'], MemoryName=m['MemoryName']) for m in memories for s in m['Segments']])
+        response['ChannelsDS'] = Dataset(['ChannelID', 'ChannelName', 'Description', 'CreationDate', 'StatusID',
+                                          'AutoProduct'], channels_of(p))
     return response

@@ -418,6 +418,43 @@ namespace HaspBss.Tests
             Assert.Equal(new[] { "Kept READY Kept" }, Products(StatusType.NONE));
         }
 
+        private IDistributionChanel Channel(bool addNewProducts)
+        {
+            DistributionChanel channel = (DistributionChanel)_db.HaspGetNewDistributionChannel();
+            channel.VendorID = 2;
+            channel.Name = "Channel " + addNewProducts + _mark;
+            channel.AddNewProducts = addNewProducts;
+            Assert.Equal(OK, _db.HaspInsertDistributionChannel(channel));
+            return channel;
+        }
+
+        [Fact]
+        public void ProductChannels()
+        {
+            IDistributionChanel given = Channel(false), automatic = Channel(true);
+            IProduct product = _db.HaspGetNewProduct();
+            product.Name = "Sold" + _mark;
+            product.LockType = 3;
+            product.Type = ProductType.BASE;
+            product.DistributionChannels = new List<IDistributionChanel> { given };
+            IVendor vendor = _vendor;
+            Assert.Equal(OK, _db.HaspInsertProduct(ref product, ref vendor));
+
+            // The channel it was given, and the one that takes new products, carry it.
+            IProduct read;
+            IDistributionChanel channel;
+            Assert.Equal(OK, _db.HaspGetProductData(product.ID, true, out read));
+            Assert.Equal(new[] { given.Name, automatic.Name }, read.DistributionChannels.Select(c => c.Name).OrderBy(n => n).ToArray());
+            Assert.Equal(OK, _db.HaspGetDistributionChannelData(given.ID, true, out channel));
+            Assert.Equal(new[] { product.ID }, channel.ChannelProducts.Select(p => p.ID).ToArray());
+
+            Assert.Equal(OK, _db.HaspBeginUpdateProduct(ref read));
+            read.DistributionChannels = new List<IDistributionChanel> { automatic };
+            Assert.Equal(OK, _db.HaspUpdateProduct(ref read, ref vendor));
+            Assert.Equal(OK, _db.HaspGetProductsByFilter(2, ObjectFilter.NO_FILTER, out List<IProduct> products, true));
+            Assert.Equal(automatic.Name, products.Single(p => p.ID == product.ID).ChannelsCommaSeperatedNames);
+        }
+
         [Fact]
         public void DefinedProductIsSold()
         {
