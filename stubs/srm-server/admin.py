@@ -1,7 +1,8 @@
 """stubs/srm-server/admin.py - the stand-in's login-time and user-administration messages: version,
 session, current user, users (list, data, insert, update, delete, passwords), vendors and the static
-domain lists (HASPLogin, HASPAdmin, HASPSupport, HASPOrder)."""
+domain lists with the report definitions of reports.py (HASPLogin, HASPAdmin, HASPSupport, HASPOrder)."""
 from srm import Dataset, data, fail, integer, message, next_id
+from reports import metadata
 
 ADMIN_ROLE = 1
 FORMAT_TYPE_COLS = ['FormatTypeID', 'Name', 'Description', 'DisplayName']
@@ -87,6 +88,7 @@ def static_data(request, session):
     lists = data['static']
     return {
         'IsUpgraded': 0,
+        **metadata(),
         'RolesDS': Dataset(['RoleID'] + named, data['roles']),
         'StatusTypesDS': Dataset(['StatusTypeID'] + named, lists['StatusTypes']),
         'LockTypesDS': Dataset(['LockType'] + named, lists['LockTypes']),

@@ -213,7 +213,7 @@ def finalize(request, session):
         fail('FDB_SERVER_COULD_NOT_FINALIZE_ALL_FEATURES_ARE_EXCLUDED')
     if o['OrderType'] == 3 and not o['Keys']:
         fail('FDB_SERVER_COULD_NOT_FINALIZE_ORDER_NO_KEYS')
-    o['StatusID'] = FINALIZED
+    o['StatusID'], o['FinalizeDate'] = FINALIZED, now()
 
 
 @message('HASPOrder', 'HASPOrderUnfinalizeOrder')

@@ -29,6 +29,7 @@ import vendors  # noqa: F401
 import mail  # noqa: F401
 import channels  # noqa: F401
 import masters  # noqa: F401
+import reports  # noqa: F401
 
 parser = argparse.ArgumentParser()
 parser.add_argument('--port', type=int, default=int(os.environ.get('SRM_PORT', 8765)))
