@@ -2,7 +2,6 @@
 session, current user, users (list, data, insert, update, delete, passwords), vendors and the static
 domain lists with the report definitions of reports.py (HASPLogin, HASPAdmin, HASPSupport, HASPOrder)."""
 from srm import Dataset, data, fail, integer, message, next_id
-from reports import metadata
 
 ADMIN_ROLE = 1
 FORMAT_TYPE_COLS = ['FormatTypeID', 'Name', 'Description', 'DisplayName']
@@ -84,6 +83,7 @@ def vendors_list(request, session):
 
 @message('HASPAdmin', 'HASPAdminGetStaticData')
 def static_data(request, session):
+    from reports import metadata  # here: reports.py imports channels.py, which imports this module
     named = ['Name', 'Description', 'DisplayName']
     lists = data['static']
     return {

@@ -13,12 +13,15 @@ ALERTS = ['ActivationsAlert', 'DaysAlert', 'SeatsAlert']
 RECIPIENT_COLS = ['AccountID', 'FullName', 'UserName', 'Description', 'Email']
 
 
-def send(recipients, subject, body):
-    """Mails the text to the recipients through the stored SMTP setup."""
+def send(recipients, subject, body, attachment=None):
+    """Mails the text, and a (file name, CSV text) attachment, to the recipients through the stored
+    SMTP setup."""
     setup = data['smtp']
     mail = EmailMessage()
     mail['From'], mail['To'], mail['Subject'] = setup['Sender'], ', '.join(recipients), subject
     mail.set_content(body)
+    if attachment:
+        mail.add_attachment(attachment[1], subtype='csv', filename=attachment[0])
     try:
         with smtplib.SMTP(setup['ServerName'], timeout=20) as smtp:
             if setup.get('User'):

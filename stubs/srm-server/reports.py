@@ -1,11 +1,13 @@
 """stubs/srm-server/reports.py - the stand-in's reports (HASPAdmin): the reports on offer with their
 parameters, inputs and table and chart columns (sent with the static data), running a report,
-exporting it as CSV, and scheduled reports (insert, update, list, data, delete).
+exporting it as CSV, and scheduled reports (insert, update, list, data, delete, and run now: mailed
+through the SMTP setup of mail.py).
 
 seed.json's "reports" defines them: each parameter's ID and the name it is sent and answered under,
 and per report type its inputs and columns by parameter ID. A report's rows are computed from the
-orders, keys, customers, products and product keys for its inputs: StartDate and EndDate (dates
-YYYY-MM-DD, both included), VendorID, KeyIdentifier, CustomerID. A chart groups the rows by its
+orders, keys, customers, products, product keys, channels and master keys for its inputs: StartDate
+and EndDate (dates YYYY-MM-DD, both included), VendorID, KeyIdentifier, CustomerID, ChannelID. An
+order is in a channel that carries one of its products. A chart groups the rows by its
 first column and adds up (or counts) the others; UsableKeyTypesDS and ActivitiesDS spread into one
 column per key type or activity."""
 import base64
@@ -15,10 +17,12 @@ from collections import Counter
 from datetime import date
 
 from srm import Dataset, data, fail, integer, message, next_id
-from orders import customer_name, order, terms
+from channels import channel
+from mail import send
+from orders import customer_name, now, order, terms
 from production import order_features
 from productkeys import product_keys
-from products import product
+from products import product, row
 
 CSV = 4
 TOTALS = {17, 20, 32, 39, 42, 50, 51, 53, 54, 55}
@@ -154,9 +158,12 @@ def order_types(request):
                          if o.get('CustomerID') == integer(request, 'CustomerID')], 'OrderType', 'NumberOfOrders')
 
 
+def product_type(p):
+    return data['reports']['ProductTypes'][str(p['ProductType'])]
+
+
 def product_types(request):
-    return distribution([data['reports']['ProductTypes'][str(p['ProductType'])] for p in filter(of_vendor(request), data['products'])],
-                        'ProductType', 'NumberOfProducts')
+    return distribution([product_type(p) for p in filter(of_vendor(request), data['products'])], 'ProductType', 'NumberOfProducts')
 
 
 def orders_of_key(request):
@@ -164,6 +171,16 @@ def orders_of_key(request):
     return [{'OrderID': o['OrderID'], 'OrderRef': o['OrderExternalData'], 'OrderType': display('OrderTypes', 'OrderType', o['OrderType']),
              'OrderStatus': display('OrderStatuses', 'StatusID', o['StatusID']), 'CustomerName': customer_name(o),
              'CreationDate': day(h['Date'])} for h in (key['History'] if key else []) for o in [order(h['OrderID'])]]
+
+
+def master_licenses(request):
+    """The licensing data of the vendor's master keys: days left, or perpetual."""
+    def period(days, unlimited):
+        return unlimited or '%s days' % days
+    return [{'HASPID': m['HaspID'], 'ActivationsLeft': m['ActivationsLeft'], 'TimePeriod': period(m['DaysLeft'], m['DaysUnlimited']),
+             'NumberOfSeats': m['SeatsLimit'], 'SeatsLeft': m['SeatsLeft'], 'Reports': period(m['ReportDays'], m['ReportPerpeutal']),
+             'ProvisionalLicense': period(m['ProvisionalDays'], m['ProvisionalPerpeutal'])}
+            for m in filter(of_vendor(request), data['masters'])]
 
 
 def activities(request):
@@ -185,12 +202,36 @@ def seats(request):
             for pk in product_keys().values() for o in [order(pk['OrderID'])] if mine(o)]
 
 
+def channel_orders(request):
+    c, dated = channel(integer(request, 'ChannelID')), within(request)
+    rows = []
+    for o in data['orders']:
+        carried = [product(p['ProductID'])['Name'] for p in o['Products'] if p['ProductID'] in c['Products']]
+        if carried and dated(o['CreationDate']):
+            rows.append({'OrderID': o['OrderID'], 'OrderRef': o['OrderExternalData'], 'CustomerName': customer_name(o),
+                         'CreationDate': day(o['CreationDate']), 'ProductName': ', '.join(carried)})
+    return rows
+
+
+def channel_products(request):
+    return [{'ProductName': p['Name'], 'ProductDescription': p['Description'], 'ProductType': product_type(p),
+             'ProductStatus': display('StatusTypes', 'StatusTypeID', p['StatusID']), 'ChannelsNames': row(p)['ChannelNames']}
+            for p in map(product, channel(integer(request, 'ChannelID'))['Products'])]
+
+
+def products_per_channel(request):
+    return [{'ChannelName': c['ChannelName'], 'NumberOfProducts': len(c['Products'])} for c in filter(of_vendor(request), data['channels'])]
+
+
 REPORTS = {1: ('ActivationInfoByDate', activations), 2: ('KeysWithExpiredLicenses', expiring(True)),
            3: ('KeysWithLicenseAboutToExpire', expiring(False)), 4: ('AmountOfKeyTypesBurntByDate', key_types_burnt),
            5: ('KeysBurntByDate', keys_burnt), 6: ('KeyDistribPerCustomer', keys_per_customer),
            7: ('OrdersPerProductByDate', orders_per_product), 8: ('LicenseTypeDistribByDate', license_types),
            9: ('OrderTypeDistribCustomer', order_types), 10: ('ProductTypeDistrib', product_types),
-           11: ('OrdersInfoHaspID', orders_of_key), 13: ('OrdersActivitiesPerDate', activities), 14: ('SeatsDistributionPerKey', seats)}
+           11: ('OrdersInfoHaspID', orders_of_key), 12: ('LicenseInformationPerMasterKey', master_licenses),
+           13: ('OrdersActivitiesPerDate', activities), 14: ('SeatsDistributionPerKey', seats),
+           15: ('OrdersByChannel', channel_orders), 16: ('AssignedProductsPerChannel', channel_products),
+           17: ('ProductDistribPerChannel', products_per_channel)}
 
 
 # ---------------------------------------------------------------- running and exporting
@@ -313,3 +354,20 @@ def scheduled_data(request, session):
 @message('HASPAdmin', 'HASPAdminDeleteScheduledReport')
 def delete_scheduled(request, session):
     scheduled_reports().remove(scheduled(integer(request, 'ScheduledReportID')))
+
+
+@message('HASPAdmin', 'HASPAdminRunScheduledTask')
+def run_now(request, session):
+    """Runs the scheduled report over the dates since its last run (all dates before its first) and
+    mails its export to its recipients."""
+    s = scheduled(integer(request, 'TaskID'))
+    inputs = dict({name(i): v for i, v in s['Params'].items()}, StartDate=day(s['LastRun']), EndDate=str(date.today()))
+    report = definition(s['ReportID'])['Name']
+    export_file = base64.b64decode(run(s['ReportID'], inputs)['File']).decode()
+    recipients = [u['Email'] for u in data['users'] if u['AccountID'] in s['Recipients']] + [o['Email'] for o in s['Outside']]
+    if not recipients:
+        fail('FDB_SERVER_NO_RECEPIENTS_DEFINED')
+    send(recipients, 'Scheduled report %s: %s' % (s['ScheduledReportID'], report),
+         'The report "%s" from %s to %s is attached.' % (report, inputs['StartDate'] or 'the start', inputs['EndDate']),
+         (report + '.csv', export_file))
+    s['LastRun'] = now()

@@ -11,13 +11,15 @@ namespace HaspBss.Tests
     /// <summary>
     /// Orders of Globex Tools (batch 3), for which only ReportTests order, made once for the class
     /// through the web service on the seed's product 301: Alpha's order burnt on key 0 (a HASP HL
-    /// Pro) and key 1 (a HASP HL Net 10), and Beta's order burnt on key 0 as well.
+    /// Pro) and key 1 (a HASP HL Net 10), and Beta's order burnt on key 0 as well; and a distribution
+    /// channel that carries the product.
     /// </summary>
     public class GlobexOrders
     {
         public readonly Bss.Customer[] Customers = { new Bss.Customer { Name = "Alpha Metering" }, new Bss.Customer { Name = "Beta Metering" } };
         public readonly Bss.Order[] Orders = new Bss.Order[2];
         public readonly ulong[] KeyIDs = { Keys.NewID(), Keys.NewID() };
+        public readonly DistributionChanel Channel;
 
         public GlobexOrders()
         {
@@ -35,6 +37,13 @@ namespace HaspBss.Tests
             Assert.Equal(Bss.HaspBssStatus.HASP_BA_OK, service.ProduceOrderByC2V(Orders[0].ID, Keys.C2V(KeyIDs[0], "KeyType=2", "52311"), out v2c));
             Assert.Equal(Bss.HaspBssStatus.HASP_BA_OK, service.ProduceOrderByC2V(Orders[0].ID, Keys.C2V(KeyIDs[1], "KeyType=3", "52311"), out v2c));
             Assert.Equal(Bss.HaspBssStatus.HASP_BA_OK, service.ProduceOrderByC2V(Orders[1].ID, Keys.C2V(KeyIDs[0], "", "52311"), out v2c));
+
+            HaspSrmDB db = Srm.Db();
+            Channel = (DistributionChanel)db.HaspGetNewDistributionChannel();
+            Channel.VendorID = 3;
+            Channel.Name = "Globex Resellers";
+            Channel.ProductsAction = new List<ActionObject> { new ActionObject(new Product { ID = 301 }, "Add") };
+            Assert.Equal(FdbReturnCode.HASPSRMDB_OK, db.HaspInsertDistributionChannel(Channel));
         }
     }
 
@@ -94,7 +103,9 @@ namespace HaspBss.Tests
             Assert.Equal("ActivationInfoByDate Activation, KeysWithExpiredLicenses License, KeysWithLicenseAboutToExpire License, "
                 + "AmountOfKeyTypesBurntByDate Production, KeysBurntByDate Production, KeyDistribPerCustomer Customer, "
                 + "OrdersPerProductByDate Orders, LicenseTypeDistribByDate License, OrderTypeDistribCustomer Customer, "
-                + "ProductTypeDistrib Product, OrdersInfoHaspID LicenseKey, OrdersActivitiesPerDate History, SeatsDistributionPerKey Activation",
+                + "ProductTypeDistrib Product, OrdersInfoHaspID LicenseKey, LicenseInformationPerMasterKey LicenseKey, "
+                + "OrdersActivitiesPerDate History, SeatsDistributionPerKey Activation, OrdersByChannel DistributionChannel, "
+                + "AssignedProductsPerChannel DistributionChannel, ProductDistribPerChannel DistributionChannel",
                 string.Join(", ", reports.Select(r => r.Type + " " + r.Category)));
 
             IReport burnt = Report(ReportType.AmountOfKeyTypesBurntByDate);
@@ -140,8 +151,11 @@ namespace HaspBss.Tests
             Assert.Equal(new[] { alpha.ID + " " + alpha.Reference + " HASP HL Complete Alpha Metering " + date }, table);
             Assert.Null(chart);
             Assert.Equal("2 2", paging.TotalRows + " " + paging.CurrentPage);
-
+            // The orders of a distribution channel's products.
             paging = new PagingData();
+            Assert.Equal(FdbReturnCode.HASPSRMDB_OK, Run(Report(ReportType.OrdersByChannel, _today, _today, _globex.Channel.ID.ToString()), out table, out chart, out summary, ref paging));
+            Assert.Equal(_globex.Orders.Select(o => o.ID + " " + o.Reference + " " + _globex.Customers.Single(c => c.ID == o.CustomerID).Name + " " + date + " Globex Meter"), table);
+
             Assert.Equal(FdbReturnCode.HASPSRMDB_OK, Run(Report(ReportType.KeysBurntByDate, "2000-01-01", "2000-12-31", "3"), out table, out chart, out summary, ref paging));
             Assert.Empty(table);
             Assert.Equal(FdbReturnCode.FDB_SERVER_WRONG_INPUT_PARAMETER, Run(Report(ReportType.KeysBurntByDate, _today, "2000-12-31", "3"), out table, out chart, out summary, ref paging));
@@ -237,6 +251,21 @@ namespace HaspBss.Tests
             Assert.Null(Scheduled(scheduled.ID));
             Assert.Equal(FdbReturnCode.FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB, _db.HASPDeleteScheduledReport(scheduled.ID));
             Assert.Equal(FdbReturnCode.FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB, _db.HASPGetScheduledReportData(scheduled));
+        }
+    
+        [Fact]
+        public void HASPRunScheduledReportNow()
+        {
+            Mail.UseReceiver(_db);
+            IScheduledReport scheduled = NewScheduledReport();
+            Assert.Equal(FdbReturnCode.HASPSRMDB_OK, _db.HASPRunScheduledReportNow(scheduled.ID));
+            string mail = Mail.To("sales@example.com").Single(m => Mail.Header(m, "Subject") == "Scheduled report " + scheduled.ID + ": Keys per customer");
+            Assert.Equal("sales@example.com, pat@example.com", Mail.Header(mail, "To"));
+            Assert.Contains("filename=\"Keys per customer.csv\"", mail);
+            Assert.Contains("CustomerName,NumberOfKeys\nAlpha Metering,2\nBeta Metering,1\n", mail.Replace("\r\n", "\n"));
+            Assert.StartsWith("KeyDistribPerCustomer 08:00 Daily 2 False " + _today + " ", Scheduled(scheduled.ID));
+
+            Assert.Equal(FdbReturnCode.FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB, _db.HASPRunScheduledReportNow(-5));
         }
     }
 }
