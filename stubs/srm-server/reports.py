@@ -48,8 +48,10 @@ def metadata():
     def parameters(kind, position):
         return Dataset(cols + [position], [[t['ReportTypeID'], p, i + 1] for t in reports['Types']
                                         for i, p in enumerate(t.get(kind, []))])
-    return {'UsableKeyTypesDS': Dataset(reports['UsableKeyTypes'], []), 'ActivitiesDS': Dataset(reports['Activities'], []),
-            'ReportParameterTypesDS': Dataset(['ReportParameterID', 'ReportParameterName'], reports['Parameters'].items()),
+    return {'UsableKeyTypesDS': Dataset(reports['UsableKeyTypes'], []),
+            'ActivitiesDS': Dataset(reports['Activities'], []),
+            'ReportParameterTypesDS': Dataset(['ReportParameterID', 'ReportParameterName'],
+                                              reports['Parameters'].items()),
             'ReportTypesDS': Dataset(['ReportTypeID', 'Name', 'CategoryTypeID'], reports['Types']),
             'ReportParameterInputTypesDS': parameters('Inputs', 'ReportInParameterOrder'),
             'ReportParameterOutputTableTypesDS': parameters('Table', 'ReportOutParameterOrder'),
@@ -100,13 +102,15 @@ def per_date(pairs, when, label, number, percent):
 
 def activations(request):
     mine, dated = of_vendor(request), within(request)
-    return [{'ProductKey': pk['ProductKey'], 'KeyIdentifier': ident, 'ActivationDate': day(h['Date']), 'OrderID': o['OrderID'],
-             'CustomerName': customer_name(o)} for pk in product_keys().values() for o in [order(pk['OrderID'])] if mine(o)
-            for ident in pk['Keys'] for h in data['keys'][ident]['History'] if h['OrderID'] == o['OrderID'] and dated(h['Date'])]
+    return [{'ProductKey': pk['ProductKey'], 'KeyIdentifier': ident, 'ActivationDate': day(h['Date']),
+             'OrderID': o['OrderID'], 'CustomerName': customer_name(o)}
+            for pk in product_keys().values() for o in [order(pk['OrderID'])] if mine(o) for ident in pk['Keys']
+            for h in data['keys'][ident]['History'] if h['OrderID'] == o['OrderID'] and dated(h['Date'])]
 
 
 def expiring(expired):
-    """Features of the vendor's keys whose license has an expiration date: past, or from today on in the dates."""
+    """Features of the vendor's keys whose license has an expiration date: past, or from today on in
+    the dates."""
     def rows(request):
         mine, dated, today = of_vendor(request), within(request), date.today()
         found = []
@@ -115,8 +119,9 @@ def expiring(expired):
                 expiry = dict(terms(f['LicenseData'])).get('Date')
                 if expiry and (expiry < str(today) if expired else expiry >= str(today) and dated(expiry)):
                     days = (date.fromisoformat(expiry) - today).days
-                    found.append({'KeyIdentifier': k['KeyIdentifier'], 'FeatureID': f['FeatureIdentifier'], 'FeatureName': f['Name'],
-                                  'ExpirationDate': expiry, 'DaysSinceExpiration': -days, 'DaysUntilExpiration': days})
+                    found.append({'KeyIdentifier': k['KeyIdentifier'], 'FeatureID': f['FeatureIdentifier'],
+                                  'FeatureName': f['Name'], 'ExpirationDate': expiry, 'DaysSinceExpiration': -days,
+                                  'DaysUntilExpiration': days})
         return found
     return rows
 
@@ -145,8 +150,8 @@ def orders_per_product(request):
 
 
 def license_types(request):
-    return distribution([dict(terms(f['LicenseData'])).get('Type') for k, o, d in burns(request) for f in order_features(o)],
-                        'LicenseType', 'NumberOfLicenses')
+    return distribution([dict(terms(f['LicenseData'])).get('Type') for k, o, d in burns(request)
+                         for f in order_features(o)], 'LicenseType', 'NumberOfLicenses')
 
 
 def display(kind, key, value):
@@ -163,12 +168,14 @@ def product_type(p):
 
 
 def product_types(request):
-    return distribution([product_type(p) for p in filter(of_vendor(request), data['products'])], 'ProductType', 'NumberOfProducts')
+    return distribution([product_type(p) for p in filter(of_vendor(request), data['products'])], 'ProductType',
+                        'NumberOfProducts')
 
 
 def orders_of_key(request):
     key = data['keys'].get((request.get('KeyIdentifier') or '').strip())
-    return [{'OrderID': o['OrderID'], 'OrderRef': o['OrderExternalData'], 'OrderType': display('OrderTypes', 'OrderType', o['OrderType']),
+    return [{'OrderID': o['OrderID'], 'OrderRef': o['OrderExternalData'],
+             'OrderType': display('OrderTypes', 'OrderType', o['OrderType']),
              'OrderStatus': display('OrderStatuses', 'StatusID', o['StatusID']), 'CustomerName': customer_name(o),
              'CreationDate': day(h['Date'])} for h in (key['History'] if key else []) for o in [order(h['OrderID'])]]
 
@@ -177,8 +184,9 @@ def master_licenses(request):
     """The licensing data of the vendor's master keys: days left, or perpetual."""
     def period(days, unlimited):
         return unlimited or '%s days' % days
-    return [{'HASPID': m['HaspID'], 'ActivationsLeft': m['ActivationsLeft'], 'TimePeriod': period(m['DaysLeft'], m['DaysUnlimited']),
-             'NumberOfSeats': m['SeatsLimit'], 'SeatsLeft': m['SeatsLeft'], 'Reports': period(m['ReportDays'], m['ReportPerpeutal']),
+    return [{'HASPID': m['HaspID'], 'ActivationsLeft': m['ActivationsLeft'],
+             'TimePeriod': period(m['DaysLeft'], m['DaysUnlimited']), 'NumberOfSeats': m['SeatsLimit'],
+             'SeatsLeft': m['SeatsLeft'], 'Reports': period(m['ReportDays'], m['ReportPerpeutal']),
              'ProvisionalLicense': period(m['ProvisionalDays'], m['ProvisionalPerpeutal'])}
             for m in filter(of_vendor(request), data['masters'])]
 
@@ -187,8 +195,8 @@ def activities(request):
     """Orders saved (created), finalized and produced (last) on each date."""
     mine, dated = of_vendor(request), within(request)
     pairs = [(day(o.get(field)), activity) for o in filter(mine, data['orders'])
-             for field, activity in zip(('CreationDate', 'FinalizeDate', 'ProductionDate'), data['reports']['Activities'])
-             if dated(o.get(field))]
+             for field, activity in zip(('CreationDate', 'FinalizeDate', 'ProductionDate'),
+                                        data['reports']['Activities']) if dated(o.get(field))]
     return per_date(pairs, 'ActivityDate', 'ActivityName', 'NumberOfActivities', 'PercentOfActivityTypesByDate')
 
 
@@ -198,7 +206,8 @@ def seats(request):
     return [{'ProductKey': pk['ProductKey'], 'OrderID': o['OrderID'], 'CustomerName': customer_name(o),
              'NumberOfSeats': pk['MaxActivations'], 'SeatsConsumed': pk['Activations'],
              'SeatsLeft': pk['MaxActivations'] - pk['Activations'],
-             'PercentOfSeatConsumption': round(100 * pk['Activations'] / pk['MaxActivations']) if pk['MaxActivations'] else 0}
+             'PercentOfSeatConsumption':
+                 round(100 * pk['Activations'] / pk['MaxActivations']) if pk['MaxActivations'] else 0}
             for pk in product_keys().values() for o in [order(pk['OrderID'])] if mine(o)]
 
 
@@ -208,19 +217,22 @@ def channel_orders(request):
     for o in data['orders']:
         carried = [product(p['ProductID'])['Name'] for p in o['Products'] if p['ProductID'] in c['Products']]
         if carried and dated(o['CreationDate']):
-            rows.append({'OrderID': o['OrderID'], 'OrderRef': o['OrderExternalData'], 'CustomerName': customer_name(o),
-                         'CreationDate': day(o['CreationDate']), 'ProductName': ', '.join(carried)})
+            rows.append({'OrderID': o['OrderID'], 'OrderRef': o['OrderExternalData'],
+                         'CustomerName': customer_name(o), 'CreationDate': day(o['CreationDate']),
+                         'ProductName': ', '.join(carried)})
     return rows
 
 
 def channel_products(request):
     return [{'ProductName': p['Name'], 'ProductDescription': p['Description'], 'ProductType': product_type(p),
-             'ProductStatus': display('StatusTypes', 'StatusTypeID', p['StatusID']), 'ChannelsNames': row(p)['ChannelNames']}
+             'ProductStatus': display('StatusTypes', 'StatusTypeID', p['StatusID']),
+             'ChannelsNames': row(p)['ChannelNames']}
             for p in map(product, channel(integer(request, 'ChannelID'))['Products'])]
 
 
 def products_per_channel(request):
-    return [{'ChannelName': c['ChannelName'], 'NumberOfProducts': len(c['Products'])} for c in filter(of_vendor(request), data['channels'])]
+    return [{'ChannelName': c['ChannelName'], 'NumberOfProducts': len(c['Products'])}
+            for c in filter(of_vendor(request), data['channels'])]
 
 
 REPORTS = {1: ('ActivationInfoByDate', activations), 2: ('KeysWithExpiredLicenses', expiring(True)),
@@ -253,28 +265,36 @@ def chart(rows, columns):
     return Dataset([x] + ys, groups.values())
 
 
-def export(columns, rows, file_format):
-    if file_format != CSV:
+def table(type_id, request):
+    """The report's definition, table columns and rows, sorted by OrderBy."""
+    report, rows = definition(type_id), REPORTS[type_id][1](request)
+    if request.get('OrderBy'):
+        rows.sort(key=lambda row: (row.get(request['OrderBy']) is None, row.get(request['OrderBy'])),
+                  reverse=request.get('IsDesc') == '1')
+    return report, [name(p) for p in report['Table']], rows
+
+
+def export(type_id, request):
+    """The report's table as a file of the FileFormat: CSV."""
+    report, columns, rows = table(type_id, request)
+    if integer(request, 'FileFormat') != CSV:
         fail('FDB_SERVER_REPORT_NOT_SUPPORTED_FORMAT')
     text = io.StringIO()
     writer = csv.writer(text, lineterminator='\r\n')
     writer.writerow(columns)
     writer.writerows([row.get(c) for c in columns] for row in rows)
-    return base64.b64encode(text.getvalue().encode()).decode()
+    return text.getvalue()
 
 
 def run(type_id, request):
-    """The report's table (a page of it with PageSize, sorted by OrderBy), its totals and its chart,
-    or with FileFormat its table as a file."""
-    report, rows = definition(type_id), REPORTS[type_id][1](request)
-    if request.get('OrderBy'):
-        rows.sort(key=lambda row: (row.get(request['OrderBy']) is None, row.get(request['OrderBy'])),
-                  reverse=request.get('IsDesc') == '1')
-    columns = [name(p) for p in report['Table']]
+    """The report's table (a page of it with PageSize), its totals and its chart, or with FileFormat
+    its export."""
     if 'FileFormat' in request:
-        return {'File': export(columns, rows, integer(request, 'FileFormat'))}
+        return {'File': base64.b64encode(export(type_id, request).encode()).decode()}
+    report, columns, rows = table(type_id, request)
     start, size = integer(request, 'StartRow', 1), integer(request, 'PageSize')
-    response = {'TotalRows': len(rows), 'ReportOutputDS': Dataset(columns, rows[start - 1:start - 1 + size] if size else rows),
+    response = {'TotalRows': len(rows),
+                'ReportOutputDS': Dataset(columns, rows[start - 1:start - 1 + size] if size else rows),
                 'Summery': {str(p): sum(row[name(p)] for row in rows) for p in report['Table'] if p in TOTALS}}
     for kind in ('Pie', 'Graph'):
         if kind in report:
@@ -304,7 +324,7 @@ def scheduled(scheduled_id):
     return found
 
 
-def save_scheduled(s, request, session):
+def save_scheduled(s, request):
     """Sets the sent fields; a scheduled report belongs to its VendorID, else to the user's first vendor."""
     definition(integer(request, 'ReportID', s.get('ReportID')))
     for key in ('ReportID', 'Type', 'Timezone', 'Active'):
@@ -315,7 +335,7 @@ def save_scheduled(s, request, session):
     if 'ReportParamsDS' in request:
         ids = {n: int(i) for i, n in data['reports']['Parameters'].items()}
         s['Params'] = {ids[r['Name']]: r['Value'] for r in request['ReportParamsDS']}
-        s['VendorID'] = integer(s['Params'], 3, session['user']['Vendors'][0])
+        s['VendorID'] = integer(s['Params'], ids['VendorID'], s['VendorID'])
     if 'RecipientsDS' in request or 'EmptyRecipientsDS' in request:
         s['Recipients'] = [integer(r, 'AccountID') for r in request.get('RecipientsDS') or []]
     if 'OutsideRecipientsDS' in request or 'EmptyOutsideRecipientsDS' in request:
@@ -326,15 +346,15 @@ def save_scheduled(s, request, session):
 @message('HASPAdmin', 'HASPAdminInsertScheduledReport')
 def insert_scheduled(request, session):
     s = {'ScheduledReportID': next_id('scheduled report'), 'LastRun': '', 'Params': {}, 'Recipients': [], 'Outside': [],
-         'VendorID': session['user']['Vendors'][0]}
-    response = save_scheduled(s, request, session)
+         'VendorID': next(iter(session['user']['Vendors']), None)}
+    response = save_scheduled(s, request)
     scheduled_reports().append(s)
     return response
 
 
 @message('HASPAdmin', 'HASPAdminUpdateScheduledReport')
 def update_scheduled(request, session):
-    return save_scheduled(scheduled(integer(request, 'ScheduledReportID')), request, session)
+    return save_scheduled(scheduled(integer(request, 'ScheduledReportID')), request)
 
 
 @message('HASPAdmin', 'HASPAdminGetScheduledReportsList')
@@ -363,11 +383,11 @@ def run_now(request, session):
     s = scheduled(integer(request, 'TaskID'))
     inputs = dict({name(i): v for i, v in s['Params'].items()}, StartDate=day(s['LastRun']), EndDate=str(date.today()))
     report = definition(s['ReportID'])['Name']
-    export_file = base64.b64decode(run(s['ReportID'], inputs)['File']).decode()
-    recipients = [u['Email'] for u in data['users'] if u['AccountID'] in s['Recipients']] + [o['Email'] for o in s['Outside']]
+    recipients = [u['Email'] for u in data['users'] if u['AccountID'] in s['Recipients']]
+    recipients += [o['Email'] for o in s['Outside']]
     if not recipients:
         fail('FDB_SERVER_NO_RECEPIENTS_DEFINED')
     send(recipients, 'Scheduled report %s: %s' % (s['ScheduledReportID'], report),
          'The report "%s" from %s to %s is attached.' % (report, inputs['StartDate'] or 'the start', inputs['EndDate']),
-         (report + '.csv', export_file))
+         (report + '.csv', export(s['ReportID'], inputs)))
     s['LastRun'] = now()

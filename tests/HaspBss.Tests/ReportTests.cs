@@ -30,7 +30,8 @@ namespace HaspBss.Tests
                 Orders[i] = new Bss.Order { Description = "Meters", Reference = Guid.NewGuid().ToString("N"), Type = Bss.OrderType.HASP_HL,
                     NumberOfKeys = 2 - i, CustomerID = Customers[i].ID };
                 Assert.Equal(Bss.HaspBssStatus.HASP_BA_OK, service.InsertOrder(3, ref Orders[i]));
-                Assert.Equal(Bss.HaspBssStatus.HASP_BA_OK, service.AddProductsToOrder(Orders[i].ID, 3, new[] { new Bss.Product { ID = 301, Type = Bss.ProductType.BASE } }));
+                Assert.Equal(Bss.HaspBssStatus.HASP_BA_OK,
+                    service.AddProductsToOrder(Orders[i].ID, 3, new[] { new Bss.Product { ID = 301, Type = Bss.ProductType.BASE } }));
                 Assert.Equal(Bss.HaspBssStatus.HASP_BA_OK, service.FinalizeOrder(Orders[i].ID));
             }
             string v2c;
@@ -81,18 +82,26 @@ namespace HaspBss.Tests
         private static string[] Rows(Dictionary<OutputName, List<string>> columns)
         {
             List<string>[] values = columns.Values.ToArray();
-            return Enumerable.Range(0, values.Select(v => v == null ? 0 : v.Count).FirstOrDefault()).Select(i => string.Join(" ", values.Select(v => v[i]))).ToArray();
+            return Enumerable.Range(0, values.Select(v => v == null ? 0 : v.Count).FirstOrDefault())
+                .Select(i => string.Join(" ", values.Select(v => v[i]))).ToArray();
         }
 
-        private FdbReturnCode Run(IReport report, out string[] table, out string[] chart, out string summary, ref PagingData paging)
+        private PagingData _paging;
+        private string[] _chart;
+        private string _summary;
+
+        /// <summary>
+        /// Runs the report with _paging: the rows of its table; its chart's columns and rows go to
+        /// _chart, its summary to _summary.
+        /// </summary>
+        private string[] Run(IReport report, FdbReturnCode expected = FdbReturnCode.HASPSRMDB_OK)
         {
-            Dictionary<OutputName, List<string>> chartData, tableData;
-            Dictionary<OutputName, int> summaryData;
-            FdbReturnCode rc = _db.HASPRunReport(report, out chartData, out tableData, out summaryData, ref paging);
-            table = tableData == null ? null : Rows(tableData);
-            chart = chartData == null ? null : chartData.Keys.Select(k => k.ToString()).Concat(Rows(chartData)).ToArray();
-            summary = string.Join(" ", summaryData.Select(s => s.Key + " " + s.Value));
-            return rc;
+            Dictionary<OutputName, List<string>> chart, table;
+            Dictionary<OutputName, int> summary;
+            Assert.Equal(expected, _db.HASPRunReport(report, out chart, out table, out summary, ref _paging));
+            _chart = chart == null ? null : chart.Keys.Select(k => k.ToString()).Concat(Rows(chart)).ToArray();
+            _summary = string.Join(" ", summary.Select(s => s.Key + " " + s.Value));
+            return table == null ? null : Rows(table);
         }
 
         [Fact]
@@ -128,38 +137,32 @@ namespace HaspBss.Tests
         [Fact]
         public void HASPRunReport()
         {
-            string[] table, chart;
-            string summary;
-            PagingData paging = new PagingData();
             // A count per date and key type, its chart a column per key type.
-            Assert.Equal(FdbReturnCode.HASPSRMDB_OK, Run(Report(ReportType.AmountOfKeyTypesBurntByDate, _today, _today, "3"), out table, out chart, out summary, ref paging));
+            string[] table = Run(Report(ReportType.AmountOfKeyTypesBurntByDate, _today, _today, "3"));
             string date = DateTime.Today.ToString();
             Assert.Equal(new[] { date + " HASP HL Net 10 1 33", date + " HASP HL Pro 2 67" }, table);
-            Assert.Equal(DateTime.Today.ToShortDateString() + " 2 0 0 1 0 0 0 0 0 0", chart[11]);
-            Assert.Equal("NumberBurned 3", summary);
+            Assert.Equal(DateTime.Today.ToShortDateString() + " 2 0 0 1 0 0 0 0 0 0", _chart[11]);
+            Assert.Equal("NumberBurned 3", _summary);
             // A distribution per customer.
-            Assert.Equal(FdbReturnCode.HASPSRMDB_OK, Run(Report(ReportType.KeyDistribPerCustomer, "3"), out table, out chart, out summary, ref paging));
-            Assert.Equal(new[] { "Alpha Metering 2", "Beta Metering 1" }, table);
-            Assert.Equal(new[] { "CustomerName", "NumberOfKeys", "Alpha Metering 2", "Beta Metering 1" }, chart);
+            Assert.Equal(new[] { "Alpha Metering 2", "Beta Metering 1" }, Run(Report(ReportType.KeyDistribPerCustomer, "3")));
+            Assert.Equal(new[] { "CustomerName", "NumberOfKeys", "Alpha Metering 2", "Beta Metering 1" }, _chart);
             // The orders burnt on a key, sorted by ID from the highest: its second page of one row.
-            paging.PageSize = 1;
-            paging.StartRow = 2;
-            paging.OrderBy = "OrderID";
-            paging.IsDescending = 1;
+            _paging.PageSize = 1;
+            _paging.StartRow = 2;
+            _paging.OrderBy = "OrderID";
+            _paging.IsDescending = 1;
             Bss.Order alpha = _globex.Orders[0];
-            Assert.Equal(FdbReturnCode.HASPSRMDB_OK, Run(Report(ReportType.OrdersInfoHaspID, _globex.KeyIDs[0].ToString()), out table, out chart, out summary, ref paging));
-            Assert.Equal(new[] { alpha.ID + " " + alpha.Reference + " HASP HL Complete Alpha Metering " + date }, table);
-            Assert.Null(chart);
-            Assert.Equal("2 2", paging.TotalRows + " " + paging.CurrentPage);
+            Assert.Equal(new[] { alpha.ID + " " + alpha.Reference + " HASP HL Complete Alpha Metering " + date },
+                Run(Report(ReportType.OrdersInfoHaspID, _globex.KeyIDs[0].ToString())));
+            Assert.Null(_chart);
+            Assert.Equal("2 2", _paging.TotalRows + " " + _paging.CurrentPage);
             // The orders of a distribution channel's products.
-            paging = new PagingData();
-            Assert.Equal(FdbReturnCode.HASPSRMDB_OK, Run(Report(ReportType.OrdersByChannel, _today, _today, _globex.Channel.ID.ToString()), out table, out chart, out summary, ref paging));
-            Assert.Equal(_globex.Orders.Select(o => o.ID + " " + o.Reference + " " + _globex.Customers.Single(c => c.ID == o.CustomerID).Name + " " + date + " Globex Meter"), table);
+            _paging = new PagingData();
+            Assert.Equal(_globex.Orders.Select(o => o.ID + " " + o.Reference + " " + _globex.Customers.Single(c => c.ID == o.CustomerID).Name
+                + " " + date + " Globex Meter"), Run(Report(ReportType.OrdersByChannel, _today, _today, _globex.Channel.ID.ToString())));
 
-            Assert.Equal(FdbReturnCode.HASPSRMDB_OK, Run(Report(ReportType.KeysBurntByDate, "2000-01-01", "2000-12-31", "3"), out table, out chart, out summary, ref paging));
-            Assert.Empty(table);
-            Assert.Equal(FdbReturnCode.FDB_SERVER_WRONG_INPUT_PARAMETER, Run(Report(ReportType.KeysBurntByDate, _today, "2000-12-31", "3"), out table, out chart, out summary, ref paging));
-            Assert.Null(table);
+            Assert.Empty(Run(Report(ReportType.KeysBurntByDate, "2000-01-01", "2000-12-31", "3")));
+            Assert.Null(Run(Report(ReportType.KeysBurntByDate, _today, "2000-12-31", "3"), FdbReturnCode.FDB_SERVER_WRONG_INPUT_PARAMETER));
         }
 
         [Fact]
@@ -167,13 +170,14 @@ namespace HaspBss.Tests
         {
             List<ReportFormatType> formats = _db.GetReportExportFormatTypes();
             byte[] file;
-            Assert.Equal(FdbReturnCode.HASPSRMDB_OK, _db.HASPExportReport(Report(ReportType.KeyDistribPerCustomer, "3"), formats[3], out file));
+            IReport report = Report(ReportType.KeyDistribPerCustomer, "3");
+            Assert.Equal(FdbReturnCode.HASPSRMDB_OK, _db.HASPExportReport(report, formats[3], out file));
             Assert.Equal("CustomerName,NumberOfKeys\r\nAlpha Metering,2\r\nBeta Metering,1\r\n", Encoding.UTF8.GetString(file));
 
-            Assert.Equal(FdbReturnCode.FDB_SERVER_REPORT_NOT_SUPPORTED_FORMAT, _db.HASPExportReport(Report(ReportType.KeyDistribPerCustomer, "3"), formats[1], out file));
+            Assert.Equal(FdbReturnCode.FDB_SERVER_REPORT_NOT_SUPPORTED_FORMAT, _db.HASPExportReport(report, formats[1], out file));
             Assert.Empty(file);
         }
-    
+
         /// <summary>
         /// A daily CSV of the keys per Globex customer, for the seed's user sales and Pat O'Brien.
         /// </summary>
@@ -259,7 +263,8 @@ namespace HaspBss.Tests
             Mail.UseReceiver(_db);
             IScheduledReport scheduled = NewScheduledReport();
             Assert.Equal(FdbReturnCode.HASPSRMDB_OK, _db.HASPRunScheduledReportNow(scheduled.ID));
-            string mail = Mail.To("sales@example.com").Single(m => Mail.Header(m, "Subject") == "Scheduled report " + scheduled.ID + ": Keys per customer");
+            string mail = Mail.To("sales@example.com")
+                .Single(m => Mail.Header(m, "Subject") == "Scheduled report " + scheduled.ID + ": Keys per customer");
             Assert.Equal("sales@example.com, pat@example.com", Mail.Header(mail, "To"));
             Assert.Contains("filename=\"Keys per customer.csv\"", mail);
             Assert.Contains("CustomerName,NumberOfKeys\nAlpha Metering,2\nBeta Metering,1\n", mail.Replace("\r\n", "\n"));
