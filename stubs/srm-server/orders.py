@@ -1,15 +1,17 @@
 """stubs/srm-server/orders.py - the stand-in's order messages: order lists, an order's data, insert,
 update (its products, excluded features, license data and free memory), delete, finalize,
-unfinalize, and the features an order may leave out (HASPOrder).
+unfinalize, obsolete and restore, and the features an order may leave out (HASPOrder).
 
 Order statuses follow FactoryDB's OrderStatusType: 1 new, 2 finalized, 3 supplied, 4 complete,
-8 product keys generated. Only a new order can be changed; a finalized one is unfinalized first."""
+5 obsolete, 8 product keys generated. Only a new order can be changed; a finalized one is
+unfinalized first, an obsolete one restored (as new)."""
 import time
 
 from srm import Dataset, data, fail, integer, message, next_id
 from products import PROVISIONAL, feature, product, row, vendor
 
-NEW, FINALIZED, PK_GENERATED = 1, 2, 8
+NEW, FINALIZED, OBSOLETE, PK_GENERATED = 1, 2, 5, 8
+SL_KEY_TYPE = 4
 ORDER_FIELDS = {'Description': str, 'OrderExternalData': str, 'KeyCount': int, 'MaxActivations': int,
                 'OrderType': int, 'Priority': int, 'Acknowledge': int, 'AutoDelivery': int, 'CustomerID': int}
 ORDER_COLS = ['VendorID', 'OrderID', 'KeyCount', 'CustomerID', 'StatusID', 'MaxActivations', 'OrderType', 'Priority',
@@ -27,6 +29,42 @@ def order(order_id):
     if found is None:
         fail('FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB')
     return found
+
+
+def known_order(request):
+    """The request's order; an unknown one answers that there is no data."""
+    if not any(o['OrderID'] == integer(request, 'OrderID') for o in data['orders']):
+        fail('FDB_SERVER_NO_DATA_FOUND')
+    return order(integer(request, 'OrderID'))
+
+
+def statuses(request):
+    """The comma-separated status IDs of Status; "0" or none gives no IDs."""
+    return {int(s) for s in (request.get('Status') or '0').split(',')} - {0}
+
+
+def page(request, rows, id_col):
+    """One page of a list: the rows where SearchString occurs in one of SearchFields, sorted by the
+    column OrderBy (IsDesc "1" reverses), RowsNumber of them from StartRow (1-based) or from the
+    start of the page that holds the row whose id_col the request names. Answers the page, the
+    rows found as RowsNumber and the first row as StartRow."""
+    search, fields = request.get('SearchString'), (request.get('SearchFields') or '').split(',')
+    rows = [r for r in rows if not search or any(search in str(r.get(f.strip()) or '') for f in fields)]
+    column = request.get('OrderBy')
+    rows.sort(key=lambda r: (r.get(column) is None, r.get(column) if r.get(column) is not None else 0))
+    if request.get('IsDesc') in ('1', 'True'):
+        rows.reverse()
+    size = integer(request, 'RowsNumber', 0) or max(len(rows), 1)
+    start = max(integer(request, 'StartRow', 1), 1)
+    ids = [r[id_col] for r in rows]
+    if integer(request, id_col) in ids:
+        start = ids.index(integer(request, id_col)) // size * size + 1
+    return rows[start - 1:start - 1 + size], {'RowsNumber': len(rows), 'StartRow': start}
+
+
+def fits(key, products):
+    """A HASP SL key takes no HASP HL-only product, a HASP HL key no HASP SL-only one."""
+    return not any(p['LockType'] == (1 if key['KeyType'] == SL_KEY_TYPE else 2) for p in products)
 
 
 def customer_name(o):
@@ -148,18 +186,18 @@ def editable(order_id):
 @message('HASPOrder', 'HASPOrderGetOrdersList')
 def orders_list(request, session):
     """Status: comma-separated status IDs, "0" for all. HideInitial leaves out provisional orders,
-    HideNormal the others, HideEmpty those without products; ExternalData keeps one reference."""
+    HideNormal the others, HideEmpty those without products; ExternalData keeps one reference.
+    The paging keys pick a page (see page)."""
     v = vendor(request)
-    statuses = {int(s) for s in (request.get('Status') or '0').split(',')} - {0}
+    wanted = statuses(request)
     rows = [order_row(o) for o in data['orders'] if o['VendorID'] == v['VendorID']
-            and (not statuses or o['StatusID'] in statuses)
+            and (not wanted or o['StatusID'] in wanted)
             and not (request.get('HideInitial') == '1' and o['OrderType'] == PROVISIONAL)
             and not (request.get('HideNormal') == '1' and o['OrderType'] != PROVISIONAL)
             and not (request.get('HideEmpty') == '1' and not o['Products'])
             and request.get('ExternalData') in (None, o['OrderExternalData'])]
-    if request.get('IsDesc') in ('1', 'True'):
-        rows.reverse()
-    return {'RowsNumber': len(rows), 'StartRow': 1, 'OrdersDS': Dataset(ORDER_COLS, rows)}
+    rows, paging = page(request, rows, 'OrderID')
+    return dict(paging, OrdersDS=Dataset(ORDER_COLS, rows))
 
 
 @message('HASPOrder', 'HASPOrderGetOrderData')
@@ -213,6 +251,9 @@ def finalize(request, session):
         fail('FDB_SERVER_COULD_NOT_FINALIZE_ALL_FEATURES_ARE_EXCLUDED')
     if o['OrderType'] == 3 and not o['Keys']:
         fail('FDB_SERVER_COULD_NOT_FINALIZE_ORDER_NO_KEYS')
+    unfit = [k for k in o['Keys'] if not fits(data['keys'][k], products)]
+    if unfit:
+        fail('FDB_SERVER_KEYS_NOT_MATCHING_ORDER', {'NonValidKeysDS': Dataset(['KeyIdentifier'], [[k] for k in unfit])})
     o['StatusID'], o['FinalizeDate'] = FINALIZED, now()
 
 
@@ -223,6 +264,22 @@ def unfinalize(request, session):
         fail('FDB_SERVER_ORDER_AT_INITIAL_STATE')
     if o['StatusID'] not in (FINALIZED, PK_GENERATED):
         fail('FDB_SERVER_CAN_NOT_UNFINALIZE_ORDER')
+    o['StatusID'] = NEW
+
+
+@message('HASPOrder', 'HASPOrderObsoleteOrder')
+def obsolete(request, session):
+    o = known_order(request)
+    if o['StatusID'] == OBSOLETE:
+        fail('FDB_SERVER_WRONG_INPUT_PARAMETER')
+    o['StatusID'] = OBSOLETE
+
+
+@message('HASPOrder', 'HASPOrderUnobsoleteOrder')
+def unobsolete(request, session):
+    o = known_order(request)
+    if o['StatusID'] != OBSOLETE:
+        fail('FDB_SERVER_WRONG_INPUT_PARAMETER')
     o['StatusID'] = NEW
 
 

@@ -17,11 +17,10 @@ import binascii
 import xml.etree.ElementTree as ET
 
 from srm import Dataset, data, fail, integer, message, next_id
-from orders import FINALIZED, PK_GENERATED, now, order, terms
-from products import PROVISIONAL, feature, product, row
+from orders import FINALIZED, ORDER_COLS, PK_GENERATED, SL_KEY_TYPE, fits, now, order, order_row, statuses, terms
+from products import PROVISIONAL, feature, product, row, vendor
 
 SUPPLIED, COMPLETE = 3, 4
-SL_KEY_TYPE = 4
 FEATURE_COLS = ['FeatureID', 'FeatureIdentifier', 'Name', 'Description', 'LicenseData', 'ProductScope',
                 'ProductScopeName', 'CloneProtection', 'CloneDetected']
 
@@ -148,8 +147,7 @@ def produce(o, key, clean=False, remove_pending=False, publisher_data=None):
         fail('FDB_SERVER_CAN_NOT_PRODUCE_NON_FINALIZED_ORDER')
     if key['VendorID'] != o['VendorID']:
         fail('FDB_SERVER_VENDOR_MISSMATCH_IN_ORDER_AND_C2V')
-    sl_key = key['KeyType'] == SL_KEY_TYPE
-    if any(product(op['ProductID'])['LockType'] == (1 if sl_key else 2) for op in o['Products']):
+    if not fits(key, [product(op['ProductID']) for op in o['Products']]):
         fail('FDB_SERVER_KEY_TYPE_NOT_SUIT_PRODUCT_LOCK_TYPE')
     if remove_pending:
         key['Updates'] = [u for u in key['Updates'] if not u['Pending']]
@@ -256,3 +254,13 @@ def exe_by_v2c(request, session):
     except (ET.ParseError, AttributeError):
         fail('FDB_SERVER_CANNOT_CREATE_EXE_FROM_V2C')
     return {'EXE': base64.b64encode(program.encode()).decode()}
+
+
+@message('HASPProduction', 'HASPProductionGetOrdersQueue')
+def orders_queue(request, session):
+    """The vendor's orders waiting for production (finalized or supplied), or those of the Status
+    IDs sent, the highest Priority first."""
+    v = vendor(request)
+    wanted = statuses(request) or {FINALIZED, SUPPLIED}
+    rows = [order_row(o) for o in data['orders'] if o['VendorID'] == v['VendorID'] and o['StatusID'] in wanted]
+    return {'OrdersDS': Dataset(ORDER_COLS, sorted(rows, key=lambda o: -o['Priority']))}
