@@ -1,14 +1,16 @@
-"""stubs/srm-server/customers.py - the stand-in's customer messages: list, data, insert, update,
-obsolete and restore, and removing a customer from an order (HASPOrder). Customer statuses follow
-FactoryDB's CustomerStatusType: 1 normal, 2 obsolete."""
+"""stubs/srm-server/customers.py - the stand-in's customer messages: list, search, data, insert,
+update (with the customer's named items), obsolete and restore, delete, the keys of a customer's
+orders, and removing a customer from an order (HASPOrder). Customer statuses follow FactoryDB's
+CustomerStatusType: 1 normal, 2 obsolete."""
 from srm import Dataset, data, fail, integer, message, next_id
 from products import vendor
-from orders import editable, now
+from orders import KEY_COLS, apply_rows, editable, key_rows, now, page, statuses
 
 NORMAL, OBSOLETE = 1, 2
 CUSTOMER_COLS = ['CustomerID', 'Name', 'StatusID', 'Description', 'Phone', 'Fax', 'Email', 'ExternalData', 'Address',
                  'ZipCode', 'Contact', 'CreationDate', 'VendorID']
 TEXT = ['Name', 'Description', 'Phone', 'Fax', 'Email', 'ExternalData', 'Address', 'ZipCode', 'Contact']
+SEARCH = TEXT + ['CreationDate']
 
 
 def customer(customer_id):
@@ -24,18 +26,32 @@ def customer_data(c):
 
 
 def set_fields(c, request):
+    """The text fields, and the items of CustomerDataDS: Delete drops the item of that ItemName, Add
+    and Update put it with its ItemValue."""
     for key in TEXT:
         c[key] = request.get(key) or ''
+    apply_rows(request.get('CustomerDataDS'), c['Items'], lambda i, r: i['ItemName'] == r.get('ItemName'),
+               lambda r: {'ItemID': next_id('item'), 'ItemName': r.get('ItemName'), 'ItemValue': r.get('ItemValue')})
 
 
 @message('HASPOrder', 'HASPOrderGetCustomersList')
 def customers_list(request, session):
-    """SearchString, when sent, must occur in one of the SearchFields (comma-separated)."""
+    """Status: comma-separated status IDs, none for all; the paging keys pick a page (orders.page)."""
     v = vendor(request)
-    search, fields = request.get('SearchString'), (request.get('SearchFields') or '').split(',')
+    wanted = statuses(request)
+    rows, paging = page(request, [c for c in data['customers'] if c['VendorID'] == v['VendorID']
+                                  and (not wanted or c['StatusID'] in wanted)], 'CustomerID')
+    return dict(paging, CustomersDS=Dataset(CUSTOMER_COLS, rows)) if paging['RowsNumber'] else {}
+
+
+@message('HASPOrder', 'HASPOrderFindCustomer')
+def find_customer(request, session):
+    """Each field sent must occur in the customer's, case aside."""
+    v = vendor(request)
+    given = {f: request[f].lower() for f in SEARCH if request.get(f)}
     rows = [c for c in data['customers'] if c['VendorID'] == v['VendorID']
-            and (not search or any(search in (c.get(f.strip()) or '') for f in fields))]
-    return {'CustomersDS': Dataset(CUSTOMER_COLS, rows)} if rows else {}
+            and all(text in (c[f] or '').lower() for f, text in given.items())]
+    return {'CustomersDS': Dataset(CUSTOMER_COLS, rows)}
 
 
 @message('HASPOrder', 'HASPOrderGetCustomerData')
@@ -70,6 +86,22 @@ def obsolete_customer(request, session):
 @message('HASPOrder', 'HASPOrderUnobsoleteOrderCustomer')
 def restore_customer(request, session):
     customer(integer(request, 'CustomerID'))['StatusID'] = NORMAL
+
+
+@message('HASPOrder', 'HASPOrderDeleteCustomer')
+def delete_customer(request, session):
+    c = customer(integer(request, 'CustomerID'))
+    if any(o.get('CustomerID') == c['CustomerID'] for o in data['orders']):
+        fail('FDB_SERVER_CUSTOMER_ALLREADY_HAVE_ORDERS')
+    data['customers'].remove(c)
+
+
+@message('HASPOrder', 'HASPOrderGetCustomerKeysList')
+def customer_keys(request, session):
+    """The keys of the customer's orders."""
+    c = customer(integer(request, 'CustomerID'))
+    return {'KeysDS': Dataset(KEY_COLS, [r for o in data['orders'] if o.get('CustomerID') == c['CustomerID']
+                                         for r in key_rows(o)])}
 
 
 @message('HASPOrder', 'HASPOrderRemoveCustomerFromOrder')
