@@ -904,8 +904,7 @@ namespace Aladdin.VendorCenter.FactoryDB
             {
                 inputData.Add("ClientID", inClientID.ToString());
 
-                // The support command name is sent under the HASPOrder module.
-                retValue = InvokeCommand("HASPOrder", "HASPSupportGetClientKeysList", inputData, out outputData);
+                retValue = InvokeCommand("HASPSupport", "HASPSupportGetClientKeysList", inputData, out outputData);
 
                 if (retValue == FdbReturnCode.FDB_SUCCESS)
                 {

@@ -1,8 +1,11 @@
 """stubs/srm-server/keys.py - the stand-in's key messages: the keys of an update order, the key
-types an order can go on, locating a key from its C2V, a key's fingerprint, its history and the
-orders produced on it (HASPOrder, HASPProduction, HASPSupport). The keys are production.py's."""
+types an order can go on, locating a key from its C2V, a key's fingerprint, its data, its history
+and the orders produced on it, and its pending updates acknowledged, cancelled or removed
+(HASPOrder, HASPProduction, HASPSupport, HASPClient). The keys are production.py's.
+
+A client is a key as HASPSupportGetKeyData finds it; its ClientID is the key's KeyID."""
 from srm import Dataset, data, fail, integer, message
-from orders import ORDER_COLS, editable, order, order_row
+from orders import KEY_COLS, ORDER_COLS, editable, key_rows, known_order, order, order_row
 from production import SL_KEY_TYPE, key_info, key_of_c2v, parse_c2v
 from products import product
 
@@ -15,9 +18,7 @@ def known_key(ident, name='FDB_SERVER_KEY_NOT_FOUND'):
 
 
 def order_for_keys(request):
-    if not any(o['OrderID'] == integer(request, 'OrderID') for o in data['orders']):
-        fail('FDB_SERVER_NO_DATA_FOUND')
-    return editable(integer(request, 'OrderID'))
+    return editable(known_order(request)['OrderID'])
 
 
 @message('HASPOrder', 'HASPOrderAddKeyToOrder')
@@ -92,13 +93,65 @@ def key_history(request, session):
     return info
 
 
+def produced(key):
+    """The orders produced on the key, in the order of their first production."""
+    orders = []
+    for h in key['History']:
+        if h['OrderID'] not in orders:
+            orders.append(h['OrderID'])
+    return [order(i) for i in orders]
+
+
 @message('HASPOrder', 'HASPOrderGetKeyOrdersList')
 def key_orders(request, session):
     """The orders produced on the key, and how the key was last formatted."""
     key = known_key(request.get('KeyIdentifier'), 'FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB')
-    produced = []
-    for h in key['History']:
-        if h['OrderID'] not in produced:
-            produced.append(h['OrderID'])
     return {'FormatType': key['FormatType'], 'FormatDate': key['FormatDate'],
-            'OrdersDS': Dataset(ORDER_COLS, [order_row(order(i)) for i in produced])}
+            'OrdersDS': Dataset(ORDER_COLS, [order_row(o) for o in produced(key)])}
+
+
+@message('HASPSupport', 'HASPSupportGetKeyData')
+def key_data(request, session):
+    """The key with the last order produced on it."""
+    key = known_key(request.get('KeyIdentifier'), 'FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB')
+    rows = [key_rows(o, [key['KeyIdentifier']])[0] for o in produced(key)] or [key]
+    return {k: rows[-1][k] for k in ('KeyID', 'BatchCode', 'Color', 'KeyType', 'KeyIdentifier', 'OrderID',
+                                      'OrderDescription') if rows[-1].get(k) is not None}
+
+
+@message('HASPSupport', 'HASPSupportGetClientKeysList')
+def client_keys(request, session):
+    """The client's key once per order produced on it."""
+    key = next((k for k in data['keys'].values() if k['KeyID'] == integer(request, 'ClientID')), None)
+    if key is None:
+        fail('FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB')
+    return {'KeysDS': Dataset(KEY_COLS, [key_rows(o, [key['KeyIdentifier']])[0] for o in produced(key)])}
+
+
+@message('HASPClient', 'HASPClientUpdateAcknowledge')
+def acknowledge(request, session):
+    """The key of the C2V reports that it applied the order's update."""
+    o = order(integer(request, 'OrderID'))
+    key = key_of_c2v(request.get('C2V'), create=False)
+    updates = [u for u in key['Updates'] if u['OrderID'] == o['OrderID']]
+    if not updates:
+        fail('FDB_SERVER_KEY_AND_ORDER_MISMATCH')
+    for u in updates:
+        u['Pending'] = False
+
+
+@message('HASPProduction', 'HASPProductionCancelKeyUpdate')
+def cancel_update(request, session):
+    """The order's pending update of the key is withdrawn."""
+    o = order(integer(request, 'OrderID'))
+    key = known_key(request.get('KeyIdentifier'))
+    pending = [u for u in key['Updates'] if u['Pending'] and u['OrderID'] == o['OrderID']]
+    if not pending:
+        fail('FDB_SERVER_KEY_AND_ORDER_MISMATCH')
+    key['Updates'] = [u for u in key['Updates'] if u not in pending]
+
+
+@message('HASPProduction', 'HASPProductionRemovePendingOrders')
+def remove_pending(request, session):
+    key = key_of_c2v(request.get('C2V'), create=False)
+    key['Updates'] = [u for u in key['Updates'] if not u['Pending']]
