@@ -155,15 +155,14 @@ namespace HaspBss.Tests
             Seeded();
             _lib.Insert("empty", OrderType.BURN, 0);
             List<IOrder> orders;
-            PagingData paging = new PagingData { PageSize = 1, StartRow = 2 };
+            PagingData paging = new PagingData();
             Assert.Equal(OK, Db.HaspGetOrdersByFilter(ref _lib.Vendor, ObjectFilter.HIDE_PROVISIONAL | ObjectFilter.HIDE_EMPTY, _lib.Reference,
                 new List<OrderStatusType>(), ref paging, out orders));
-            Assert.Equal(new[] { "b FINALIZE" }, _lib.Listed(orders));
-            Assert.Equal(2u, paging.TotalRows);
-            paging = new PagingData();
-            Assert.Equal(OK, Db.HaspGetOrdersByFilter(ref _lib.Vendor, ObjectFilter.HIDE_NORMAL, _lib.Reference,
-                new List<OrderStatusType> { OrderStatusType.NEW }, ref paging, out orders));
+            Assert.Equal(new[] { "a NEW", "b FINALIZE" }, _lib.Listed(orders));
+            paging = new PagingData { PageSize = 1, StartRow = 2 };
+            Assert.Equal(OK, Db.HaspGetOrdersByFilter(1, ObjectFilter.HIDE_EMPTY, _lib.Reference, OrderStatusType.NEW, ref paging, out orders));
             Assert.Equal(new[] { "c NEW" }, _lib.Listed(orders));
+            Assert.Equal(2u, paging.TotalRows);
         }
 
         [Fact]
