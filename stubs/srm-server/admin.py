@@ -1,7 +1,7 @@
 """stubs/srm-server/admin.py - the stand-in's login-time and user-administration messages: version,
 session, current user, users (list, data, insert, update, delete, passwords), vendors and the static
 domain lists with the report definitions of reports.py (HASPLogin, HASPAdmin, HASPSupport, HASPOrder)."""
-from srm import Dataset, data, fail, integer, message, next_id
+from srm import Dataset, data, fail, find, integer, message, next_id
 
 ADMIN_ROLE = 1
 FORMAT_TYPE_COLS = ['FormatTypeID', 'Name', 'Description', 'DisplayName']
@@ -53,10 +53,7 @@ def users_list(request, session):
 
 
 def account(request):
-    user = next((u for u in data['users'] if u['AccountID'] == integer(request, 'AccountID')), None)
-    if user is None:
-        fail('FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB')
-    return user
+    return find(data['users'], 'AccountID', integer(request, 'AccountID'))
 
 
 @message('HASPAdmin', 'HASPAdminGetUserData')

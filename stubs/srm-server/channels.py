@@ -2,7 +2,7 @@
 and a vendor's channels with the products they carry (HASPAdmin). A channel's status follows
 FactoryDB's StatusType: 1 ready, 2 used (it has products or users), 3 obsolete. While the switch is
 off, no channel can be added or changed."""
-from srm import Dataset, data, fail, integer, message, next_id
+from srm import Dataset, data, fail, find, integer, message, next_id
 from admin import require_admin
 from orders import apply_rows, now
 from products import product, vendor
@@ -13,10 +13,7 @@ READY, USED, OBSOLETE = 1, 2, 3
 
 
 def channel(channel_id):
-    found = next((c for c in data['channels'] if c['ChannelID'] == channel_id), None)
-    if found is None:
-        fail('FDB_SERVER_DC_NOT_DEFINED')
-    return found
+    return find(data['channels'], 'ChannelID', channel_id, 'FDB_SERVER_DC_NOT_DEFINED')
 
 
 def channel_row(c):

@@ -2,7 +2,7 @@
 update (with the customer's named items), obsolete and restore, delete, the keys of a customer's
 orders, and removing a customer from an order (HASPOrder). Customer statuses follow FactoryDB's
 CustomerStatusType: 1 normal, 2 obsolete."""
-from srm import Dataset, data, fail, integer, message, next_id
+from srm import Dataset, data, fail, find, integer, message, next_id
 from products import vendor
 from orders import KEY_COLS, apply_rows, editable, key_rows, now, page, statuses
 
@@ -14,10 +14,7 @@ SEARCH = TEXT + ['CreationDate']
 
 
 def customer(customer_id):
-    found = next((c for c in data['customers'] if c['CustomerID'] == customer_id), None)
-    if found is None:
-        fail('FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB')
-    return found
+    return find(data['customers'], 'CustomerID', customer_id)
 
 
 def customer_data(c):

@@ -8,7 +8,7 @@ modification or cancellation product joins the scope of its base. Dataset rows c
 Add and Update put an item in place, Delete takes it out."""
 import copy
 
-from srm import Dataset, data, fail, integer, message, next_id
+from srm import Dataset, data, fail, find, integer, message, next_id
 from channels import channel
 from products import product_data, vendor
 
@@ -20,10 +20,7 @@ FEATURE_COLS = ['FeatureID', 'Name', 'Description', 'FeatureIdentifier', 'Featur
 
 def defined(kind, request):
     """The feature or product (kind) the request's FeatureID or ProductID names."""
-    found = next((i for i in data[kind.lower() + 's'] if i[kind + 'ID'] == integer(request, kind + 'ID')), None)
-    if found is None:
-        fail('FDB_SERVER_NO_DATA_FOUND')
-    return found
+    return find(data[kind.lower() + 's'], kind + 'ID', integer(request, kind + 'ID'), 'FDB_SERVER_NO_DATA_FOUND')
 
 
 def embedded(f):

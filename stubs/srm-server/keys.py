@@ -4,7 +4,7 @@ and the orders produced on it, and its pending updates acknowledged, cancelled o
 (HASPOrder, HASPProduction, HASPSupport, HASPClient). The keys are production.py's.
 
 A client is a key as HASPSupportGetKeyData finds it; its ClientID is the key's KeyID."""
-from srm import Dataset, data, fail, integer, message
+from srm import Dataset, data, fail, find, integer, message
 from orders import KEY_COLS, ORDER_COLS, editable, key_rows, known_order, order, order_row
 from production import SL_KEY_TYPE, key_info, key_of_c2v, parse_c2v
 from products import product
@@ -122,9 +122,7 @@ def key_data(request, session):
 @message('HASPSupport', 'HASPSupportGetClientKeysList')
 def client_keys(request, session):
     """The client's key once per order produced on it."""
-    key = next((k for k in data['keys'].values() if k['KeyID'] == integer(request, 'ClientID')), None)
-    if key is None:
-        fail('FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB')
+    key = find(data['keys'].values(), 'KeyID', integer(request, 'ClientID'))
     return {'KeysDS': Dataset(KEY_COLS, [key_rows(o, [key['KeyIdentifier']])[0] for o in produced(key)])}
 
 

@@ -5,7 +5,7 @@ expiration notice listing its master keys' licensing data (HASPAdmin)."""
 import smtplib
 from email.message import EmailMessage
 
-from srm import Dataset, data, fail, integer, message
+from srm import Dataset, data, fail, find, integer, message
 from admin import require_admin
 from products import vendor
 
@@ -37,10 +37,7 @@ def mail_info(v):
 
 
 def user(account_id):
-    found = next((u for u in data['users'] if u['AccountID'] == account_id), None)
-    if found is None:
-        fail('FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB')
-    return found
+    return find(data['users'], 'AccountID', account_id)
 
 
 def recipients_of(info):

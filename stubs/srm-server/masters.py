@@ -7,7 +7,7 @@ the master's."""
 import base64
 import xml.etree.ElementTree as ET
 
-from srm import Dataset, data, fail, integer, message
+from srm import Dataset, data, fail, find, integer, message
 from production import fields
 
 LICENSE = ['ActivationDays', 'ActivationsLeft', 'DaysLeft', 'DaysUnlimited', 'SeatsDays', 'SeatsLeft', 'SeatsLimit',
@@ -15,10 +15,7 @@ LICENSE = ['ActivationDays', 'ActivationsLeft', 'DaysLeft', 'DaysUnlimited', 'Se
 
 
 def master(hasp_id, error):
-    found = next((m for m in data['masters'] if m['HaspID'] == hasp_id), None)
-    if found is None:
-        fail(error)
-    return found
+    return find(data['masters'], 'HaspID', hasp_id, error)
 
 
 def vendor_of(m):

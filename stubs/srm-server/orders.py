@@ -7,7 +7,7 @@ Order statuses follow FactoryDB's OrderStatusType: 1 new, 2 finalized, 3 supplie
 unfinalized first, an obsolete one restored (as new)."""
 import time
 
-from srm import Dataset, data, fail, integer, message, next_id
+from srm import Dataset, data, fail, find, integer, message, next_id
 from products import PROVISIONAL, feature, product, row, vendor
 
 NEW, FINALIZED, OBSOLETE, PK_GENERATED = 1, 2, 5, 8
@@ -25,17 +25,12 @@ def now():
 
 
 def order(order_id):
-    found = next((o for o in data['orders'] if o['OrderID'] == order_id), None)
-    if found is None:
-        fail('FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB')
-    return found
+    return find(data['orders'], 'OrderID', order_id)
 
 
 def known_order(request):
     """The request's order; an unknown one answers that there is no data."""
-    if not any(o['OrderID'] == integer(request, 'OrderID') for o in data['orders']):
-        fail('FDB_SERVER_NO_DATA_FOUND')
-    return order(integer(request, 'OrderID'))
+    return find(data['orders'], 'OrderID', integer(request, 'OrderID'), 'FDB_SERVER_NO_DATA_FOUND')
 
 
 def statuses(request):

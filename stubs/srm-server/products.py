@@ -1,6 +1,6 @@
 """stubs/srm-server/products.py - the stand-in's product messages: product lists and a product's
 data with its features and memory (HASPOrder, HASPDefine)."""
-from srm import Dataset, data, fail, integer, message
+from srm import Dataset, data, fail, find, integer, message
 
 PRODUCT_COLS = ['ProductID', 'Name', 'Description', 'StatusID', 'Test', 'AutoCreated', 'LockType', 'ExternalData',
                 'ProductScope', 'ProductScopeName', 'ProductType', 'CloneProtection', 'ChannelNames', 'ForceIntroduce']
@@ -8,17 +8,11 @@ PROVISIONAL = 4
 
 
 def vendor(request):
-    found = next((v for v in data['vendors'] if v['VendorID'] == integer(request, 'VendorID')), None)
-    if found is None:
-        fail('FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB')
-    return found
+    return find(data['vendors'], 'VendorID', integer(request, 'VendorID'))
 
 
 def product(product_id):
-    found = next((p for p in data['products'] if p['ProductID'] == product_id), None)
-    if found is None:
-        fail('FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB')
-    return found
+    return find(data['products'], 'ProductID', product_id)
 
 
 def channels_of(p):

@@ -16,7 +16,7 @@ import io
 from collections import Counter
 from datetime import date
 
-from srm import Dataset, data, fail, integer, message, next_id
+from srm import Dataset, data, fail, find, integer, message, next_id
 from channels import channel
 from mail import send
 from orders import customer_name, now, order, terms
@@ -35,10 +35,7 @@ def name(parameter):
 
 
 def definition(type_id):
-    found = next((t for t in data['reports']['Types'] if t['ReportTypeID'] == type_id), None)
-    if found is None:
-        fail('FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB')
-    return found
+    return find(data['reports']['Types'], 'ReportTypeID', type_id)
 
 
 def metadata():
@@ -318,10 +315,7 @@ def scheduled_reports():
 
 
 def scheduled(scheduled_id):
-    found = next((s for s in scheduled_reports() if s['ScheduledReportID'] == scheduled_id), None)
-    if found is None:
-        fail('FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB')
-    return found
+    return find(scheduled_reports(), 'ScheduledReportID', scheduled_id)
 
 
 def save_scheduled(s, request):

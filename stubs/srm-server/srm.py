@@ -54,6 +54,14 @@ def message(service, name):
     return register
 
 
+def find(items, key, value, error='FDB_SERVER_PARAMETER_DONT_EXIST_IN_DB'):
+    """The item whose key has the value; fail(error) when there is none."""
+    found = next((i for i in items if i[key] == value), None)
+    if found is None:
+        fail(error)
+    return found
+
+
 def integer(request, key, default=None):
     """A request value as an int; default when it is missing or not a number."""
     try:
