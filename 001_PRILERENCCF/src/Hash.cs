@@ -66,7 +66,8 @@ namespace PRILEREN.CCF
 
             PrilerenHash_add_binary(m_handle, pBytes, lpValue, (UInt32)inSize);
 
-            
+            Marshal.FreeHGlobal(new IntPtr(pBytes));
+            Marshal.FreeHGlobal(intptr);
         }
 
         public unsafe void Add(string inKey, Hash inData)
@@ -75,6 +76,8 @@ namespace PRILEREN.CCF
             sbyte* pKey = (sbyte*)Marshal.StringToHGlobalAnsi(inKey).ToPointer();
 
             PrilerenHash_add_hash(m_handle, pKey, inData.GetHandle());
+
+            Marshal.FreeHGlobal(new IntPtr(pKey));
         }
 
         public unsafe void Add(string inKey, DataSet inData)
@@ -83,6 +86,8 @@ namespace PRILEREN.CCF
             sbyte* pKey = (sbyte*)Marshal.StringToHGlobalAnsi(inKey).ToPointer();
 
             PrilerenHash_add_dataset(m_handle, pKey, inData.GetHandle());
+
+            Marshal.FreeHGlobal(new IntPtr(pKey));
         }
 
         public unsafe void Add(string inKey, Int32 inData)
@@ -91,6 +96,8 @@ namespace PRILEREN.CCF
             sbyte* pKey = (sbyte*)Marshal.StringToHGlobalAnsi(inKey).ToPointer();
 
             PrilerenHash_add_int(m_handle, pKey, inData);
+
+            Marshal.FreeHGlobal(new IntPtr(pKey));
         }
 
         public unsafe void Add(string inKey, UInt32 inData)
@@ -101,6 +108,8 @@ namespace PRILEREN.CCF
             // The unsigned value is reinterpreted as signed, so anything above Int32.MaxValue
             // arrives negative; for example, 3000000000 is passed as -1294967296.
             PrilerenHash_add_int(m_handle, pKey, (Int32)inData);
+
+            Marshal.FreeHGlobal(new IntPtr(pKey));
         }
 
         /// <summary>
@@ -115,7 +124,8 @@ namespace PRILEREN.CCF
 
             PrilerenHash_addw(m_handle, pKey, pData);
 
-            
+            Marshal.FreeHGlobal(new IntPtr(pKey));
+            Marshal.FreeHGlobal(new IntPtr(pData));
         }
 
         public unsafe void Clear()
@@ -132,14 +142,20 @@ namespace PRILEREN.CCF
         {
             sbyte* pKey = (sbyte*)Marshal.StringToHGlobalAnsi(inKey).ToPointer();
 
-            return (UInt32)PrilerenHash_exists(m_handle, pKey);
+            UInt32 ret = (UInt32)PrilerenHash_exists(m_handle, pKey);
+
+            Marshal.FreeHGlobal(new IntPtr(pKey));
+            return ret;
         }
 
         public unsafe ValueType GetValueType(string inKey)
         {
             sbyte* pKey = (sbyte*)Marshal.StringToHGlobalAnsi(inKey).ToPointer();
 
-            return (ValueType)PrilerenHash_get_value_type(m_handle, pKey);
+            ValueType ret = (ValueType)PrilerenHash_get_value_type(m_handle, pKey);
+
+            Marshal.FreeHGlobal(new IntPtr(pKey));
+            return ret;
         }
 
         public unsafe Hash GetValueHash(string inKey)
@@ -149,6 +165,7 @@ namespace PRILEREN.CCF
             sbyte* pKey = (sbyte*)Marshal.StringToHGlobalAnsi(inKey).ToPointer();
 
             lpHandle = PrilerenHash_get_hash(m_handle, pKey);
+            Marshal.FreeHGlobal(new IntPtr(pKey));
 
             // A null native handle becomes a null reference rather than a wrapper around null, so
             // callers must check for null.
@@ -162,6 +179,7 @@ namespace PRILEREN.CCF
             sbyte* pKey = (sbyte*)Marshal.StringToHGlobalAnsi(inKey).ToPointer();
 
             lpHandle = PrilerenHash_get_dataset(m_handle, pKey);
+            Marshal.FreeHGlobal(new IntPtr(pKey));
 
             return (lpHandle == (void*)null) ? null : new DataSet(lpHandle);
         }

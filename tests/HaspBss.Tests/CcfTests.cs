@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
 using PRILEREN.CCF;
 using Xunit;
 
@@ -84,6 +86,44 @@ namespace HaspBss.Tests
             Assert.Equal(37515, ds.GetValueInt("VendorID"));
             Assert.Equal("value", outer.GetValueHash("Summery").GetValueString("Key"));
             Assert.Equal(Hash.ValueType.dataSet, outer.GetValueType("VendorsDS"));
+        }
+
+        /// <summary>
+        /// The copies of keys and values made for the native side are freed after each call: 64
+        /// calls with a 16 KB key leave the process no larger.
+        /// </summary>
+        [Fact]
+        public void NativeCopiesFreedAfterEachCall()
+        {
+            Hash hash = new Hash(), inner = new Hash();
+            DataSet ds = new DataSet(new Hash(), new ArrayList());
+            string key = new string('k', 16 * 1024);
+            byte[] data = new byte[16 * 1024];
+            Dictionary<string, Action> calls = new Dictionary<string, Action> {
+                { "Add binary", () => hash.Add(key, data, data.Length) },
+                { "Add hash", () => hash.Add(key, inner) },
+                { "Add dataset", () => hash.Add(key, ds) },
+                { "Add int", () => hash.Add(key, 1) },
+                { "Add uint", () => hash.Add(key, 1u) },
+                { "Add string", () => hash.Add(key, key) },
+                { "Exists", () => hash.Exists(key) },
+                { "GetValueType", () => hash.GetValueType(key) },
+                { "GetValueHash", () => hash.GetValueHash(key) },
+                { "GetValueDataSet", () => hash.GetValueDataSet(key) },
+            };
+            Process process = Process.GetCurrentProcess();
+            foreach (KeyValuePair<string, Action> call in calls)
+            {
+                call.Value();
+                process.Refresh();
+                long before = process.WorkingSet64;
+                for (int i = 0; i < 64; i++)
+                {
+                    call.Value();
+                }
+                process.Refresh();
+                Assert.True(process.WorkingSet64 - before < 512 * 1024, call.Key + " grew by " + (process.WorkingSet64 - before));
+            }
         }
     }
 }
