@@ -90,7 +90,7 @@ namespace HaspBss.Tests
 
         /// <summary>
         /// The copies of keys and values made for the native side are freed after each call: 64
-        /// calls with a 16 KB key leave the process no larger.
+        /// more calls with a 16 KB key leave the process no larger.
         /// </summary>
         [Fact]
         public void NativeCopiesFreedAfterEachCall()
@@ -114,15 +114,22 @@ namespace HaspBss.Tests
             Process process = Process.GetCurrentProcess();
             foreach (KeyValuePair<string, Action> call in calls)
             {
-                call.Value();
-                process.Refresh();
-                long before = process.WorkingSet64;
-                for (int i = 0; i < 64; i++)
+                long growth = 0;
+                // The first round fills the runtime's own buffers; the second is measured.
+                for (int round = 0; round < 2; round++)
                 {
-                    call.Value();
+                    GC.Collect();
+                    process.Refresh();
+                    long before = process.WorkingSet64;
+                    for (int i = 0; i < 64; i++)
+                    {
+                        call.Value();
+                    }
+                    GC.Collect();
+                    process.Refresh();
+                    growth = process.WorkingSet64 - before;
                 }
-                process.Refresh();
-                Assert.True(process.WorkingSet64 - before < 512 * 1024, call.Key + " grew by " + (process.WorkingSet64 - before));
+                Assert.True(growth < 512 * 1024, call.Key + " grew by " + growth);
             }
         }
     }
