@@ -23,7 +23,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         public const string ActivationDays = "ActivationDays";
         public const string ActivationsLeft = "ActivationsLeft";
         public const string ActivitiesDS = "ActivitiesDS";
-        public const string ActivityID = "ActivitiesDS";
+        public const string ActivityID = "ActivityID";
         public const string ActivityTypeID = "ActivityTypeID";
         public const string ActivityTypesDS = "ActivityTypesDS";
         public const string Add = "Add";

@@ -1085,7 +1085,7 @@ namespace Aladdin.VendorCenter.FactoryDB
             {
                 fdbRc = FdbReturnCode.HASPSRMDB_OK;
 
-                if (_memoryTypes.Count > 0)
+                if (_memoryTypes.Count > 1)
                 {
                     tmpMemory = new Memory ();
                     tmpMemory.Type = _memoryTypes[0].ID;

@@ -954,12 +954,9 @@ namespace Aladdin.VendorCenter.FactoryDB
                             ActionObject action = new ActionObject(feature, "Add");
                             order.AddExcludeFeatureAction(action);
                         }
+                        fdbRc = FdbReturnCode.HASPSRMDB_OK;
                     }
                 }
-
-                // Returns OK even when the order is not a concrete Order or is not in edit mode,
-                // so in those cases nothing is queued but success is still reported.
-                fdbRc = FdbReturnCode.HASPSRMDB_OK;
             }
 
 

@@ -828,7 +828,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     if (Rescd == FdbReturnCode.HASPSRMDB_OK)
                     {
                         actualIProduct.DeleteProductObjects();
-                        ExtructProductData(ref refIProduct, respHash, inIVendor);
+                        Rescd = ExtructProductData(ref refIProduct, respHash, inIVendor);
                     }
 
                     if (Rescd == FdbReturnCode.FDB_SERVER_NO_DATA_FOUND)

@@ -866,6 +866,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 					if (rc == FdbReturnCode.HASPSRMDB_OK)
 					{
 						tempCustomer.DeleteCustomerObjects();
+						ExtructCustomerData(ref tempCustomer, response);
 						// The status is taken from the server's reply, because the update can
 						// change it.
 						tempCustomer.Status = (CustomerStatusType)response.GetValueInt("StatusID");

@@ -1185,9 +1185,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                             for (int activityCounter = 0; (activityCounter < numOfActivities) && (activitiesDS.Eof() == 0); activityCounter++)
                             {
                                 tempActivity = new RnDActivity();
-                                // The row ID is read from a column named like the dataset,
-                                // "ActivitiesDS", not from an "ID" column.
-                                tempActivity.ID = activitiesDS.GetValueInt("ActivitiesDS");
+                                tempActivity.ID = activitiesDS.GetValueInt("ActivityID");
                                 tempActivity.ActivityTypeID = activitiesDS.GetValueInt("ActivityTypeID");
                                 tempActivity.Description = PrilerenGetValueString("Description", activitiesDS);
                                 tempActivity.VendorID = activitiesDS.GetValueInt("VendorID");

@@ -663,8 +663,6 @@ namespace Aladdin.VendorCenter.FactoryDB
 								// parses a string, while the key-ID path reads an int directly.
 								long.TryParse(hashedValue, out hashedvalueInt);
 								DeviceType deviceType;
-								// res is overwritten for each row, so the method returns the
-								// lookup result of the last row rather than the command's result.
 								res = HaspGetDeviceTypeByID(deviceTypeID, out deviceType);
 								// An unknown device type ID still produces an entry, using a
 								// DeviceType built from the raw ID. Other lookup errors keep
@@ -672,6 +670,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 								if (res == FdbReturnCode.FDB_NO_DEVICE_TYPES)
 								{
 									deviceType = new DeviceType(deviceTypeID);
+									res = FdbReturnCode.FDB_OK;
 								}
 								KeyValuePair<DeviceType, long> tempPair = new KeyValuePair<DeviceType, long>(deviceType, hashedvalueInt);
 								outFingerprint.Add(tempPair);
@@ -719,6 +718,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 								if (res == FdbReturnCode.FDB_NO_DEVICE_TYPES)
 								{
 									deviceType = new DeviceType(deviceTypeID);
+									res = FdbReturnCode.FDB_OK;
 								}
 								KeyValuePair<DeviceType, long> tempPair = new KeyValuePair<DeviceType, long>(deviceType, hashedValue);
 								outFingerprint.Add(tempPair);
@@ -940,6 +940,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 						// across two reads comes out as replacement characters.
 						sb.Append(Encoding.UTF8.GetString(buf, 0, count));
 					}
+					resp.Close();
 					// Restores the captured setting. It runs only when no exception occurs, so a
 					// failed request leaves unsafe header parsing enabled for the whole process.
 					res = SetAllowUnsafeHeaderParsing(newValue, out newValue); // clean

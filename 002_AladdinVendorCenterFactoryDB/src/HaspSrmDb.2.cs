@@ -590,10 +590,9 @@ namespace Aladdin.VendorCenter.FactoryDB
                     {
                         vendorID = inDataSet.GetValueInt("VendorID");
                         Vendor curVendor = null;
-                        // The lookup result is ignored, so a vendor ID that cannot be resolved
-                        // still passes a null vendor to AddVendor.
-                        this.GetVendorById(vendorID, out curVendor);
-                        refUser.AddVendor(curVendor);
+                        // A vendor ID that cannot be resolved is left out.
+                        if (this.GetVendorById(vendorID, out curVendor) == FdbReturnCode.HASPSRMDB_OK)
+                            refUser.AddVendor(curVendor);
                         inDataSet.MoveNext();
                     }
                 }

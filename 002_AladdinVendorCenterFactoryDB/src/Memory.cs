@@ -96,16 +96,16 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// </summary>
         public FdbReturnCode AddMemorySegment(IMemorySegment inIMemorySegment)
         {
+            FdbReturnCode retCode = FdbReturnCode.FDB_MEMORY_SEGMENT_ALLREADY_EXIST;
             bool contain = _memorySegments.Contains(inIMemorySegment);
 
             if (!contain)
             {
                 _memorySegments.Add(inIMemorySegment);
+                retCode = FdbReturnCode.HASPSRMDB_OK;
             }
 
-            // This code is returned both when the segment is added and when it was already
-            // present.
-            return FdbReturnCode.FDB_MEMORY_SEGMENT_ALLREADY_EXIST;
+            return retCode;
         }
 
         /// <summary>

@@ -150,6 +150,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         public void ClearRoles()
         {
             _roles.Clear();
+            _rolesAuthorization = Authorization.NONE;
         }
 
         /// <summary>
@@ -229,9 +230,8 @@ namespace Aladdin.VendorCenter.FactoryDB
             if (found == false)
             {
                 _roles.Add(inRole);
-                // Authorization only accumulates by OR as roles are added. ClearRoles and
-                // DeleteUserObjects do not reset it, so it can still hold grants from roles no
-                // longer in the list.
+                // Authorization accumulates by OR as roles are added; ClearRoles and
+                // DeleteUserObjects reset it with the list.
                 _rolesAuthorization = _rolesAuthorization | HaspSrmDB.GetRoleAuthorization(inRole);
                 retCode = FdbReturnCode.HASPSRMDB_OK;
             }
@@ -277,6 +277,7 @@ namespace Aladdin.VendorCenter.FactoryDB
             _vendors.Clear();
             _vendorActions.Clear();
             _roles.Clear();
+            _rolesAuthorization = Authorization.NONE;
             _roleActions.Clear();
             _editMode = false;
         }

@@ -9,10 +9,9 @@ from products import vendor
 
 @message('HASPRnD', 'HASPRnDGetActivityList')
 def activity_list(request, session):
-    """The activity's ID comes in the column "ActivitiesDS", where FactoryDB reads it."""
     v = vendor(request)
-    rows = [dict(a, ActivitiesDS=a['ActivityID']) for a in data.get('activities', []) if a['VendorID'] == v['VendorID']]
-    return {'ActivitiesDS': Dataset(['ActivitiesDS', 'ActivityTypeID', 'Description', 'VendorID', 'AccountID',
+    rows = [a for a in data.get('activities', []) if a['VendorID'] == v['VendorID']]
+    return {'ActivitiesDS': Dataset(['ActivityID', 'ActivityTypeID', 'Description', 'VendorID', 'AccountID',
                                      'CreationDate'], rows)}
 
 

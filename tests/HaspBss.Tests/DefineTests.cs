@@ -331,6 +331,10 @@ namespace HaspBss.Tests
             Assert.Equal(contents, Contents(read));
             Assert.Equal(OK, _db.HaspGetProductData("Office Suite Upgrade", 1, 101, out read));
             Assert.Equal("102 MODIFICATION Office Suite", read.ID + " " + read.Type + " " + read.ProductScopeName);
+
+            Memory memory = (Memory)suite.Memories[0];
+            Assert.Equal(FdbReturnCode.FDB_MEMORY_SEGMENT_ALLREADY_EXIST, memory.AddMemorySegment(memory.MemorySegments[0]));
+            Assert.Equal(OK, memory.AddMemorySegment(_db.HaspGetNewMemorySegment()));
         }
 
         [Fact]

@@ -136,8 +136,10 @@ namespace HaspBss.Tests
             AddItem(ref customer, "Tier=Gold");
             customer.Phone = "555-0199";
             Assert.Equal(OK, Db.HaspUpdateCustomer(ref customer));
+            string updated = "Alpha NORMAL 555-0199 Alpha@example.com 1 Main St 10001 Pat Seats=5 Tier=Gold";
+            Assert.Equal(updated, Describe(customer));
             Assert.Equal(OK, Db.HaspGetCustomerData(ref customer));
-            Assert.Equal("Alpha NORMAL 555-0199 Alpha@example.com 1 Main St 10001 Pat Seats=5 Tier=Gold", Describe(customer));
+            Assert.Equal(updated, Describe(customer));
         }
 
         [Fact]

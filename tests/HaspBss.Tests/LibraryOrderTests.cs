@@ -224,6 +224,7 @@ namespace HaspBss.Tests
             IOrder order = _lib.Insert("a", OrderType.BURN, 0, 101);
             IProduct product = _lib.Product(106);
             Assert.Equal(FdbReturnCode.FDB_ORDER_NOT_IN_EDIT_MODE, Db.HaspAddProductToOrder(ref product, 2, ref order));
+            Assert.Equal(FdbReturnCode.FDB_ORDER_NOT_IN_EDIT_MODE, Db.HaspAddExcludeFeatureToOrder(101, 2, ref order, true));
             Assert.Equal(OK, Db.HaspBeginUpdateOrder(ref order));
             Assert.Equal(FdbReturnCode.FDB_ORDER_LOCKED_IN_EDIT, Db.HaspBeginUpdateOrder(ref order));
             Assert.Equal(OK, Db.HaspAddProductToOrder(ref product, 2, ref order));

@@ -117,6 +117,9 @@ namespace HaspBss.Tests
             user.Locked = true;
             Assert.Equal(FdbReturnCode.HASPSRMDB_OK, _db.HaspUpdateUser(ref user));
             Assert.Equal("user Nora Renamed 3,5 2", Describe(user));
+            // The rights are those of the roles now held, not of the ones dropped.
+            Assert.Equal(HaspSrmDB.GetRoleAuthorization((Role)_roles[2]) | HaspSrmDB.GetRoleAuthorization((Role)_roles[4]),
+                ((User)user).RolesAuthorization);
 
             IUser stored = _db.HaspGetNewUser();
             ((User)stored).AccountID = user.AccountID;
