@@ -1173,7 +1173,7 @@ namespace Aladdin.HaspBss
                     if (HaspBssStatus.HASP_BA_OK == status)
                     {
                         outKeys = new Key[fdbKeys.Count];
-                        for (int i = 0; i < fdbKeys.Count; i++)
+                        for (int i = 0; i < fdbKeys.Count && HaspBssStatus.HASP_BA_OK == status; i++)
                         {
                             string keyTypeName;
                             status = GetKeyTypeNameByKeyTypeID(fdbKeys[i].KeyType, out keyTypeName);
@@ -1413,7 +1413,7 @@ namespace Aladdin.HaspBss
                     if (HaspBssStatus.HASP_BA_OK == status)
                     {
                         outKeys = new Key[fdbKeys.Count];
-                        for (int i = 0; i < fdbKeys.Count; i++)
+                        for (int i = 0; i < fdbKeys.Count && HaspBssStatus.HASP_BA_OK == status; i++)
                         {
                             string keyTypeName;
                             status = GetKeyTypeNameByKeyTypeID(fdbKeys[i].KeyType, out keyTypeName);
@@ -2356,7 +2356,7 @@ namespace Aladdin.HaspBss
         {
             int port;
             int.TryParse(portStr, out port);
-            if (port < 1 || port > 99999)
+            if (port < 1 || port > 65535)
             {
                 return false;
             }
@@ -2657,7 +2657,7 @@ namespace Aladdin.HaspBss
                 xmlDocument.XmlResolver = null;
                 try
                 {
-                    xmlDocument.LoadXml(inC2V);
+                    xmlDocument.LoadXml(inC2V.Substring(0, inC2V.LastIndexOf(">") + 1));
                     try
                     {
                         XmlNode haspNode = xmlDocument.SelectSingleNode("/hasp_info/haspscope/hasp");

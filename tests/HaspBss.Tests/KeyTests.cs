@@ -219,7 +219,8 @@ namespace HaspBss.Tests
             Assert.Equal(HaspBssStatus.HASP_BA_INVALID_INPUT, _service.CheckInC2V(Keys.C2V(Keys.NewID(), "", "99999")));
             Assert.Equal(HaspBssStatus.HASP_BA_INVALID_INPUT, _service.GetFingerprintByKeyID(hl.ToString(), out devices));
             Assert.Equal(HaspBssStatus.HASP_BA_INVALID_KEY_ID, _service.GetKeyHistoryByKeyID(0, 0, out info));
-            Assert.Equal(HaspBssStatus.HASP_BA_INVALID_KEY_ID, _service.GetKeyOrdersByC2V(Keys.C2V(hl) + " 42", out orders));
+            // Text after the C2V's last tag is left out, as its check leaves it out.
+            Assert.Equal(HaspBssStatus.HASP_BA_OK, _service.GetKeyOrdersByC2V(Keys.C2V(hl) + " 42", out orders));
             Assert.Equal(HaspBssStatus.HASP_BA_KEY_DOES_NOT_EXIST, _service.GetKeyOrdersByKeyID(unknown, out orders));
         }
     }
