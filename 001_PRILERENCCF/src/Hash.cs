@@ -53,21 +53,21 @@ namespace PRILEREN.CCF
         {
             void*   lpValue;
 
-            sbyte* pBytes = (sbyte*)Marshal.StringToHGlobalAnsi(inKey).ToPointer();
+            sbyte* pKey = (sbyte*)Marshal.StringToHGlobalAnsi(inKey).ToPointer();
             
             
-            //alocate memory
+            //allocate memory
             lpValue = Marshal.AllocHGlobal(inSize).ToPointer();
 
-            IntPtr intptr = new IntPtr(lpValue);
+            IntPtr value = new IntPtr(lpValue);
 
             //no DEN - > unmanaged koods, tapeec manageds neko nepaliidz, tapeec parvaram uz unmanaged
-            Marshal.Copy(inData, 0, intptr, inSize);
+            Marshal.Copy(inData, 0, value, inSize);
 
-            PrilerenHash_add_binary(m_handle, pBytes, lpValue, (UInt32)inSize);
+            PrilerenHash_add_binary(m_handle, pKey, lpValue, (UInt32)inSize);
 
-            Marshal.FreeHGlobal(new IntPtr(pBytes));
-            Marshal.FreeHGlobal(intptr);
+            Marshal.FreeHGlobal(new IntPtr(pKey));
+            Marshal.FreeHGlobal(value);
         }
 
         public unsafe void Add(string inKey, Hash inData)
@@ -169,7 +169,7 @@ namespace PRILEREN.CCF
 
             // A null native handle becomes a null reference rather than a wrapper around null, so
             // callers must check for null.
-            return (lpHandle == (void*)null) ? null : new Hash(lpHandle);
+            return (lpHandle == null) ? null : new Hash(lpHandle);
         }
 
         public unsafe DataSet GetValueDataSet(string inKey)
@@ -181,7 +181,7 @@ namespace PRILEREN.CCF
             lpHandle = PrilerenHash_get_dataset(m_handle, pKey);
             Marshal.FreeHGlobal(new IntPtr(pKey));
 
-            return (lpHandle == (void*)null) ? null : new DataSet(lpHandle);
+            return (lpHandle == null) ? null : new DataSet(lpHandle);
         }
 
         /// <summary>
