@@ -2748,13 +2748,13 @@ namespace Aladdin.HaspBss
             return retVal;
         }
 
-        private static LicenseProperties ParseLicenseString(string lisenceStr)
+        private static LicenseProperties ParseLicenseString(string licenseStr)
         {
             LicenseProperties retVal = new LicenseProperties();
-            if (!String.IsNullOrEmpty(lisenceStr))
+            if (!String.IsNullOrEmpty(licenseStr))
             {
                 List<string> splittedLicense = new List<string>();
-                splittedLicense.AddRange(lisenceStr.Split(','));
+                splittedLicense.AddRange(licenseStr.Split(','));
                 List<KeyValuePair<string, string>> pairsVector = new List<KeyValuePair<string, string>>();
                 foreach (string splittedLS in splittedLicense)
                 {
@@ -3110,9 +3110,9 @@ namespace Aladdin.HaspBss
             return status;
         }
 
-        private HaspBssStatus UnFinalizeOrderByOrderId(int inIOrderID)
+        private HaspBssStatus UnFinalizeOrderByOrderId(int inOrderID)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspUnFinalizeOrder(inIOrderID));
+            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspUnFinalizeOrder(inOrderID));
             return status;
         }
 
