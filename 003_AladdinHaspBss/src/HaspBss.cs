@@ -2247,7 +2247,7 @@ namespace Aladdin.HaspBss
                     List<int> productFreeMemorySegments = GetSegmentsPerProduct(fdbMemorySegments, segmentID);
                     IMemorySegment iMemorySegment = fdbMemorySegments[productFreeMemorySegments[0]];
                     
-                    List<int> iSubSegments = new List<int>();
+                    List<int> subSegmentIDs = new List<int>();
                     for (int j = 0; j < productFreeMemorySegments.Count; j++)
                     {
                         IMemorySegment iSubSegment = fdbMemorySegments[productFreeMemorySegments[j]];
@@ -2255,14 +2255,14 @@ namespace Aladdin.HaspBss
                         {
                             try
                             {
-                                iSubSegments.Add(iSubSegment.OrderMemorySegmentID);
+                                subSegmentIDs.Add(iSubSegment.OrderMemorySegmentID);
                             }
                             catch (ArgumentException)
                             {  
                             }
                         }
                     }
-                    originalSubSegmentsIDsForOrder.Add(iMemorySegment.SegmentID, iSubSegments);
+                    originalSubSegmentsIDsForOrder.Add(iMemorySegment.SegmentID, subSegmentIDs);
                 }
             }
             return status;
@@ -2270,24 +2270,24 @@ namespace Aladdin.HaspBss
 
         private static List<int> GetProductSegments(IEnumerable<IMemorySegment> memorySegments)
         {
-            List<int> productsIDs = new List<int>();
+            List<int> segmentIDs = new List<int>();
             foreach (Aladdin.VendorCenter.FactoryDB.MemorySegment currMemorySegment in memorySegments)
             {
-                if (!productsIDs.Contains(currMemorySegment.SegmentID))
+                if (!segmentIDs.Contains(currMemorySegment.SegmentID))
                 {
-                    productsIDs.Add(currMemorySegment.SegmentID);
+                    segmentIDs.Add(currMemorySegment.SegmentID);
                 }
             }
-            return productsIDs;
+            return segmentIDs;
         }
 
-        private static List<int> GetSegmentsPerProduct(IList<IMemorySegment> memorySegments, int productID)
+        private static List<int> GetSegmentsPerProduct(IList<IMemorySegment> memorySegments, int segmentID)
         {
             List<int> freeMemorySegments = new List<int>();
             for (int i = 0; i < memorySegments.Count; i++)
             {
                 IMemorySegment currMemorySegment = memorySegments[i];
-                if (currMemorySegment.SegmentID == productID)
+                if (currMemorySegment.SegmentID == segmentID)
                 {
                     freeMemorySegments.Add(i);
                 }
@@ -3146,8 +3146,8 @@ namespace Aladdin.HaspBss
 
         private HaspBssStatus ProduceOrderAndRemovePendingOrders(int inOrderID, string inC2V, out string outV2C)
         {
-            List<IPendingOrder> outPendingKeys;
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HASPProduceOrder(inOrderID, -1, inC2V, 0, false, true, out outV2C, out outPendingKeys));
+            List<IPendingOrder> pendingOrders;
+            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HASPProduceOrder(inOrderID, -1, inC2V, 0, false, true, out outV2C, out pendingOrders));
             return status;
         }
 
@@ -3327,8 +3327,8 @@ namespace Aladdin.HaspBss
             outKeyOrders = new KeyOrders();
             List<IOrder> fdbOrders;
             FormatType formatType;
-            string updRndNum;
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetKeyOrdersList(inKeyID, out formatType, out updRndNum, out fdbOrders));
+            string formatDate;
+            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetKeyOrdersList(inKeyID, out formatType, out formatDate, out fdbOrders));
             if (HaspBssStatus.HASP_BA_OK == status)
             {
                 Order[] orders = new Order[fdbOrders.Count];
@@ -3339,7 +3339,7 @@ namespace Aladdin.HaspBss
                     TranslateFdbOrder(fdbOrder, ref currOrder);
                     orders[i] = currOrder;
                 }
-                outKeyOrders = new KeyOrders(inKeyID, (KeyFormatType)formatType.KeyFormatType, updRndNum, orders);
+                outKeyOrders = new KeyOrders(inKeyID, (KeyFormatType)formatType.KeyFormatType, formatDate, orders);
             }
             return status;
         }
