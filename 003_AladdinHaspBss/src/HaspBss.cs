@@ -2190,7 +2190,7 @@ namespace Aladdin.HaspBss
         private static HaspBssStatus CheckCollisionBetweenOrderAndProductLockTypes(IProduct product, IOrder order)
         {
             HaspBssStatus status = HaspBssStatus.HASP_BA_OK;
-            if (2 == product.LockType && OrderType.HASP_HL == (OrderType)order.Type) // Order type is Order.HASP_HL.
+            if (ProductLockType.HASP_SL_ONLY == (ProductLockType)product.LockType && OrderType.HASP_HL == (OrderType)order.Type) // Order type is Order.HASP_HL.
             {
                 status = HaspBssStatus.HASP_BA_COLLISION_BETWEEN_ORDER_AND_PRODUCTS_LOCK_TYPES;
             }
