@@ -2781,7 +2781,7 @@ namespace Aladdin.HaspBss
         {
             LicenseFreeParameter firstParam = list[0];
             FreeParameter freeParam = new FreeParameter(firstParam.ProductID, firstParam.FeatureID,
-                firstParam.FeatureName, "LICENSE_PROPERTIES", (string)null, firstParam.BaseProductID, firstParam.BaseProductName, firstParam.ProductLockType);
+                firstParam.FeatureName, "LICENSE_PROPERTIES", null, firstParam.BaseProductID, firstParam.BaseProductName, firstParam.ProductLockType);
             List<KeyValuePair<string, string>> licenseTerms = new List<KeyValuePair<string, string>>();
             foreach (LicenseFreeParameter fdbFreeParam in list)
             {
