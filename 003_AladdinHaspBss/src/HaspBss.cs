@@ -129,8 +129,7 @@ namespace Aladdin.HaspBss
         [WebMethod(EnableSession = true, Description = "Retrieves an array of unprocessed orders")]
         public HaspBssStatus GetNewOrders(int inBatchID, string inReference, out Order[] outOrders)
         {
-            HaspBssStatus retVal = GetOrdersList(inBatchID, inReference, ObjectFilter.HIDE_PROVISIONAL, OrderStatusType.NEW, out outOrders);
-            return retVal;
+            return GetOrdersList(inBatchID, inReference, ObjectFilter.HIDE_PROVISIONAL, OrderStatusType.NEW, out outOrders);
         }
 
         /// <summary>
@@ -143,8 +142,7 @@ namespace Aladdin.HaspBss
         [WebMethod(EnableSession = true, Description = "Retrieves a list of all orders in the system")]
         public HaspBssStatus GetAllOrders(int inBatchID, string inReference, out Order[] outOrders)
         {
-            HaspBssStatus retVal = GetOrdersList(inBatchID, inReference, ObjectFilter.HIDE_PROVISIONAL, OrderStatusType.NONE, out outOrders); 
-            return retVal;
+            return GetOrdersList(inBatchID, inReference, ObjectFilter.HIDE_PROVISIONAL, OrderStatusType.NONE, out outOrders);
         }
 
         /// <summary>
@@ -158,8 +156,7 @@ namespace Aladdin.HaspBss
         [WebMethod(EnableSession = true, Description = "Retrieves an array of orders that are ready to be burned to a HASP HL key, or for Product Keys or a Vendor-to-Customer (V2C) file to be generated")]
         public HaspBssStatus GetProductionOrders(int inBatchID, string inReference, out Order[] outOrders)
         {
-            HaspBssStatus retVal = GetOrdersList(inBatchID, inReference, ObjectFilter.HIDE_PROVISIONAL, OrderStatusType.FINALIZE, out outOrders);
-            return retVal;
+            return GetOrdersList(inBatchID, inReference, ObjectFilter.HIDE_PROVISIONAL, OrderStatusType.FINALIZE, out outOrders);
         }
 
         /// <summary>
@@ -172,8 +169,7 @@ namespace Aladdin.HaspBss
         [WebMethod(EnableSession = true, Description = "Retrieve an array of Provisional orders")]
         public HaspBssStatus GetProvisionalOrders(int inBatchID, string inReference, out Order[] outOrders)
         {
-            HaspBssStatus retVal = GetOrdersList(inBatchID, inReference, ObjectFilter.HIDE_NORMAL, OrderStatusType.NONE, out outOrders);
-            return retVal;
+            return GetOrdersList(inBatchID, inReference, ObjectFilter.HIDE_NORMAL, OrderStatusType.NONE, out outOrders);
         }
 
         /// <summary>
@@ -255,8 +251,7 @@ namespace Aladdin.HaspBss
                     {
                         if (fdbOrder.ID == inOrderID)
                         {
-                            IOrder fdbOrderToUse = fdbOrder;
-                            status = GetOrderProducts(fdbOrderToUse, inBatchID, out fdbProducts);
+                            status = GetOrderProducts(fdbOrder, inBatchID, out fdbProducts);
                             if (HaspBssStatus.HASP_BA_OK != status)
                             {
                                 break;
@@ -1092,8 +1087,7 @@ namespace Aladdin.HaspBss
         public HaspBssStatus CheckInC2V(string inC2V)
         {
             KeyInfo outKeyInfo;
-            HaspBssStatus status = CheckInC2VGetKeyInfo(inC2V, out outKeyInfo);
-            return status;
+            return CheckInC2VGetKeyInfo(inC2V, out outKeyInfo);
         }
 
         /// <summary>
