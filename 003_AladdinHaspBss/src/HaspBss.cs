@@ -3009,33 +3009,28 @@ namespace Aladdin.HaspBss
 
         private HaspBssStatus GetVendors(out List<IVendor> outVendors)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetVendors(out outVendors));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetVendors(out outVendors));
         }
 
         private HaspBssStatus GetProductsByFilter(int inVendorID, ObjectFilter inFilter, string inRef, out List<IProduct> outProducts)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetProductsByFilter(inVendorID,
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetProductsByFilter(inVendorID,
                 inFilter, inRef, out outProducts, true));
-            return status;
         }
 
         private HaspBssStatus GetOrders(int inVendorID, ObjectFilter inFilter, string inRef, OrderStatusType inOrderStatusType, out List<IOrder> outOrders)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetOrdersByFilter(inVendorID, inFilter, inRef, inOrderStatusType, out outOrders));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetOrdersByFilter(inVendorID, inFilter, inRef, inOrderStatusType, out outOrders));
         }
 
         private HaspBssStatus GetOrderProducts(IOrder inOrder, int inVendorID, out List<IProduct> outProducts)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetOrderProducts(inOrder, inVendorID, out outProducts, true));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetOrderProducts(inOrder, inVendorID, out outProducts, true));
         }
 
         private HaspBssStatus GetOrderData(int inOrderID, out IOrder outOrder)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetOrderData(inOrderID, out outOrder));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetOrderData(inOrderID, out outOrder));
         }
 
         private HaspBssStatus GetCustomerData(int customerID, out Customer customer)
@@ -3052,103 +3047,87 @@ namespace Aladdin.HaspBss
 
         private HaspBssStatus DeleteOldProducts(ref IOrder order, List<IProduct> productsToDelete)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.DeleteOldProducts(ref order, productsToDelete));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.DeleteOldProducts(ref order, productsToDelete));
         }
 
         private HaspBssStatus AddProductToOrder(ref IProduct iProduct, int inSequence, ref IOrder iOrder)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspAddProductToOrder(ref iProduct, inSequence, ref iOrder));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspAddProductToOrder(ref iProduct, inSequence, ref iOrder));
         }
 
         private HaspBssStatus UpdateOrder(ref IOrder iOrder, int inVendorID)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspUpdateOrder(ref iOrder, inVendorID));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspUpdateOrder(ref iOrder, inVendorID));
         }
 
         private HaspBssStatus UpdateOrderFreeParams(ref IOrder iOrder)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspUpdateOrderFreeParams(ref iOrder));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspUpdateOrderFreeParams(ref iOrder));
         }
 
         private HaspBssStatus UpdateOrderFreeMemories(ref IOrder iOrder, List<IMemorySegment> segmentsToDelete, List<IMemorySegment> segmentsToAdd)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspUpdateOrderFreeMemories(ref iOrder, segmentsToDelete, segmentsToAdd));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspUpdateOrderFreeMemories(ref iOrder, segmentsToDelete, segmentsToAdd));
         }
 
         private HaspBssStatus AddFreeParameterToOrder(int inProductID, int inFeatureID, string inParameter, ref IOrder refIOrder)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspAddFreeParameterToOrder(inProductID, inFeatureID, inParameter, ref refIOrder));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspAddFreeParameterToOrder(inProductID, inFeatureID, inParameter, ref refIOrder));
         }
 
         private HaspBssStatus InsertOrder(ref IOrder iOrder, int inVendorID)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspInsertOrder(ref iOrder, inVendorID));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspInsertOrder(ref iOrder, inVendorID));
         }
 
         private HaspBssStatus FinalizeOrder(ref IOrder iOrder)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspFinalizeOrder(ref iOrder));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspFinalizeOrder(ref iOrder));
         }
 
         private HaspBssStatus GetOrderKeysNumber(int inOrderID, out int outKeysNumber)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetOrderProducedKeysNumber(inOrderID, out outKeysNumber));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetOrderProducedKeysNumber(inOrderID, out outKeysNumber));
         }
 
         private HaspBssStatus UnFinalizeOrderByOrderId(int inOrderID)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspUnFinalizeOrder(inOrderID));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspUnFinalizeOrder(inOrderID));
         }
 
         private HaspBssStatus ProduceOrder(int inOrderID, ulong inKeyIdentifier, out string outV2C)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HASPProduceOrder(inOrderID, inKeyIdentifier, false, out outV2C));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HASPProduceOrder(inOrderID, inKeyIdentifier, false, out outV2C));
         }
 
         private HaspBssStatus GenerateProvisional(int inOrderID, out string outV2C)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HASPGenerateInitialUpdate(inOrderID, out outV2C));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HASPGenerateInitialUpdate(inOrderID, out outV2C));
         }
 
         private HaspBssStatus CleanAndProduceOrder(int inOrderID, ulong inKeyIdentifier, out string outV2C)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HASPProduceOrder(inOrderID, inKeyIdentifier, true, out outV2C));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HASPProduceOrder(inOrderID, inKeyIdentifier, true, out outV2C));
         }
 
         private HaspBssStatus ProduceOrder(int inOrderID, string inC2V, out string outV2C)
         {
             string strC2V;
             int publisherData;
-            HaspBssStatus status = ExtractPublisherData(inC2V, out strC2V, out publisherData) ?
+            return ExtractPublisherData(inC2V, out strC2V, out publisherData) ?
                 ErrorTranslator.TranslateFdbError(_haspSrm.HASPProduceOrder(inOrderID, publisherData, strC2V, 0, false, out outV2C)) :
                 ErrorTranslator.TranslateFdbError(_haspSrm.HASPProduceOrder(inOrderID, inC2V, false, out outV2C));
-            return status;
         }
 
         private HaspBssStatus ProduceOrderAndRemovePendingOrders(int inOrderID, string inC2V, out string outV2C)
         {
             List<IPendingOrder> pendingOrders;
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HASPProduceOrder(inOrderID, -1, inC2V, 0, false, true, out outV2C, out pendingOrders));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HASPProduceOrder(inOrderID, -1, inC2V, 0, false, true, out outV2C, out pendingOrders));
         }
 
         private HaspBssStatus TerminateKey(string inC2V, out string outV2C)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HASPProductionTerminateKey(inC2V, out outV2C));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HASPProductionTerminateKey(inC2V, out outV2C));
         }
 
         private HaspBssStatus RemoveCustomerFromOrder(int orderID)
@@ -3158,80 +3137,67 @@ namespace Aladdin.HaspBss
 
         private HaspBssStatus ConvertV2CToExe(string inV2C, out byte[] outExe)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HASPConvertV2CToExe(inV2C, out outExe));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HASPConvertV2CToExe(inV2C, out outExe));
         }
 
         private HaspBssStatus FormatHaspKey(string inC2V, out string outV2C)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HASPCleanKeyFeatures(inC2V, out outV2C, true));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HASPCleanKeyFeatures(inC2V, out outV2C, true));
         }
 
         private HaspBssStatus GenerateProductKeysByOrderID(int inOrderID)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HASPGenerateProductKeys(inOrderID));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HASPGenerateProductKeys(inOrderID));
         }
 
         private HaspBssStatus GetProductKeys(int inOrderID, out StringBuilder outProductKeys)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HASPGetProductKeys(inOrderID, out outProductKeys));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HASPGetProductKeys(inOrderID, out outProductKeys));
         }
 
         private HaspBssStatus AddKeysToOrder(int inOrderID, List<IKey> keys)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HASPAddKeysToOrder(inOrderID, keys));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HASPAddKeysToOrder(inOrderID, keys));
         }
 
         private HaspBssStatus RemoveKeysFromOrder(int inOrderID, List<IKey> keys)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspRemoveKeyFromOrder(inOrderID, keys));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspRemoveKeyFromOrder(inOrderID, keys));
         }
 
         private HaspBssStatus GetC2VKeys(string inC2V, string vendorID, out List<IKey> outKeys)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HASPGetC2VKeys(inC2V, vendorID, out outKeys));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HASPGetC2VKeys(inC2V, vendorID, out outKeys));
         }
 
         private HaspBssStatus GetKeysListByProductKey(string inProductKey, out List<IKey> outKeys)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HASPGetProductKeyKeysList(inProductKey, out outKeys));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HASPGetProductKeyKeysList(inProductKey, out outKeys));
         }
 
         private HaspBssStatus GetKeysListByOrderID(int inOrderID, out List<IKey> outKeys)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HASPGetOrderKeysList(inOrderID, out outKeys));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HASPGetOrderKeysList(inOrderID, out outKeys));
         }
 
         private HaspBssStatus GetOrderAvailableKeys(int inOrderID, out List<KeyType> outKeyTypes)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetOrderAvailableKeys(inOrderID, out outKeyTypes));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetOrderAvailableKeys(inOrderID, out outKeyTypes));
         }
 
         private HaspBssStatus GetFingerprintByC2V(string inC2V, out List<KeyValuePair<DeviceType, long>> outFingerprint)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetFingerprintByC2V(inC2V, out outFingerprint));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetFingerprintByC2V(inC2V, out outFingerprint));
         }
 
         private HaspBssStatus GetFingerprintByKeyID(string inKeyID, out List<KeyValuePair<DeviceType, long>> outFingerprint)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetFingerprintByKeyID(inKeyID, out outFingerprint));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetFingerprintByKeyID(inKeyID, out outFingerprint));
         }
 
         private HaspBssStatus GetServerVersion(out string outServerVersion, out string outServerDBVersion)
         {
-            HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.GetServerVersion(out outServerVersion, out outServerDBVersion));
-            return status;
+            return ErrorTranslator.TranslateFdbError(_haspSrm.GetServerVersion(out outServerVersion, out outServerDBVersion));
         }
 
         private HaspBssStatus DeleteOrderByOrderID(int inOrderID)
