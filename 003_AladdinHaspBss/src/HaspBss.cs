@@ -2781,14 +2781,12 @@ namespace Aladdin.HaspBss
             {
                 licenseTerms.Add(new KeyValuePair<string, string>(fdbFreeParam.ParamType, fdbFreeParam.ParamValue));
             }
+            LicenseProperties license = new LicenseProperties();
+            foreach (KeyValuePair<string, string> term in licenseTerms)
             {
-                LicenseProperties license = new LicenseProperties();
-                foreach (KeyValuePair<string, string> term in licenseTerms)
-                {
-                    ParseLicenseProperties(license, term, licenseTerms);
-                }
-                freeParam.License = license;
+                ParseLicenseProperties(license, term, licenseTerms);
             }
+            freeParam.License = license;
             FreeParameterStatus status = (LicenseType.NONE != freeParam.License.Type) ? FreeParameterStatus.FILLED : FreeParameterStatus.EMPTY;
             freeParam.SetStatus(status);
             return freeParam;
@@ -3238,16 +3236,14 @@ namespace Aladdin.HaspBss
                         fdbKeyFeature.Scope, fdbKeyFeature.ScopeName, fdbKeyFeature.CloneProtection, fdbKeyFeature.CloneDetected);
                     keyFeatures.Add(keyFeature);
                 }
+                List<PendingOrder> pendingOrders = new List<PendingOrder>();
+                foreach (IPendingOrder fdbPo in keyInfo.PendingOrders)
                 {
-                    List<PendingOrder> pendingOrders = new List<PendingOrder>();
-                    foreach (IPendingOrder fdbPo in keyInfo.PendingOrders)
-                    {
-                        PendingOrder po = new PendingOrder(fdbPo.ID, fdbPo.Description, fdbPo.ExternalData);
-                        pendingOrders.Add(po);
-                    }
-                    outKeyInfo = new KeyInfo(keyInfo.KeyIdentifier, keyInfo.CloneDetected, keyInfo.Acknowledged,
-                    keyInfo.SecureMemoryRW, keyInfo.SecureMemoryRO, keyFeatures.ToArray(), pendingOrders.ToArray());
+                    PendingOrder po = new PendingOrder(fdbPo.ID, fdbPo.Description, fdbPo.ExternalData);
+                    pendingOrders.Add(po);
                 }
+                outKeyInfo = new KeyInfo(keyInfo.KeyIdentifier, keyInfo.CloneDetected, keyInfo.Acknowledged,
+                keyInfo.SecureMemoryRW, keyInfo.SecureMemoryRO, keyFeatures.ToArray(), pendingOrders.ToArray());
             }
             else
             {
