@@ -145,8 +145,7 @@ namespace Aladdin.HaspBss
             _subSegments = new FreeMemorySubSegment[subSegments.Count];
             for (int i = 0; i < subSegments.Count; i++)
             {
-                FreeMemorySubSegment subSegment = subSegments[i];
-                _subSegments[i] = subSegment;
+                _subSegments[i] = subSegments[i];
             }
         }
 

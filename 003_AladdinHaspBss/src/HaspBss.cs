@@ -2292,13 +2292,11 @@ namespace Aladdin.HaspBss
         private static string FormatUrl(string server, string port)
         {
             string formattedServer = server;
-            int strCmpResult = String.Compare(server, 0, "https://", 0, 4, true);
-            if (strCmpResult != 0)
+            if (String.Compare(server, 0, "https://", 0, 4, true) != 0)
             {
                 formattedServer = String.Format("{0}{1}", "https://", server);
             }
-            string url = string.Format("{0}:{1}{2}", formattedServer, port, "/HASPLogin");
-            return url;
+            return string.Format("{0}:{1}{2}", formattedServer, port, "/HASPLogin");
         }
 
         private static bool ValidateServer(string inServer)
