@@ -458,7 +458,7 @@ namespace Aladdin.HaspBss
             HaspBssStatus status = Initialize();
             if (HaspBssStatus.HASP_BA_OK == status)
             {
-                status = UnFinalizeOrderByOrderId(inOrderID);
+                status = UnFinalizeOrderByOrderID(inOrderID);
 
                 if (HaspBssStatus.HASP_BA_SERVER_PARAMETER_DOES_NOT_EXIST_IN_DB == status)
                 {
@@ -3086,7 +3086,7 @@ namespace Aladdin.HaspBss
             return ErrorTranslator.TranslateFdbError(_haspSrm.HaspGetOrderProducedKeysNumber(inOrderID, out outKeysNumber));
         }
 
-        private HaspBssStatus UnFinalizeOrderByOrderId(int inOrderID)
+        private HaspBssStatus UnFinalizeOrderByOrderID(int inOrderID)
         {
             return ErrorTranslator.TranslateFdbError(_haspSrm.HaspUnFinalizeOrder(inOrderID));
         }
@@ -3201,7 +3201,7 @@ namespace Aladdin.HaspBss
             HaspBssStatus status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspDeleteOrder(inOrderID));
             if (HaspBssStatus.HASP_BA_SERVER_ORDER_ALREADY_DISTRIBUTED_CANT_DELETE == status)
             {
-                status = UnFinalizeOrderByOrderId(inOrderID);
+                status = UnFinalizeOrderByOrderID(inOrderID);
                 if (HaspBssStatus.HASP_BA_OK == status)
                 {
                     status = ErrorTranslator.TranslateFdbError(_haspSrm.HaspDeleteOrder(inOrderID));
