@@ -1,0 +1,10 @@
+namespace Aladdin.VendorCenter.FactoryDB
+{
+	#region class Role
+
+	public class Role : DomainObject, IRole
+	{
+	}
+
+	#endregion
+}
