@@ -7,7 +7,7 @@ namespace Aladdin.VendorCenter.FactoryDB
     /// </summary>
     public class MailInfo : IMailInfo
     {
-        List<UserMailData> _ExternalRecipients = new List<UserMailData>();
+        List<UserMailData> _externalRecipients = new List<UserMailData>();
 
         List<IUser> _recipients = new List<IUser>();
         int _activationsAlert = 0;
@@ -27,16 +27,16 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// </summary>
         public List<UserMailData> ExternalRecipients
         {
-            get { return _ExternalRecipients; }
+            get { return _externalRecipients; }
             set
             {
                 if (value != null)
                 {
-                    this._ExternalRecipients = value;
+                    this._externalRecipients = value;
                 }
                 else
                 {
-                    this._ExternalRecipients = new List<UserMailData>();
+                    this._externalRecipients = new List<UserMailData>();
                 }
             }
         }
@@ -94,7 +94,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// </summary>
         internal void AddExternalRecipient(string recipientMail, string recipientName)
         {
-            _ExternalRecipients.Add(new UserMailData(recipientName, recipientMail));
+            _externalRecipients.Add(new UserMailData(recipientName, recipientMail));
         }
 
 
@@ -112,7 +112,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         internal void ClearRecipients()
         {
             _recipients.Clear();
-            _ExternalRecipients.Clear();
+            _externalRecipients.Clear();
         }   
 
     }
