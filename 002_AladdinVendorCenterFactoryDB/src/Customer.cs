@@ -123,9 +123,9 @@ namespace Aladdin.VendorCenter.FactoryDB
         {
             var returnValue = FdbReturnCode.FDB_CUSTOMER_ALLREADY_EXIST;
 
-            var addItem = this._customerItems.Contains(inCustomerItem);
+            var exists = this._customerItems.Contains(inCustomerItem);
 
-            if (!addItem)
+            if (!exists)
             {
                 this._customerItems.Add(inCustomerItem);
                 returnValue = FdbReturnCode.HASPSRMDB_OK;
@@ -141,7 +141,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// </summary>
         public void AddCustomerItemAction(ActionObject inActionObject)
         {
-            bool addTOAction = true;
+            bool addToList = true;
 
             foreach (ActionObject actionObj in this._customerItemActions)
             {
@@ -149,7 +149,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                 // item.
                 if ((actionObj.customerItem.ID == inActionObject.customerItem.ID) && (actionObj.Action == "Delete"))
                 {
-                    addTOAction = false;
+                    addToList = false;
                     // Removing while inside foreach is allowed only because the break follows
                     // right away. Going on after the removal would throw.
                     this._customerItemActions.Remove(actionObj);
@@ -157,7 +157,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                 }
             }
 
-            if (addTOAction)
+            if (addToList)
             {
                 this._customerItemActions.Add(inActionObject);
             }

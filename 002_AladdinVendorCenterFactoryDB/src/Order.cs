@@ -247,8 +247,8 @@ namespace Aladdin.VendorCenter.FactoryDB
 
 			// Contains uses OrderProduct's equality, by reference unless overridden; an already
 			// present product returns FDB_ORDER_PRODUCT_NOT_EXIST and nothing changes.
-			var objToDelete = _orderProducts.Contains(inOrderProduct);
-			if (!objToDelete)
+			var exists = _orderProducts.Contains(inOrderProduct);
+			if (!exists)
 			{
 				if (inOrderProduct.product.HasFreeParams)
 				{
