@@ -56,7 +56,7 @@ namespace Aladdin.VendorCenter.FactoryDB
             // FDB_UNSPECIFIED is both the starting result and the value used for input that cannot
             // be read. It is returned whenever no case below matches.
             FdbReturnCode serverErrorCode = FdbReturnCode.FDB_UNSPECIFIED;
-            int inavlidIntValue = (int)serverErrorCode;
+            int invalidIntValue = (int)serverErrorCode;
             int tempErrorCode;
             // Null and empty strings skip parsing and take the FDB_UNSPECIFIED value. Unless that
             // value matches a case, the result stays FDB_UNSPECIFIED. A string of only whitespace
@@ -64,7 +64,7 @@ namespace Aladdin.VendorCenter.FactoryDB
             // handles it.
             if (inServerErrorString == null || inServerErrorString == string.Empty)
             {
-                tempErrorCode = inavlidIntValue;
+                tempErrorCode = invalidIntValue;
             }
             else
             {
@@ -80,7 +80,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                 {
                     // Every parse failure is handled the same way as empty input, so the caller
                     // cannot tell bad text from a missing code except through LastErrorCode.
-                    tempErrorCode = inavlidIntValue;
+                    tempErrorCode = invalidIntValue;
                 }
             }
 

@@ -158,13 +158,13 @@ namespace Aladdin.VendorCenter.FactoryDB
         {
             get
             {
-                var feature = new List<IFeature>();
+                var features = new List<IFeature>();
                 foreach (ProductFeature current in _productFeatures)
                 {
                     if (current.Feature != null)
-                        feature.Add(current.Feature);
+                        features.Add(current.Feature);
                 }
-                return feature;
+                return features;
             }
         }
 
@@ -246,10 +246,10 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// </summary>
         public bool GetFeatureIsExcludable(int inFeatureID)
         {
-            foreach (var pFeauture in _productFeatures)
+            foreach (var productFeature in _productFeatures)
             {
-                if (pFeauture.Feature.Identifier == inFeatureID)
-                    return pFeauture.IsExcludable;
+                if (productFeature.Feature.Identifier == inFeatureID)
+                    return productFeature.IsExcludable;
             }
 
             return false;
