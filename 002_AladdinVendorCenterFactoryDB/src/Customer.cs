@@ -186,16 +186,13 @@ namespace Aladdin.VendorCenter.FactoryDB
         {            
             var returnValue = FdbReturnCode.HASPSRMDB_OK;
 
-            ActionObject actObj;
-
             // The foreach casts each ICustomerItem to CustomerItem. An item of any other
             // implementing type throws InvalidCastException.
             foreach (CustomerItem item in this._customerItems)
             {
                 if (item != null)
                 {                   
-                    actObj = new ActionObject(item, "Delete");
-                    this._customerItemActions.Add(actObj);
+                    this._customerItemActions.Add(new ActionObject(item, "Delete"));
 
                     returnValue = FdbReturnCode.HASPSRMDB_OK;                    
                 }

@@ -84,16 +84,13 @@ namespace Aladdin.VendorCenter.FactoryDB
                 }
             }
 
-            int int32ErrorCode = tempErrorCode;
-
-
             // Casting an int to an enum never fails, even when no member has that value. A number
             // with no matching case, including the unspecified value from a failed parse, leaves
             // serverErrorCode at FDB_UNSPECIFIED. A new server code therefore needs its own case
             // here, or it is reported as unspecified. C# rejects two case labels with the same
             // constant value, so every member listed below, including the _2 to _5 variants, must
             // have a distinct number.
-            switch ((FdbReturnCode)int32ErrorCode)
+            switch ((FdbReturnCode)tempErrorCode)
             {
                 //*************PRILEREN Error codes****************
                 case FdbReturnCode.HASPSRMDB_OK:

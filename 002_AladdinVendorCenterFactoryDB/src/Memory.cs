@@ -191,8 +191,7 @@ namespace Aladdin.VendorCenter.FactoryDB
             FdbReturnCode returnCode = FdbReturnCode.HASPSRMDB_OK;
             foreach (MemorySegment item in _memorySegments)
             {
-                ActionObject actionMemorySegment = new ActionObject(item, "Delete");
-                _segmentActions.Add(actionMemorySegment);
+                _segmentActions.Add(new ActionObject(item, "Delete"));
                 returnCode = FdbReturnCode.HASPSRMDB_OK;
             }
             return returnCode;

@@ -252,8 +252,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 			{
 				if (inOrderProduct.product.HasFreeParams)
 				{
-					var productFeature = inOrderProduct.product.ProductFeatures;
-					foreach (var objProdFeature in productFeature)
+					foreach (var objProdFeature in inOrderProduct.product.ProductFeatures)
 					{
 
 						// Only features with a free parameter other than NA create an entry, one

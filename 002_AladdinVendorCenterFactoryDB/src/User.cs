@@ -304,8 +304,7 @@ namespace Aladdin.VendorCenter.FactoryDB
             {
                 // Every assigned vendor gets a queued Delete, on top of whatever actions are
                 // already pending; no cancelling is applied here.
-                var actionObject = new ActionObject(vendor, "Delete");
-                _vendorActions.Add(actionObject);
+                _vendorActions.Add(new ActionObject(vendor, "Delete"));
                 retCode = FdbReturnCode.HASPSRMDB_OK;
             }
             if (retCode != FdbReturnCode.FDB_GENERAL_ERROR)
@@ -314,8 +313,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                 // implementation.
                 foreach (Role role in _roles)
                 {
-                    var actionObject = new ActionObject(role, "Delete");
-                    _roleActions.Add(actionObject);
+                    _roleActions.Add(new ActionObject(role, "Delete"));
                     retCode = FdbReturnCode.HASPSRMDB_OK;
                 }
             }
