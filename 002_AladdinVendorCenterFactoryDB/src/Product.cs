@@ -357,14 +357,14 @@ namespace Aladdin.VendorCenter.FactoryDB
         {
             // When the feature already has a queued product action (set by SetDeleteActions), the
             // new action replaces it instead of being appended beside it.
-            var flag = true;
+            var isNeeded = true;
 
             ActionObject FeatureProductAction = inActionObject.productFeature.Feature.ProductAction;
             if (FeatureProductAction != null)
             {
                 // The new action is moved to the product ID of the earlier action.
                 inActionObject.productFeature.ProductID = FeatureProductAction.productFeature.ProductID;
-                flag = false;
+                isNeeded = false;
 
                 if (inActionObject.Action == "Add")
                 {
@@ -375,7 +375,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                         inActionObject.productFeature.IsExcludable)
                     {
                         //Updade action must be done to update the license
-                        flag = true;
+                        isNeeded = true;
                         inActionObject.Action = "Update";
                     }
                 }
@@ -388,11 +388,11 @@ namespace Aladdin.VendorCenter.FactoryDB
                 {
                     //If the order of ProductFeatures action was done
                     //Then the original action must be send separately, because the PF is new.
-                    flag = true;
+                    isNeeded = true;
                 }
             }
 
-            if (flag == true)
+            if (isNeeded == true)
                 _pFeatureActions.Add(inActionObject);
         }
 
@@ -450,19 +450,19 @@ namespace Aladdin.VendorCenter.FactoryDB
         ///<param name="inActionObject">in - Actions to be perform on Server</param> 
         public void AddMemoryAction(ActionObject inActionObject)
         {
-            var flag = true;
+            var isNeeded = true;
 
             foreach (ActionObject action in _memoryActions)
             {
                 if (inActionObject.memory.Type == action.memory.Type)
                 {
-                    flag = false;
+                    isNeeded = false;
                     if ((action.memory.MemoryFileName != inActionObject.memory.MemoryFileName)
                         && (inActionObject.Action == "Add"))
                     {
                         //Ignore "Add Memory" action, because of an existing memory file.
                         //Use "Update Memory" action instead, to avoid errors in DB.
-                        flag = true;
+                        isNeeded = true;
                         inActionObject.Action = "Update";
                     }
 
@@ -474,7 +474,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                 }
             }
           
-            if (flag)
+            if (isNeeded)
                 _memoryActions.Add(inActionObject);
         }
 
