@@ -517,7 +517,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                         // added.
                         for (int j = 0; j < i && fdb.Eof() == 0; j++)
                         {
-                            ret = ExtructUserFromDS(out user, ref fdb);
+                            ret = ExtractUserFromDS(out user, ref fdb);
                             if (ret == 0)
                             {
                                 // The current user is matched by UserName, not by ID. The fresh
@@ -570,7 +570,7 @@ namespace Aladdin.VendorCenter.FactoryDB
             ret = InvokeCommand("HASPOrder","HASPOrderGetCustomersList", requestHash, out responseHash);
             if (ret == 0)
             {
-                ExtructPagingDataFromHash(responseHash, ref refPagingData);
+                ExtractPagingDataFromHash(responseHash, ref refPagingData);
 
                 PRILEREN.CCF.DataSet fdb = responseHash.GetValueDataSet("CustomersDS");
                 if (fdb != null)
@@ -590,7 +590,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
                         for (int j = 0; j < i && fdb.Eof() == 0; j++)
                         {
-                            ret = ExtructCustomerFromDS(out customer, ref fdb);
+                            ret = ExtractCustomerFromDS(out customer, ref fdb);
                             if (ret == 0)
                             {
                                 _customers.Add(customer);

@@ -493,7 +493,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     {
                         // The extraction result is not checked; the feature is added and the loop
                         // goes on, and only the last row's code is returned.
-                        retCode = ExtructFeatureFromDS(out featureObj, ref inDataSet, refIVendor.VendorID);
+                        retCode = ExtractFeatureFromDS(out featureObj, ref inDataSet, refIVendor.VendorID);
                         vendorObj.AddFeature(featureObj);
                         inDataSet.MoveNext();
                     }
@@ -526,7 +526,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     {
                         // As with features, a failed extraction does not stop the loop; only the
                         // last row's code reaches the caller.
-                        retCode = ExtructProductFromDS(out productObj, ref inDataSet, refIVendor.VendorID);
+                        retCode = ExtractProductFromDS(out productObj, ref inDataSet, refIVendor.VendorID);
                         vendorObj.AddProduct(productObj);
                         inDataSet.MoveNext();
                     }
@@ -559,7 +559,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     {
                         // A failed extraction does not stop the loop, and the object is added
                         // anyway.
-                        retCode = ExtructOrderFromDS(out orderObj, ref inDataSet);
+                        retCode = ExtractOrderFromDS(out orderObj, ref inDataSet);
                         vendorObj.AddOrder(orderObj);
                         inDataSet.MoveNext();
                     }
@@ -904,7 +904,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     retCode = FdbReturnCode.FDB_NO_PRODUCT_FEATURES;
                     for (int i = 0; i < numOfRows && inFeatureDS.Eof() == 0; i++)
                     {
-                        retCode = ExtructProductFeatureFromDS(ref inFeatureDS, inIVendor, refProduct.ID, out curProductFeature);
+                        retCode = ExtractProductFeatureFromDS(ref inFeatureDS, inIVendor, refProduct.ID, out curProductFeature);
 
                         // A failed or empty extraction stops the load; features already added stay
                         // on the product, and the failing code is returned.
@@ -979,11 +979,11 @@ namespace Aladdin.VendorCenter.FactoryDB
                     for (int i = 0; i < numOfRows && inMemorySegmentsDS.Eof() == 0; i++)
                     {
                         // This new object is replaced at once by the out parameter of
-                        // ExtructMemorySegmentFromDS.
+                        // ExtractMemorySegmentFromDS.
                         curMemorySegmentColumn = new MemorySegment();
                         // The extraction result is kept only in retCode, which the next row
                         // overwrites; the segment is attached whatever the result.
-                        retCode = ExtructMemorySegmentFromDS(out curMemorySegmentColumn, ref inMemorySegmentsDS);
+                        retCode = ExtractMemorySegmentFromDS(out curMemorySegmentColumn, ref inMemorySegmentsDS);
 
                         // Segments are attached to memories by name, not by ID; a segment whose
                         // MemoryName matches no memory is dropped, and one matching several
@@ -1166,12 +1166,12 @@ namespace Aladdin.VendorCenter.FactoryDB
         #endregion
 
         /// <summary>
-        /// Extructs the feature from data set.
+        /// Extracts the feature from data set.
         /// </summary>
         /// <param name="outFeature">The out feature.</param>
         /// <param name="inDataSet">The in data set.</param>
         /// <param name="inVendorID">The in vendor ID.</param>
-        private FdbReturnCode ExtructFeatureFromDS(out Feature outFeature, ref PRILEREN.CCF.DataSet inDataSet, int inVendorID)
+        private FdbReturnCode ExtractFeatureFromDS(out Feature outFeature, ref PRILEREN.CCF.DataSet inDataSet, int inVendorID)
         {
             FdbReturnCode retCode = FdbReturnCode.FDB_INVALID_INPUT;
             outFeature = null;

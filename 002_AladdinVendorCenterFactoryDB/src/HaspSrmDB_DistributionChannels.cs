@@ -629,7 +629,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 		#region Fingerprint
 
 		///<summary>
-		/// Extruct and returns device fingerprint for given C2V file
+		/// Extract and returns device fingerprint for given C2V file
 		///</summary>
 		///<param name="inC2V">C2V file content</param>
 		///<param name="outFingerprint">Fingerprint data</param>
@@ -685,7 +685,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
 
 		///<summary>
-		/// Extruct and returns device fingerprint for given key identifier
+		/// Extract and returns device fingerprint for given key identifier
 		///</summary>
 		///<param name="keyIdentifier">Key identifier</param>
 		///<param name="outFingerprint">Fingerprint data</param>
@@ -760,8 +760,8 @@ namespace Aladdin.VendorCenter.FactoryDB
 				if (res == FdbReturnCode.FDB_OK)
 				{
 					// A failure while parsing the key information replaces the success code.
-					// outKeyInfo then holds whatever ExtructKeyInfo set.
-					FdbReturnCode tempRes = ExtructKeyInfo(response, out outKeyInfo, false);
+					// outKeyInfo then holds whatever ExtractKeyInfo set.
+					FdbReturnCode tempRes = ExtractKeyInfo(response, out outKeyInfo, false);
 					if ((tempRes != FdbReturnCode.FDB_OK) && (res == FdbReturnCode.FDB_OK))
 					{
 						res = tempRes;
@@ -823,7 +823,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 									// The first order that fails to parse stops the loop. Its
 									// error is returned, and the orders already read stay in the
 									// list.
-									res = ExtructOrderFromDS(out order, ref ordersDS);
+									res = ExtractOrderFromDS(out order, ref ordersDS);
 									if (res != FdbReturnCode.FDB_OK)
 									{
 										break;

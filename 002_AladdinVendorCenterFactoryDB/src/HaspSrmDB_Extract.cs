@@ -15,7 +15,7 @@ namespace Aladdin.VendorCenter.FactoryDB
     {
         #region Private methods
 
-        private FdbReturnCode ExtructPendingOrders(Hash inHash, out List<IPendingOrder> outPendingOrders)
+        private FdbReturnCode ExtractPendingOrders(Hash inHash, out List<IPendingOrder> outPendingOrders)
         {
             FdbReturnCode fdbReturnCode = FdbReturnCode.FDB_INVALID_INPUT;
             uint RowCounter = 0;
@@ -61,7 +61,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <param name="Product"> Src product from DS containing the product's parameters.</param>
         /// <param name="inDataSet"> Source data set containing the product's parameters</param>
         /// <returns>Operation success/failure status</returns>
-        private FdbReturnCode ExtructProductFromDS(out Product outProduct, ref DataSet inDataSet, int inVendorID)
+        private FdbReturnCode ExtractProductFromDS(out Product outProduct, ref DataSet inDataSet, int inVendorID)
         {
             FdbReturnCode fdbRc = FdbReturnCode.FDB_INVALID_INPUT;
             int intTemp = 0;
@@ -101,7 +101,7 @@ namespace Aladdin.VendorCenter.FactoryDB
             return fdbRc;
         }
 
-        private FdbReturnCode ExtructProductFromHash(Hash hash, out Product product)
+        private FdbReturnCode ExtractProductFromHash(Hash hash, out Product product)
         {
             FdbReturnCode fdbRc = FdbReturnCode.FDB_INVALID_INPUT;
             int intTemp = 0;
@@ -145,7 +145,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <param name="Order"> Src order from DS containing the order's parameters.</param>
         /// <param name="inDataSet"> Source data set containing the order's parameters</param>
         /// <returns>Operation success/failure status</returns>
-        private FdbReturnCode ExtructOrderFromDS(out Order outOrder, ref DataSet inDataSet)
+        private FdbReturnCode ExtractOrderFromDS(out Order outOrder, ref DataSet inDataSet)
         {
             FdbReturnCode fdbRc = FdbReturnCode.FDB_INVALID_INPUT;
             int intTemp = 0;
@@ -197,7 +197,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <param name="outUser"> Vendor code object.</param>
         /// <param name="inDataSet"> Source data set containing the user's parameters</param>
         /// <returns>Operation success/failure status</returns>
-        private FdbReturnCode ExtructUserFromDS(out User outUser, ref DataSet inDataSet)
+        private FdbReturnCode ExtractUserFromDS(out User outUser, ref DataSet inDataSet)
         {
             FdbReturnCode fdbRc = FdbReturnCode.FDB_INVALID_INPUT;
             int intTemp = 0;
@@ -227,7 +227,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <param name="Customer"< The extracted customer parameters</param>
         /// <param name="inDataSet"> Source data set containing the customer's parameters</param>
         /// <returns>Operation success/failure status</returns>
-        private FdbReturnCode ExtructCustomerFromDS(out Customer outCustomer, ref DataSet inDataSet)
+        private FdbReturnCode ExtractCustomerFromDS(out Customer outCustomer, ref DataSet inDataSet)
         {
             FdbReturnCode fdbRc = FdbReturnCode.FDB_INVALID_INPUT;
             string str = string.Empty;
@@ -263,7 +263,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <param name="outKey"> The extracted key parameters.</param>
         /// <param name="inDataSet"> Source data set containing the key's parameters</param>
         /// <returns>Operation success/failure status</returns>
-        private FdbReturnCode ExtructKeyFromDS(out Key outKey, ref DataSet inDataSet)
+        private FdbReturnCode ExtractKeyFromDS(out Key outKey, ref DataSet inDataSet)
         {
             FdbReturnCode fdbRc = FdbReturnCode.FDB_INVALID_INPUT;
             outKey = null;
@@ -301,7 +301,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <param name="inRespons"> Source hash containing the vendor code parameters</param>
         /// <param name="outKey"> The extracted key parameters.</param>
         /// <returns>Operation success/failure status</returns>
-        private FdbReturnCode ExtructKeyInfo(Hash inRespons, out IKeyInfo outKeyInfo, bool isUpdateHandler)
+        private FdbReturnCode ExtractKeyInfo(Hash inRespons, out IKeyInfo outKeyInfo, bool isUpdateHandler)
         {
             FdbReturnCode fdbReturnCode = FdbReturnCode.FDB_INVALID_INPUT;
             int intTemp = 0;
@@ -403,7 +403,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     // The return code is not needed here: the hash is already known to be
                     // non-null, and the list is always created, so the loop is safe even with no
                     // pending orders.
-                    ExtructPendingOrders(inRespons, out pendingOrders);
+                    ExtractPendingOrders(inRespons, out pendingOrders);
                     foreach (IPendingOrder o in pendingOrders)
                     {
                         myKeyInfo.AddPendingOrder((PendingOrder)o);
@@ -440,7 +440,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <param name="vendorID"> </param>
         /// <param name="productFeature"> The extracted features.</param>
         /// <returns>Operation success/failure status</returns>
-        private FdbReturnCode ExtructProductFeatureFromDS(ref DataSet inDataSet, IVendor inIVendor, int inProductID, out ProductFeature outProductFeature)
+        private FdbReturnCode ExtractProductFeatureFromDS(ref DataSet inDataSet, IVendor inIVendor, int inProductID, out ProductFeature outProductFeature)
         {
             FdbReturnCode fdbReturnCode = FdbReturnCode.FDB_INVALID_INPUT;
             Vendor vendor = null;
@@ -539,7 +539,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <param name="outMemorySegment"> Src memory segment from DS containing the memory's parameters.</param>
         /// <param name="inDataSet"> Source data set containing the memory's parameters</param>
         /// <returns>Operation success/failure status</returns>
-        private FdbReturnCode ExtructMemorySegmentFromDS(out MemorySegment outMemorySegment, ref DataSet inDataSet)
+        private FdbReturnCode ExtractMemorySegmentFromDS(out MemorySegment outMemorySegment, ref DataSet inDataSet)
         {
             FdbReturnCode fdbReturnCode = FdbReturnCode.FDB_INVALID_INPUT;
             outMemorySegment = null;
@@ -575,7 +575,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <param name="refIProduct"> Ref product to be filled with the product's parameters.</param>
         /// <param name="inResponse"> Src response hash containing the product's parameters.</param>
         /// <returns>Operation success/failure status</returns>
-        private FdbReturnCode ExtructProductData(ref IProduct refIProduct, Hash inResponse, IVendor inIVendor)
+        private FdbReturnCode ExtractProductData(ref IProduct refIProduct, Hash inResponse, IVendor inIVendor)
         {
             FdbReturnCode fdbReturnCode = FdbReturnCode.FDB_INVALID_INPUT;
 
@@ -690,7 +690,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <param name="refOrder"> The output order</param>
         /// <param name="response"> The input order hash from the caller</param>
         /// <returns>Operation success/failure status</returns>
-        private FdbReturnCode ExtructOrderData(ref IOrder refIOrder, Hash inResponse, IVendor inIVendor)
+        private FdbReturnCode ExtractOrderData(ref IOrder refIOrder, Hash inResponse, IVendor inIVendor)
         {
             FdbReturnCode fdbReturnCode = FdbReturnCode.FDB_INVALID_INPUT;
             
@@ -737,7 +737,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <param name="user"> The output user</param>
         /// <param name="inResponse"> Source hash containing the user's parameters</param>
         /// <returns>Operation success/failure status</returns>
-        private FdbReturnCode ExtructUserData(ref User user, Hash response)
+        private FdbReturnCode ExtractUserData(ref User user, Hash response)
         {
             FdbReturnCode fdbReturnCode = FdbReturnCode.FDB_INVALID_INPUT;
 
@@ -777,7 +777,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <param name="refCustomer"> Output customer.</param>
         /// <param name="response"> Source hash containing the customer's parameters</param>
         /// <returns>Operation success/failure status</returns>
-        private FdbReturnCode ExtructCustomerData(ref Customer refCustomer, Hash inResponse)
+        private FdbReturnCode ExtractCustomerData(ref Customer refCustomer, Hash inResponse)
         {
             FdbReturnCode fdbReturnCode = FdbReturnCode.FDB_INVALID_INPUT;
 
@@ -843,7 +843,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     // This happens only after a successful call, so a failed call leaves the old
                     // data in place.
                     refUser.DeleteUserObjects();
-                    ExtructUserData(ref refUser, hashResponse);
+                    ExtractUserData(ref refUser, hashResponse);
                 }
             }
             return fdbReturnCode;
@@ -873,7 +873,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     // Existing customer sub-objects are cleared before the new data is added, and
                     // only when the server call succeeded.
                     refCustomer.DeleteCustomerObjects();
-                    ExtructCustomerData(ref refCustomer, hashResponse);
+                    ExtractCustomerData(ref refCustomer, hashResponse);
                 }
             }
             return fdbReturnCode;
@@ -900,7 +900,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                 if (fdbReturnCode == FdbReturnCode.HASPSRMDB_OK)
                 {
                     Customer localCustomer = new Customer();                    
-                    ExtructCustomerData(ref localCustomer, hashResponse);
+                    ExtractCustomerData(ref localCustomer, hashResponse);
                     customer = (ICustomer)localCustomer;
                 }
             }
@@ -990,12 +990,12 @@ namespace Aladdin.VendorCenter.FactoryDB
         }
 
         /// <summary>
-        /// Exract a product key from a data set.
+        /// Extract a product key from a data set.
         /// </summary>
         /// <param name="inHash"> Source hash containing the product key</param>
         /// <param name="outProductKeysString"> Outputted ProductKeysString</param>
         /// <returns>Operation success/failure status</returns>
-        private FdbReturnCode ExtructProductKeys(Hash inHash, out StringBuilder outProductKeysString)
+        private FdbReturnCode ExtractProductKeys(Hash inHash, out StringBuilder outProductKeysString)
         {
             // The result is FDB_NO_PRODUCT_KEYS unless at least one row is read, including when
             // the hash or the data set is null.

@@ -98,7 +98,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                             // The return value is overwritten on every row, so the method returns
                             // the result of the last row only; one failed row in the middle does
                             // not show if the last row succeeds.
-                            retValue = ExtructCustomerFromDS(out customer, ref customersDS);
+                            retValue = ExtractCustomerFromDS(out customer, ref customersDS);
                             if (retValue == FdbReturnCode.HASPSRMDB_OK)
                             {
                                 customers.Add(customer);
@@ -337,7 +337,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                             retValue = FdbReturnCode.FDB_NO_CUSTOMERS;
                             for (int customerCounter = 0; (customerCounter < numOfCustomers) && (customersDS.Eof() == 0); customerCounter++)
                             {
-                                retValue = ExtructCustomerFromDS(out tmpCustomer, ref customersDS);
+                                retValue = ExtractCustomerFromDS(out tmpCustomer, ref customersDS);
                                 if (retValue == FdbReturnCode.HASPSRMDB_OK)
                                 {
                                     // The vendor ID is stamped on each result from the argument,
@@ -569,7 +569,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     else if (retValue == FdbReturnCode.FDB_SERVER_UNACKNOWLEDGED_ORDERS_EXIST_AND_MUST_BE_BURNED_FIRST)
                     {
                         //get pending orders
-                        ExtructPendingOrders(outputHash, out outPendingOrders);
+                        ExtractPendingOrders(outputHash, out outPendingOrders);
                     }
                 }
             }
@@ -623,7 +623,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                 // the key details together with that code.
                 if ((retValue == FdbReturnCode.HASPSRMDB_OK) || (retValue == FdbReturnCode.FDB_SERVER_ACTION_ON_DISABLED_C2V))
                 {
-                    FdbReturnCode tempRetValue = ExtructKeyInfo(outputHash, out outKeyInfo, true);
+                    FdbReturnCode tempRetValue = ExtractKeyInfo(outputHash, out outKeyInfo, true);
                     // A parse failure replaces the result only when the server reported plain
                     // success; the disabled-C2V code is kept even if parsing fails.
                     if ((tempRetValue != FdbReturnCode.HASPSRMDB_OK) && (retValue == FdbReturnCode.HASPSRMDB_OK))
@@ -700,7 +700,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                             retValue = FdbReturnCode.FDB_NO_KEYS;
                             for (int keyCounter = 0; (keyCounter < numOfKeys) && (keysDS.Eof() == 0); keyCounter++)
                             {
-                                retValue = ExtructKeyFromDS(out currKey, ref keysDS);
+                                retValue = ExtractKeyFromDS(out currKey, ref keysDS);
                                 if (retValue == FdbReturnCode.FDB_SUCCESS)
                                 {
                                     outKeys.Add(currKey);
@@ -779,7 +779,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                             retValue = FdbReturnCode.FDB_NO_KEYS;
                             for (int keyCounter = 0; (keyCounter < numOfKeys) && (keysDS.Eof() == 0); keyCounter++)
                             {
-                                retValue = ExtructKeyFromDS(out currKey, ref keysDS);
+                                retValue = ExtractKeyFromDS(out currKey, ref keysDS);
                                 if (retValue == FdbReturnCode.FDB_SUCCESS)
                                 {
                                     outKeys.Add(currKey);
@@ -921,7 +921,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                             retValue = FdbReturnCode.FDB_NO_KEYS;
                             for (int keyCounter = 0; (keyCounter < numOfKeys) && (keysDS.Eof() == 0); keyCounter++)
                             {
-                                retValue = ExtructKeyFromDS(out currKey, ref keysDS);
+                                retValue = ExtractKeyFromDS(out currKey, ref keysDS);
                                 if (retValue == FdbReturnCode.FDB_SUCCESS)
                                 {
                                     outKeys.Add(currKey);
@@ -967,7 +967,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                             retValue = FdbReturnCode.FDB_NO_KEYS;
                             for (int keyCounter = 0; (keyCounter < numOfKeys) && (keysDS.Eof() == 0); keyCounter++)
                             {
-                                retValue = ExtructKeyFromDS(out currKey, ref keysDS);
+                                retValue = ExtractKeyFromDS(out currKey, ref keysDS);
                                 if (retValue == FdbReturnCode.FDB_SUCCESS)
                                 {
                                     outKeys.Add(currKey);
@@ -1030,7 +1030,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                 {
                     // Product keys are filled in only on success; otherwise the builder stays
                     // empty.
-                    ExtructProductKeys(outputData, out outProductKeysString);
+                    ExtractProductKeys(outputData, out outProductKeysString);
                 }
             }
 
@@ -1291,7 +1291,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     else if (retValue == FdbReturnCode.FDB_SERVER_FAILED_TO_USE_C2V_NOT_UP_TO_DATE)
                     {
                         //get pending orders
-                        ExtructPendingOrders(outputData, out outPendingOrders);
+                        ExtractPendingOrders(outputData, out outPendingOrders);
                     }
                 }
                 else

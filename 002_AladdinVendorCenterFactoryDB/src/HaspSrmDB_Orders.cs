@@ -157,7 +157,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 					{
 						// The paging totals and start row returned by the server are written back
 						// into the caller's PagingData.
-						ExtructPagingDataFromHash(response, ref refPagingData);
+						ExtractPagingDataFromHash(response, ref refPagingData);
 						DataSet ordersDS = response.GetValueDataSet("OrdersDS");
 						if (ordersDS != null)
 						{
@@ -212,7 +212,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 		/// If the reply lacks a value or it cannot be read, TotalRows falls back to 0 and StartRow
 		/// to 1. A reply without paging data therefore does not throw.
 		/// </summary>
-		private void ExtructPagingDataFromHash(Hash inResponse, ref PagingData refPagingData)
+		private void ExtractPagingDataFromHash(Hash inResponse, ref PagingData refPagingData)
 		{
 			try { refPagingData.TotalRows = (uint)inResponse.GetValueInt("RowsNumber"); }
 			catch { refPagingData.TotalRows = 0; }
@@ -274,7 +274,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 					if (rc == FdbReturnCode.HASPSRMDB_OK)
 					{
 						tempOrder.DeleteOrderObjects();
-						ExtructOrderData(ref refIOrder, response, inIVendor);
+						ExtractOrderData(ref refIOrder, response, inIVendor);
 					}
 					if (rc == FdbReturnCode.FDB_SERVER_NO_DATA_FOUND) rc = FdbReturnCode.FDB_ORDER_DOES_NOT_EXIST;
 				}
@@ -596,7 +596,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 									// rc takes the extraction result of each row, so the returned
 									// code is the one from the last row read, not the server's
 									// reply.
-									rc = ExtructProductFromDS(out templateProduct, ref productsDS, inVendorID);
+									rc = ExtractProductFromDS(out templateProduct, ref productsDS, inVendorID);
 									outProducts.Add(templateProduct);
 									productsDS.MoveNext();
 								}
@@ -641,7 +641,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 						// The user's sub-objects are rebuilt from the reply, and the user is added
 						// to the local user cache only after the server accepts it.
 						tempUser.DeleteUserObjects();
-						ExtructUserData(ref tempUser, response);
+						ExtractUserData(ref tempUser, response);
 						_users.Add(tempUser);
 					}
 				}
@@ -674,7 +674,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 					if (rc == FdbReturnCode.HASPSRMDB_OK)
 					{
 						tempUser.DeleteUserObjects();
-						ExtructUserData(ref tempUser, response);
+						ExtractUserData(ref tempUser, response);
 					}
 				}
 			}
@@ -813,7 +813,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 						// The vendor ID is set before the reply is read, so the cached customer
 						// carries the vendor it was inserted under.
 						tempCustomer.VendorID = refIVendor.VendorID;
-						ExtructCustomerData(ref tempCustomer, response);
+						ExtractCustomerData(ref tempCustomer, response);
 						_customers.Add(tempCustomer);
 					}
 				}
@@ -840,7 +840,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 					rc = InvokeCommand("HASPOrder", "HASPOrderInsertCustomer", request, out response);
 					if (rc == FdbReturnCode.HASPSRMDB_OK)
 					{
-						ExtructCustomerData(ref tempCustomer, response);
+						ExtractCustomerData(ref tempCustomer, response);
 					}
 				}
 			}
@@ -866,7 +866,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 					if (rc == FdbReturnCode.HASPSRMDB_OK)
 					{
 						tempCustomer.DeleteCustomerObjects();
-						ExtructCustomerData(ref tempCustomer, response);
+						ExtractCustomerData(ref tempCustomer, response);
 						// The status is taken from the server's reply, because the update can
 						// change it.
 						tempCustomer.Status = (CustomerStatusType)response.GetValueInt("StatusID");

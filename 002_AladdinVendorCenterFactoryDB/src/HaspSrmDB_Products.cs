@@ -426,7 +426,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                         // Product sub-objects are cleared before being refilled from the server
                         // response, so that local entries are not kept next to the stored ones.
                         actuaIProduct.DeleteProductObjects();
-                        Rescd = ExtructProductData(ref refIProduct, respHash, refIVendor);
+                        Rescd = ExtractProductData(ref refIProduct, respHash, refIVendor);
                         actualVendor.AddProduct(actuaIProduct);
 
                     }
@@ -544,7 +544,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                             // On success the product is rebuilt from the response, so local
                             // objects match what the server stored.
                             actuaIProduct.DeleteProductObjects();
-                            Rescd = ExtructProductData(ref refIProduct, respHash, refIVendor);
+                            Rescd = ExtractProductData(ref refIProduct, respHash, refIVendor);
                         }
 
                         // The server's generic uniqueness error is reported to callers as a
@@ -819,7 +819,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
                     reqHash.Add("ProductID", refIProduct.ID.ToString());
                     // This asks the server to include the product's sub-data, which
-                    // ExtructProductData then loads into the product.
+                    // ExtractProductData then loads into the product.
                     reqHash.Add("ReturnSubData", "1");
 
                     Hash respHash;
@@ -828,7 +828,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     if (Rescd == FdbReturnCode.HASPSRMDB_OK)
                     {
                         actualIProduct.DeleteProductObjects();
-                        Rescd = ExtructProductData(ref refIProduct, respHash, inIVendor);
+                        Rescd = ExtractProductData(ref refIProduct, respHash, inIVendor);
                     }
 
                     if (Rescd == FdbReturnCode.FDB_SERVER_NO_DATA_FOUND)
@@ -862,7 +862,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                 if (Rescd == FdbReturnCode.HASPSRMDB_OK)
                 {
                     Product incomingProduct = new Product();
-                    ExtructProductFromHash(respHash, out incomingProduct);
+                    ExtractProductFromHash(respHash, out incomingProduct);
                     product = incomingProduct;
                 }
             }
@@ -894,7 +894,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                 if (Rescd == FdbReturnCode.HASPSRMDB_OK)
                 {
                     Product incomingProduct;
-                    Rescd = ExtructProductFromHash(respHash, out incomingProduct);
+                    Rescd = ExtractProductFromHash(respHash, out incomingProduct);
 
                     // Only insert subdata (features, memories and channels) if prduct was sucessfully read into incomingProduct
                     if (fullData && Rescd == FdbReturnCode.HASPSRMDB_OK)
@@ -956,7 +956,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                             {
                                 // The channel list is created only when the response has at least
                                 // one channel row. Otherwise DistributionChannels is left as
-                                // ExtructProductFromHash set it.
+                                // ExtractProductFromHash set it.
                                 incomingProduct.DistributionChannels = new List<IDistributionChanel>();
                                 for (int i = 0; i < rows && dataSetChannels.Eof() == 0; i++)
                                 {
@@ -1017,7 +1017,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                 if (Rescd == FdbReturnCode.HASPSRMDB_OK)
                 {
                     Product incomingProduct = new Product();
-                    ExtructProductFromHash(respHash, out incomingProduct);
+                    ExtractProductFromHash(respHash, out incomingProduct);
                     product = incomingProduct;
                 }
             }
@@ -1147,7 +1147,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                             // The order's sub-objects are cleared and then refilled from the
                             // response, so they reflect the stored order.
                             actualOrder.DeleteOrderObjects();
-                            ExtructOrderData(ref refIOrder, respHash, refIVendor);
+                            ExtractOrderData(ref refIOrder, respHash, refIVendor);
                             actualVendor.AddOrder(actualOrder);
                         }
 
@@ -1204,7 +1204,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                         if (rescd == FdbReturnCode.HASPSRMDB_OK)
                         {
                             actualOrder.DeleteOrderObjects();
-                            ExtructOrderData(ref refIOrder, respHash, refIVendor);
+                            ExtractOrderData(ref refIOrder, respHash, refIVendor);
                         }
 
                     }
