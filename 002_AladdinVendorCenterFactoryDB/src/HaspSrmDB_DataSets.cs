@@ -317,41 +317,41 @@ namespace Aladdin.VendorCenter.FactoryDB
         }
 
         /// <summary>
-        /// Fills the OrderLisenceData data set.
+        /// Fills the OrderLicenseData data set.
         /// </summary>
         /// <param name="inOrder">The order object.</param>
         /// <param name="outDS">The preperted data set.</param>
         /// <returns>The execution result.</returns>
-        private FdbReturnCode CreateOrderLisenceDataDS(Order inOrder, out DataSet outDS)
+        private FdbReturnCode CreateOrderLicenseDataDS(Order inOrder, out DataSet outDS)
         {
             FdbReturnCode retCode = FdbReturnCode.FDB_INVALID_INPUT;
             FdbReturnCode retIProduct = FdbReturnCode.FDB_PRODUCT_DOES_NOT_EXIST;
             FdbReturnCode retIProductAction = FdbReturnCode.FDB_PRODUCT_DOES_NOT_EXIST;
-            List<ActionObject> orderLisenceDataCols = null;
+            List<ActionObject> orderLicenseDataCols = null;
             ArrayList data = new ArrayList();
             PRILEREN.CCF.Hash prilerenHash = new PRILEREN.CCF.Hash();
             outDS = null;
             if (inOrder != null)
             {
-                orderLisenceDataCols = inOrder.LicenceFreeParametersActions;
+                orderLicenseDataCols = inOrder.LicenceFreeParametersActions;
                 prilerenHash.Add("ProductID", 0u);
                 prilerenHash.Add("FeatureIdentifier", 1u);
                 prilerenHash.Add("LicenseData", 2u);
                 prilerenHash.Add("Action", 3u);
 
-                foreach (ActionObject orderLisenceDataActionObj in orderLisenceDataCols)
+                foreach (ActionObject orderLicenseDataActionObj in orderLicenseDataCols)
                 {
-                    retIProduct = inOrder.SearchIProduct(orderLisenceDataActionObj.licenseFreeParameter.ProductID);
-                    retIProductAction = inOrder.SearchIProductAction(orderLisenceDataActionObj.licenseFreeParameter.ProductID);
+                    retIProduct = inOrder.SearchIProduct(orderLicenseDataActionObj.licenseFreeParameter.ProductID);
+                    retIProductAction = inOrder.SearchIProductAction(orderLicenseDataActionObj.licenseFreeParameter.ProductID);
                     // A row is written only when its product is on the order, either as a current
                     // product or as a pending product action; rows for other products are left
                     // out, so the row count can be lower than the action count.
                     if((retIProduct == FdbReturnCode.FDB_SUCCESS) || (retIProductAction == FdbReturnCode.FDB_SUCCESS) )
                     { 
-                        data.Add(orderLisenceDataActionObj.licenseFreeParameter.ProductID.ToString());
-                        data.Add(orderLisenceDataActionObj.licenseFreeParameter.FeatureID.ToString());
-                        data.Add(orderLisenceDataActionObj.licenseFreeParameter.Parameter);
-                        data.Add(orderLisenceDataActionObj.Action);
+                        data.Add(orderLicenseDataActionObj.licenseFreeParameter.ProductID.ToString());
+                        data.Add(orderLicenseDataActionObj.licenseFreeParameter.FeatureID.ToString());
+                        data.Add(orderLicenseDataActionObj.licenseFreeParameter.Parameter);
+                        data.Add(orderLicenseDataActionObj.Action);
                     }
                 }
                 outDS = new DataSet(prilerenHash, data);
@@ -375,24 +375,24 @@ namespace Aladdin.VendorCenter.FactoryDB
             outDS = null;
             if (order != null)
             {
-                List<ActionObject> orderLisenceDataCols = order.ExcludedFeaturesActions;
+                List<ActionObject> excludedFeaturesCols = order.ExcludedFeaturesActions;
                 prilerenHash.Add("ProductID", 0u);
                 prilerenHash.Add("FeatureIdentifier", 1u);
                 prilerenHash.Add("Action", 2u);
 
-                foreach (ActionObject orderLisenceDataActionObj in orderLisenceDataCols)
+                foreach (ActionObject excludedFeatureActionObj in excludedFeaturesCols)
                 {
-                    FdbReturnCode retIProduct = order.SearchIProduct(orderLisenceDataActionObj.excludeFeature.ProductID);
-                    FdbReturnCode retIProductAction = order.SearchIProductAction(orderLisenceDataActionObj.excludeFeature.ProductID);
+                    FdbReturnCode retIProduct = order.SearchIProduct(excludedFeatureActionObj.excludeFeature.ProductID);
+                    FdbReturnCode retIProductAction = order.SearchIProductAction(excludedFeatureActionObj.excludeFeature.ProductID);
 
                     // Same filter as for license data: excluded features whose product is not on
                     // the order, current or pending, are not sent.
                     if ((retIProduct == FdbReturnCode.FDB_SUCCESS) 
                         || (retIProductAction == FdbReturnCode.FDB_SUCCESS))
                     {
-                        data.Add(orderLisenceDataActionObj.excludeFeature.ProductID.ToString());
-                        data.Add(orderLisenceDataActionObj.excludeFeature.FeatureID.ToString());
-                        data.Add(orderLisenceDataActionObj.Action);
+                        data.Add(excludedFeatureActionObj.excludeFeature.ProductID.ToString());
+                        data.Add(excludedFeatureActionObj.excludeFeature.FeatureID.ToString());
+                        data.Add(excludedFeatureActionObj.Action);
                     }
                 }
 

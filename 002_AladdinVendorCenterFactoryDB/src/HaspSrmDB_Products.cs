@@ -1133,7 +1133,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                         reqHash.Add("ProductsDS", productsDs);
 
                         DataSet licenseDs = null;
-                        CreateOrderLisenceDataDS(actualOrder, out licenseDs);
+                        CreateOrderLicenseDataDS(actualOrder, out licenseDs);
                         reqHash.Add("LicenseDataDS", licenseDs);
 
                         DataSet excludedFeaturesDs;
@@ -1192,7 +1192,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                         reqHash.Add("ProductsDS", productsDs);
 
                         DataSet licenseDs;
-                        CreateOrderLisenceDataDS(actualOrder, out licenseDs);
+                        CreateOrderLicenseDataDS(actualOrder, out licenseDs);
                         reqHash.Add("LicenseDataDS", licenseDs);
 
                         DataSet excludedFeaturesDs;
