@@ -397,10 +397,10 @@ namespace Aladdin.VendorCenter.FactoryDB
 						distributionChannel.ChannelProducts = new List<IProduct>();
 						for (int i = 0; ((i < rows) && (productsDS.Eof() == 0)); i++)
 						{
-							Product chanelProduct = new Product();
-							chanelProduct.ID = PrilerenGetValuePositiveInt("ProductID", productsDS);
-							chanelProduct.Name = PrilerenGetValueString("ProductName", productsDS);
-							distributionChannel.ChannelProducts.Add(chanelProduct);
+							Product channelProduct = new Product();
+							channelProduct.ID = PrilerenGetValuePositiveInt("ProductID", productsDS);
+							channelProduct.Name = PrilerenGetValueString("ProductName", productsDS);
+							distributionChannel.ChannelProducts.Add(channelProduct);
 							productsDS.MoveNext();
 						}
 					}

@@ -298,10 +298,10 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <summary>
         /// Extract key parameters from hash.
         /// </summary>
-        /// <param name="inRespons"> Source hash containing the vendor code parameters</param>
+        /// <param name="inResponse"> Source hash containing the vendor code parameters</param>
         /// <param name="outKey"> The extracted key parameters.</param>
         /// <returns>Operation success/failure status</returns>
-        private FdbReturnCode ExtractKeyInfo(Hash inRespons, out IKeyInfo outKeyInfo, bool isUpdateHandler)
+        private FdbReturnCode ExtractKeyInfo(Hash inResponse, out IKeyInfo outKeyInfo, bool isUpdateHandler)
         {
             FdbReturnCode fdbReturnCode = FdbReturnCode.FDB_INVALID_INPUT;
             int intTemp = 0;
@@ -313,28 +313,28 @@ namespace Aladdin.VendorCenter.FactoryDB
             // present. Otherwise outKeyInfo stays null.
             KeyInfo myKeyInfo = new KeyInfo();
 
-            if (inRespons != null)
+            if (inResponse != null)
             {
                 fdbReturnCode = FdbReturnCode.HASPSRMDB_OK;
 
-                myKeyInfo.BatchCode = PrilerenGetValueString("BatchCode", inRespons);
-                myKeyInfo.Color = PrilerenGetValueString("Color", inRespons);
-                myKeyInfo.ID = inRespons.GetValueInt("KeyID");
-                myKeyInfo.KeyIdentifier = StringToULong(PrilerenGetValueString("KeyIdentifier", inRespons));
-                myKeyInfo.KeyType = inRespons.GetValueInt("KeyType");
-                myKeyInfo.CreationDate = PrilerenGetValueString("CreationDate", inRespons);
-                myKeyInfo.ClassicMemory = PrilerenGetValueString("ClassicMemory", inRespons);
+                myKeyInfo.BatchCode = PrilerenGetValueString("BatchCode", inResponse);
+                myKeyInfo.Color = PrilerenGetValueString("Color", inResponse);
+                myKeyInfo.ID = inResponse.GetValueInt("KeyID");
+                myKeyInfo.KeyIdentifier = StringToULong(PrilerenGetValueString("KeyIdentifier", inResponse));
+                myKeyInfo.KeyType = inResponse.GetValueInt("KeyType");
+                myKeyInfo.CreationDate = PrilerenGetValueString("CreationDate", inResponse);
+                myKeyInfo.ClassicMemory = PrilerenGetValueString("ClassicMemory", inResponse);
 
-                myKeyInfo.UpdateCounter = inRespons.GetValueInt("UpdateCounter");
-                myKeyInfo.VendorCounter = inRespons.GetValueInt("VendorCounter");
-                myKeyInfo.AladdinCounter = inRespons.GetValueInt("AladdinCounter");
+                myKeyInfo.UpdateCounter = inResponse.GetValueInt("UpdateCounter");
+                myKeyInfo.VendorCounter = inResponse.GetValueInt("VendorCounter");
+                myKeyInfo.AladdinCounter = inResponse.GetValueInt("AladdinCounter");
                 
-                myKeyInfo.State = inRespons.GetValueInt("State");
+                myKeyInfo.State = inResponse.GetValueInt("State");
                 
-                intTemp = inRespons.GetValueInt("Acknowledged");
+                intTemp = inResponse.GetValueInt("Acknowledged");
                 myKeyInfo.Acknowledged = TranslateIntToBool(intTemp);
 
-                DataSet dataSetKeyFeatures = inRespons.GetValueDataSet("FeaturesDS");
+                DataSet dataSetKeyFeatures = inResponse.GetValueDataSet("FeaturesDS");
                 if (dataSetKeyFeatures != null)
                 {
                     uintRowCount = dataSetKeyFeatures.Rows();
@@ -370,31 +370,31 @@ namespace Aladdin.VendorCenter.FactoryDB
                     }
                 }
 
-                myKeyInfo.SecureMemoryRW = PrilerenGetValueString("SecureMemoryRW", inRespons);
-                myKeyInfo.SecureMemoryRO = PrilerenGetValueString("SecureMemoryRO", inRespons);
+                myKeyInfo.SecureMemoryRW = PrilerenGetValueString("SecureMemoryRW", inResponse);
+                myKeyInfo.SecureMemoryRO = PrilerenGetValueString("SecureMemoryRO", inResponse);
                 
                 // Update
                 if (isUpdateHandler)
                 {
-                    myKeyInfo.CloneDetected = TranslateIntToBool(inRespons.GetValueInt("KeyCloneDetected"));
+                    myKeyInfo.CloneDetected = TranslateIntToBool(inResponse.GetValueInt("KeyCloneDetected"));
 
-                    DataSet dataSetAcknowledegedOrders = inRespons.GetValueDataSet("AcknowledgedOrdersDS");
-                    if (dataSetAcknowledegedOrders != null)
+                    DataSet dataSetAcknowledgedOrders = inResponse.GetValueDataSet("AcknowledgedOrdersDS");
+                    if (dataSetAcknowledgedOrders != null)
                     {
-                        uintRowCount = dataSetAcknowledegedOrders.Rows();
+                        uintRowCount = dataSetAcknowledgedOrders.Rows();
                         if (uintRowCount > 0)
                         {
-                            for (int i = 0; i < uintRowCount && dataSetAcknowledegedOrders.Eof() == 0; i++)
+                            for (int i = 0; i < uintRowCount && dataSetAcknowledgedOrders.Eof() == 0; i++)
                             {
                                 currentAcknowledgedMsg = new AcknowledgedOrder();
 
-                                currentAcknowledgedMsg.ID = dataSetAcknowledegedOrders.GetValueInt("OrderID");
-                                currentAcknowledgedMsg.Name = PrilerenGetValueString("OrderName", dataSetAcknowledegedOrders);
-                                currentAcknowledgedMsg.Description = PrilerenGetValueString("OrderDescription", dataSetAcknowledegedOrders);
+                                currentAcknowledgedMsg.ID = dataSetAcknowledgedOrders.GetValueInt("OrderID");
+                                currentAcknowledgedMsg.Name = PrilerenGetValueString("OrderName", dataSetAcknowledgedOrders);
+                                currentAcknowledgedMsg.Description = PrilerenGetValueString("OrderDescription", dataSetAcknowledgedOrders);
                                 
                                 myKeyInfo.AddAcknowledgedOrder(currentAcknowledgedMsg);
 
-                                dataSetAcknowledegedOrders.MoveNext();
+                                dataSetAcknowledgedOrders.MoveNext();
                             }
                         }
                     }
@@ -403,7 +403,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     // The return code is not needed here: the hash is already known to be
                     // non-null, and the list is always created, so the loop is safe even with no
                     // pending orders.
-                    ExtractPendingOrders(inRespons, out pendingOrders);
+                    ExtractPendingOrders(inResponse, out pendingOrders);
                     foreach (IPendingOrder o in pendingOrders)
                     {
                         myKeyInfo.AddPendingOrder((PendingOrder)o);
@@ -1039,13 +1039,13 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// </summary>
         /// <param name="vendor"> Vendor object ref.</param>
         /// <returns>Operation success/failure status</returns>
-        private FdbReturnCode GetExVendorCode(Vendor inVeandor)
+        private FdbReturnCode GetExVendorCode(Vendor inVendor)
         {
             byte[] pFile = null;
             String rFileName = String.Empty;
             String tempstr = String.Empty;
 
-            FdbReturnCode fdbReturnCode = HaspGetVendorFile(inVeandor, FileTypes.FullHVC, out pFile, out rFileName);
+            FdbReturnCode fdbReturnCode = HaspGetVendorFile(inVendor, FileTypes.FullHVC, out pFile, out rFileName);
             if (fdbReturnCode == FdbReturnCode.HASPSRMDB_OK)
             {
                 // convert to string
@@ -1057,7 +1057,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                         // The string therefore has one char per file byte and can be turned back
                         // into the same bytes.
                         Encoding encoding = System.Text.Encoding.GetEncoding("iso-8859-1");
-                        inVeandor.ExVendorCode = encoding.GetString(pFile);
+                        inVendor.ExVendorCode = encoding.GetString(pFile);
                     }
                     catch
                     {

@@ -231,9 +231,9 @@ namespace Aladdin.VendorCenter.FactoryDB
                 retCode = GetIVendorById(inVendorID, out vendor);
                 if (retCode == FdbReturnCode.HASPSRMDB_OK)
                 {
-                    List<OrderStatusType> lista = new List<OrderStatusType>();
-                    lista.Add(inStatus);
-                    retCode = HaspGetOrdersByFilter(ref vendor, inFilter, inRef, lista, ref refPagingData, out outOrders);
+                    List<OrderStatusType> statusList = new List<OrderStatusType>();
+                    statusList.Add(inStatus);
+                    retCode = HaspGetOrdersByFilter(ref vendor, inFilter, inRef, statusList, ref refPagingData, out outOrders);
                 }
             }
             return retCode;
@@ -876,10 +876,10 @@ namespace Aladdin.VendorCenter.FactoryDB
                                 curMasterLicense.ProductionDate = PrilerenGetValueString("CreationDate", retDataSet);
 
 
-                                string daysPerpeutal = PrilerenGetValueString("DaysUnlimited", retDataSet);
+                                string daysPerpetual = PrilerenGetValueString("DaysUnlimited", retDataSet);
                                 // Any casing of "perpetual" sets the unlimited flag. Otherwise the
                                 // flag keeps the MasterLicense default and the day count applies.
-                                if (daysPerpeutal.ToUpper() == "PERPETUAL")
+                                if (daysPerpetual.ToUpper() == "PERPETUAL")
                                 {
                                     curMasterLicense.DaysUnlimited = true;
                                 }
@@ -887,15 +887,15 @@ namespace Aladdin.VendorCenter.FactoryDB
 
                                 //Fill report details:
                                 curMasterLicense.ReportsDays = PrilerenGetValuePositiveInt("ReportDays", retDataSet);
-                                string reportPerpeutal = PrilerenGetValueString("ReportPerpeutal", retDataSet);
-                                if (reportPerpeutal.ToUpper() == "PERPETUAL")
+                                string reportPerpetual = PrilerenGetValueString("ReportPerpeutal", retDataSet);
+                                if (reportPerpetual.ToUpper() == "PERPETUAL")
                                 {
                                     curMasterLicense.ReportsUnlimited = true;
                                 }
                                 //Fill provisional in masters:
                                 curMasterLicense.ProvisionalDays = PrilerenGetValuePositiveInt("ProvisionalDays", retDataSet);
-                                string provisionalPerpeutal = PrilerenGetValueString("ProvisionalPerpeutal", retDataSet);
-                                if (provisionalPerpeutal.ToUpper() == "PERPETUAL")
+                                string provisionalPerpetual = PrilerenGetValueString("ProvisionalPerpeutal", retDataSet);
+                                if (provisionalPerpetual.ToUpper() == "PERPETUAL")
                                 {
                                     curMasterLicense.ProvisionalUnlimited = true;
                                 }

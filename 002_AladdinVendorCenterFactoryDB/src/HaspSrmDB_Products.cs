@@ -20,21 +20,21 @@ namespace Aladdin.VendorCenter.FactoryDB
         {
             FdbReturnCode Rescd = FdbReturnCode.FDB_INVALID_INPUT;
             Vendor actualVendor = null;
-            Feature actuaIfeature = null;
+            Feature actualFeature = null;
 
             if ((refIfeature != null) && (refIVendor != null))
             {
                 actualVendor = refIVendor as Vendor;
-                actuaIfeature = refIfeature as Feature;
+                actualFeature = refIfeature as Feature;
 
-                if ((actualVendor != null) && (actuaIfeature != null))
+                if ((actualVendor != null) && (actualFeature != null))
                 {
                     Hash reqHash = new Hash();
                     Hash respHash = null;
 
                     // The vendor ID is copied onto the feature first, so that the parameters
                     // written into the request hash include it.
-                    actuaIfeature.VendorID = refIVendor.VendorID;
+                    actualFeature.VendorID = refIVendor.VendorID;
                     AddFeatureParametersToHash(refIfeature, ref reqHash);
 
                     Rescd = InvokeCommand("HASPDefine", "HASPDefineInsertFeature", reqHash, out respHash);
@@ -43,8 +43,8 @@ namespace Aladdin.VendorCenter.FactoryDB
                     {
                         // The server-assigned ID is stored before the feature is added to the
                         // vendor, so the cached feature carries its database ID.
-                        actuaIfeature.ID = respHash.GetValueInt("FeatureID");
-                        actualVendor.AddFeature(actuaIfeature);
+                        actualFeature.ID = respHash.GetValueInt("FeatureID");
+                        actualVendor.AddFeature(actualFeature);
                     }
                 }
             }
@@ -85,14 +85,14 @@ namespace Aladdin.VendorCenter.FactoryDB
             Hash respHash = null;
 
             Vendor actualVendor = null;
-            Feature actuaIfeature = null;
+            Feature actualFeature = null;
 
             if ((inIFeature != null) && (refIVendor != null))
             {
                 actualVendor = refIVendor as Vendor;
-                actuaIfeature = inIFeature as Feature;
+                actualFeature = inIFeature as Feature;
 
-                if ((actualVendor != null) && (actuaIfeature != null))
+                if ((actualVendor != null) && (actualFeature != null))
                 {
                     reqHash.Add("FeatureID", inIFeature.ID.ToString());
 
@@ -100,7 +100,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
                     if (Rescd == FdbReturnCode.HASPSRMDB_OK)
                     {
-                        actualVendor.RemoveFeature(actuaIfeature);
+                        actualVendor.RemoveFeature(actualFeature);
                     }
 
                     // The server's generic no-data result is reported as the feature not existing.
@@ -119,15 +119,15 @@ namespace Aladdin.VendorCenter.FactoryDB
         public FdbReturnCode HaspObsoleteFeature(ref IFeature refIFeature)
         {
             FdbReturnCode Rescd = FdbReturnCode.FDB_INVALID_INPUT;
-            Feature actuaIfeature = null;
+            Feature actualFeature = null;
             Hash reqHash = new Hash();
             Hash respHash = null;
 
             if (refIFeature != null)
             {
-                actuaIfeature = refIFeature as Feature;
+                actualFeature = refIFeature as Feature;
 
-                if (actuaIfeature != null)
+                if (actualFeature != null)
                 {
                     reqHash.Add("FeatureID", refIFeature.ID.ToString());
 
@@ -136,7 +136,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     {
                         // The local status changes only after the server accepts the change, so
                         // local and stored status stay in step.
-                        actuaIfeature.Status = StatusType.OBSOLETE;
+                        actualFeature.Status = StatusType.OBSOLETE;
                     }
 
                     // The server's generic no-data result is reported as the feature not existing.
@@ -155,22 +155,22 @@ namespace Aladdin.VendorCenter.FactoryDB
         public FdbReturnCode HaspUnObsoleteFeature(ref IFeature refIFeature)
         {
             FdbReturnCode Rescd = FdbReturnCode.FDB_INVALID_INPUT;
-            Feature actuaIfeature = null;
+            Feature actualFeature = null;
             Hash reqHash = new Hash();
             Hash respHash = null;
 
             if (refIFeature != null)
             {
-                actuaIfeature = refIFeature as Feature;
+                actualFeature = refIFeature as Feature;
 
-                if (actuaIfeature != null)
+                if (actualFeature != null)
                 {
                     reqHash.Add("FeatureID", refIFeature.ID.ToString());
 
                     Rescd = InvokeCommand("HASPDefine", "HASPDefineUnobsoleteFeature", reqHash, out respHash);
                     if (Rescd == FdbReturnCode.HASPSRMDB_OK)
                     {
-                        actuaIfeature.Status = StatusType.USED;
+                        actualFeature.Status = StatusType.USED;
                     }
 
                     if (Rescd == FdbReturnCode.FDB_SERVER_NO_DATA_FOUND)
@@ -378,31 +378,31 @@ namespace Aladdin.VendorCenter.FactoryDB
             if ((refIProduct != null) && (refIVendor != null))
             {
                 Vendor actualVendor = refIVendor as Vendor;
-                Product actuaIProduct = refIProduct as Product;
+                Product actualProduct = refIProduct as Product;
 
-                if ((actualVendor != null) && (actuaIProduct != null))
+                if ((actualVendor != null) && (actualProduct != null))
                 {
                     Hash reqHash = new Hash();
                     Hash respHash = null;
 
                     // The vendor ID is set before the parameters are written, so the request
                     // carries the owning vendor.
-                    actuaIProduct.VendorID = refIVendor.VendorID;
+                    actualProduct.VendorID = refIVendor.VendorID;
                     AddProductParametersToHash(refIProduct, ref reqHash);
 
 
                     DataSet featuresDs;
-                    CreateProductFeaturesDS(actuaIProduct, out featuresDs);
+                    CreateProductFeaturesDS(actualProduct, out featuresDs);
                     reqHash.Add("FeaturesDS", featuresDs);
 
                     DataSet dataSetChannels;
-                    if (CreateDistributionChannelsDs(true, actuaIProduct, out dataSetChannels))
+                    if (CreateDistributionChannelsDs(true, actualProduct, out dataSetChannels))
                     {
                         reqHash.Add("ChannelsDS", dataSetChannels);
                     }
 
                     DataSet dataSetMemories;
-                    Rescd = CreateMemoriesDS(actuaIProduct, out dataSetMemories);
+                    Rescd = CreateMemoriesDS(actualProduct, out dataSetMemories);
                     // "MemoriesDS" and "MemorySegmentsDS" are added only when the memory dataset
                     // was built successfully. Segments are also skipped when their dataset comes
                     // back null.
@@ -410,7 +410,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     {
                         reqHash.Add("MemoriesDS", dataSetMemories);
                         DataSet dataSetMemorySegments;
-                        CreateMemorySegmentsDS(actuaIProduct, out dataSetMemorySegments);
+                        CreateMemorySegmentsDS(actualProduct, out dataSetMemorySegments);
                         if (dataSetMemorySegments != null)
                         {
                             reqHash.Add("MemorySegmentsDS", dataSetMemorySegments);
@@ -425,9 +425,9 @@ namespace Aladdin.VendorCenter.FactoryDB
                     {
                         // Product sub-objects are cleared before being refilled from the server
                         // response, so that local entries are not kept next to the stored ones.
-                        actuaIProduct.DeleteProductObjects();
+                        actualProduct.DeleteProductObjects();
                         Rescd = ExtractProductData(ref refIProduct, respHash, refIVendor);
-                        actualVendor.AddProduct(actuaIProduct);
+                        actualVendor.AddProduct(actualProduct);
 
                     }
 
@@ -493,20 +493,20 @@ namespace Aladdin.VendorCenter.FactoryDB
         public FdbReturnCode HaspUpdateProduct(ref IProduct refIProduct, ref IVendor refIVendor)
         {
             FdbReturnCode Rescd = FdbReturnCode.FDB_INVALID_INPUT;
-            Product actuaIProduct;
+            Product actualProduct;
             Hash reqHash = new Hash();
 
             if ((refIProduct != null) && (refIVendor != null))
             {
-                actuaIProduct = refIProduct as Product;
-                if (actuaIProduct != null)
+                actualProduct = refIProduct as Product;
+                if (actualProduct != null)
                 {
 
                     // An update is allowed only between HaspBeginUpdateProduct and
                     // HaspEndUpdateProduct. Outside that window the result is
                     // FDB_PRODUCT_NOT_IN_EDIT_MODE.
                     Rescd = FdbReturnCode.FDB_PRODUCT_NOT_IN_EDIT_MODE;
-                    if (actuaIProduct.EditMode)
+                    if (actualProduct.EditMode)
                     {
 
                         AddProductParametersToHash(refIProduct, ref reqHash);
@@ -514,23 +514,23 @@ namespace Aladdin.VendorCenter.FactoryDB
                         reqHash.Add("ProductID", refIProduct.ID.ToString());
 
                         DataSet dataSetFeatures;
-                        CreateProductFeaturesDS(actuaIProduct, out dataSetFeatures);
+                        CreateProductFeaturesDS(actualProduct, out dataSetFeatures);
                         reqHash.Add("FeaturesDS", dataSetFeatures);
 
                         DataSet dataSetChannels;
-                        if (CreateDistributionChannelsDs(false, actuaIProduct, out dataSetChannels))
+                        if (CreateDistributionChannelsDs(false, actualProduct, out dataSetChannels))
                         {
                             reqHash.Add("ChannelsDS", dataSetChannels);
                         }
 
                         DataSet dataSetMemories;
-                        Rescd = CreateMemoriesDS(actuaIProduct, out dataSetMemories);
+                        Rescd = CreateMemoriesDS(actualProduct, out dataSetMemories);
                         if (Rescd == FdbReturnCode.HASPSRMDB_OK)
                         {
                             reqHash.Add("MemoriesDS", dataSetMemories);
 
                             DataSet dataSetMemorySegments;
-                            CreateMemorySegmentsDS(actuaIProduct, out dataSetMemorySegments);
+                            CreateMemorySegmentsDS(actualProduct, out dataSetMemorySegments);
                             if (dataSetMemorySegments != null)
                             {
                                 reqHash.Add("MemorySegmentsDS", dataSetMemorySegments);
@@ -543,7 +543,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                         {
                             // On success the product is rebuilt from the response, so local
                             // objects match what the server stored.
-                            actuaIProduct.DeleteProductObjects();
+                            actualProduct.DeleteProductObjects();
                             Rescd = ExtractProductData(ref refIProduct, respHash, refIVendor);
                         }
 
@@ -568,7 +568,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
             FdbReturnCode Rescd = FdbReturnCode.FDB_INVALID_INPUT;
             Vendor actualVendor = null;
-            Product actuaIProduct = null;
+            Product actualProduct = null;
 
             Hash reqHash = new Hash();
             Hash respHash = null;
@@ -576,9 +576,9 @@ namespace Aladdin.VendorCenter.FactoryDB
             if ((inIProduct != null) && (refIVendor != null))
             {
                 actualVendor = refIVendor as Vendor;
-                actuaIProduct = inIProduct as Product;
+                actualProduct = inIProduct as Product;
 
-                if ((actualVendor != null) && (actuaIProduct != null))
+                if ((actualVendor != null) && (actualProduct != null))
                 {
 
                     reqHash.Add("ProductID", inIProduct.ID.ToString());
@@ -587,7 +587,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
                     if (Rescd == FdbReturnCode.HASPSRMDB_OK)
                     {
-                        actualVendor.RemoveProduct(actuaIProduct);
+                        actualVendor.RemoveProduct(actualProduct);
                     }
 
                     // The server's generic no-data result is reported as the product not existing.
@@ -653,7 +653,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         {
 
             FdbReturnCode Rescd = FdbReturnCode.FDB_INVALID_INPUT;
-            Product actuaIProduct = null;
+            Product actualProduct = null;
 
             Hash reqHash = new Hash();
             Hash respHash = null;
@@ -661,9 +661,9 @@ namespace Aladdin.VendorCenter.FactoryDB
             if (refIProduct != null)
             {
 
-                actuaIProduct = refIProduct as Product;
+                actualProduct = refIProduct as Product;
 
-                if (actuaIProduct != null)
+                if (actualProduct != null)
                 {
 
                     reqHash.Add("ProductID", refIProduct.ID.ToString());
@@ -672,7 +672,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     if (Rescd == FdbReturnCode.HASPSRMDB_OK)
                     {
                         // The local status is set only on success.
-                        actuaIProduct.Status = StatusType.OBSOLETE;
+                        actualProduct.Status = StatusType.OBSOLETE;
                     }
 
                     if (Rescd == FdbReturnCode.FDB_SERVER_NO_DATA_FOUND)
@@ -692,7 +692,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         {
 
             FdbReturnCode Rescd = FdbReturnCode.FDB_INVALID_INPUT;
-            Product actuaIProduct = null;
+            Product actualProduct = null;
 
             Hash reqHash = new Hash();
             Hash respHash = null;
@@ -700,9 +700,9 @@ namespace Aladdin.VendorCenter.FactoryDB
             if (refIProduct != null)
             {
 
-                actuaIProduct = refIProduct as Product;
+                actualProduct = refIProduct as Product;
 
-                if (actuaIProduct != null)
+                if (actualProduct != null)
                 {
 
                     reqHash.Add("ProductID", refIProduct.ID.ToString());
@@ -711,7 +711,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
                     // Update the status only if the call was succesfull
                     if (Rescd == FdbReturnCode.HASPSRMDB_OK)
-                        actuaIProduct.Status = StatusType.USED;
+                        actualProduct.Status = StatusType.USED;
 
                     if (Rescd == FdbReturnCode.FDB_SERVER_NO_DATA_FOUND)
                     {
@@ -1270,7 +1270,7 @@ namespace Aladdin.VendorCenter.FactoryDB
             Vendor vendor = null;
             Order order = null;
 
-            List<Order> oredlist = new List<Order>();
+            List<Order> orderList = new List<Order>();
 
             Hash reqOrdersHash = new Hash();
             Hash respOrdersHash = null;
@@ -1294,7 +1294,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                                 // skipped and the remaining ones are still deleted.
                                 if (order.CanBeDeleted)
                                 {
-                                    oredlist.Add(order);
+                                    orderList.Add(order);
                                 }
                                 else
                                 {
@@ -1307,7 +1307,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
                     // Rescd is reassigned from the dataset build, so the outcome follows
                     // CreateDeletedOrderDS and the server call.
-                    rescd = CreateDeletedOrderDS(oredlist, out dsOrders);
+                    rescd = CreateDeletedOrderDS(orderList, out dsOrders);
 
                     if (rescd == FdbReturnCode.HASPSRMDB_OK)
                     {
@@ -1317,7 +1317,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                         if (rescd == FdbReturnCode.HASPSRMDB_OK)
                         {
                             // Remove deleted orders from the vendor's list of orders
-                            foreach (Order deletedOrder in oredlist)
+                            foreach (Order deletedOrder in orderList)
                             {
                                 // Orders are removed from the vendor's cache only after the server
                                 // confirms the delete, and only those that were actually sent.
@@ -1343,7 +1343,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         public FdbReturnCode HaspObsoleteOrder(ref IOrder refIOrder)
         {
             FdbReturnCode Rescd = FdbReturnCode.FDB_INVALID_INPUT;
-            Order actuaIOrder = null;
+            Order actualOrder = null;
 
             Hash reqHash = new Hash();
             Hash respHash = null;
@@ -1351,9 +1351,9 @@ namespace Aladdin.VendorCenter.FactoryDB
             if (refIOrder != null)
             {
 
-                actuaIOrder = refIOrder as Order;
+                actualOrder = refIOrder as Order;
 
-                if (actuaIOrder != null)
+                if (actualOrder != null)
                 {
 
                     reqHash.Add("OrderID", refIOrder.ID.ToString());
@@ -1363,7 +1363,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     {
                         // The order is marked obsolete locally only after the server accepts the
                         // change.
-                        actuaIOrder.Status = OrderStatusType.OBSOLETE;
+                        actualOrder.Status = OrderStatusType.OBSOLETE;
                     }
                     // The server's generic no-data result is reported as the order not existing.
                     if (Rescd == FdbReturnCode.FDB_SERVER_NO_DATA_FOUND)

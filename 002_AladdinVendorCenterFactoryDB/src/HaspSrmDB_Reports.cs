@@ -246,17 +246,17 @@ namespace Aladdin.VendorCenter.FactoryDB
                     var summary = receivingArguments.GetValueHash("Summery");
                     if ((object)summary != null && summary.Count() > 0)
                     {
-                        int outPutName;
+                        int outputNumber;
                         for (uint i = 0; i < summary.Count(); i++)
                         {
                             // Keys are numeric OutputName values. Non-numeric keys are skipped,
                             // and only the first value of a duplicate key is kept.
-                            if (Int32.TryParse(summary.GetKey(i), out outPutName))
+                            if (Int32.TryParse(summary.GetKey(i), out outputNumber))
                             {
-                                var outLoutName = (OutputName) outPutName;
-                                var outValue = summary.GetValueInt(outPutName.ToString());
-                                if (reportSummary.ContainsKey(outLoutName) == false)
-                                    reportSummary.Add(outLoutName, outValue);
+                                var outputName = (OutputName) outputNumber;
+                                var outValue = summary.GetValueInt(outputNumber.ToString());
+                                if (reportSummary.ContainsKey(outputName) == false)
+                                    reportSummary.Add(outputName, outValue);
                             }
                         }
                     }

@@ -37,7 +37,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 							// AssembleReportOutputs has assigned a fresh list, otherwise it would
 							// edit a list that another report or call still uses.
 							OutputName multiplicableOutputName =
-								MultiplicateAxisY(report.ChartColumns, multipliableColumns);
+								MultiplyAxisY(report.ChartColumns, multipliableColumns);
 							report.ChartType = multiplicableOutputName == OutputName.None
 												? ReportRepresentationType.Bar
 												: ReportRepresentationType.BarStacked;
@@ -56,16 +56,16 @@ namespace Aladdin.VendorCenter.FactoryDB
 			}
 		}
 
-		private static OutputName MultiplicateAxisY(IList<OutputName> chartColumns,
+		private static OutputName MultiplyAxisY(IList<OutputName> chartColumns,
 													params List<ReportOutputType>[] multipliableColumns)
 		{
 			// Both expansions are attempted, in this order. After the first one succeeds, the list
 			// no longer has exactly two columns, so the second call cannot also expand it. Key
 			// types therefore win over activities.
-			bool isKeyTypesMultiplied = MultiplicateAxisY(chartColumns,
+			bool isKeyTypesMultiplied = MultiplyAxisY(chartColumns,
 												OutputName.UsableKeyTypesDS,
 												multipliableColumns[0]);
-			bool isActivitiesMultiplied = MultiplicateAxisY(chartColumns,
+			bool isActivitiesMultiplied = MultiplyAxisY(chartColumns,
 												OutputName.ActivitiesDS,
 												multipliableColumns[1]);
 
@@ -76,7 +76,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 			return OutputName.None;
 		}
 
-		private static bool MultiplicateAxisY(IList<OutputName> chartColumns,
+		private static bool MultiplyAxisY(IList<OutputName> chartColumns,
 												OutputName multipliableOutputName,
 												IList<ReportOutputType> multipliableColumns)
 		{
@@ -624,13 +624,13 @@ namespace Aladdin.VendorCenter.FactoryDB
 							if (o == OutputName.CreationDate || o == OutputName.ActivationDate ||
 								o == OutputName.ActivityDate)
 							{
-								string reformatedDateString = ReformatCreationDate(dataValueString,
+								string reformattedDateString = ReformatCreationDate(dataValueString,
 									reportRepresentationType == ReportRepresentationType.Table);
 								// ReformatCreationDate returns an empty string on parse failure,
 								// which is used here as the signal to keep the raw value.
-								if (reformatedDateString != string.Empty)
+								if (reformattedDateString != string.Empty)
 								{
-									dataValueString = reformatedDateString;
+									dataValueString = reformattedDateString;
 								}
 							}
 							outputList.Add(dataValueString);
@@ -658,11 +658,11 @@ namespace Aladdin.VendorCenter.FactoryDB
 										o == OutputName.ActivationDate ||
 										o == OutputName.ActivityDate)
 									{
-										string reformatedDateString = ReformatCreationDate(dataValueString,
+										string reformattedDateString = ReformatCreationDate(dataValueString,
 													reportRepresentationType == ReportRepresentationType.Table);
-										if (reformatedDateString != string.Empty)
+										if (reformattedDateString != string.Empty)
 										{
-											dataValueString = reformatedDateString;
+											dataValueString = reformattedDateString;
 										}
 									}
 									output.Add(dataValueString);

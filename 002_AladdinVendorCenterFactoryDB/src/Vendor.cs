@@ -258,10 +258,10 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// </summary>
         public FdbReturnCode RemoveProductScope(int inProductScope)
         {
-            bool stopCheking = true;
+            bool keepChecking = true;
             FdbReturnCode FDRetCode = FdbReturnCode.FDB_NO_PRODUCTS;
 
-            while (stopCheking && _products.Count > 0)
+            while (keepChecking && _products.Count > 0)
             {
                 foreach (Product p in _products)
                 {
@@ -269,11 +269,11 @@ namespace Aladdin.VendorCenter.FactoryDB
                     {
                         _products.Remove(p);
                         FDRetCode = FdbReturnCode.HASPSRMDB_OK;
-                        stopCheking = true;
+                        keepChecking = true;
                         break;
                     }
                     else
-                        stopCheking = false;
+                        keepChecking = false;
                 }
             }
 
