@@ -37,7 +37,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 		/// Finalizes the order. If the server rejects it because keys do not match, the caller gets
 		/// the identifiers of those keys.
 		/// </summary>
-		public FdbReturnCode HaspFinalizeOrder(ref IOrder refIOrder, out List<int> outMismachKeysList)
+		public FdbReturnCode HaspFinalizeOrder(ref IOrder refIOrder, out List<int> outMismatchKeysList)
 		{
 			FdbReturnCode rc = FdbReturnCode.FDB_INVALID_INPUT;
 			Order tempOrder = null;
@@ -45,7 +45,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 			Hash response = null;
 			// The list is created before any check, so callers always get a non-null list, even on
 			// invalid input.
-			outMismachKeysList = new List<int>();
+			outMismatchKeysList = new List<int>();
 
 			if (refIOrder != null)
 			{
@@ -73,7 +73,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 								{
 									if (tempDataSet.Eof() == 0)
 									{
-										outMismachKeysList.Add(tempDataSet.GetValueInt("KeyIdentifier"));
+										outMismatchKeysList.Add(tempDataSet.GetValueInt("KeyIdentifier"));
 										tempDataSet.MoveNext();
 									}
 								}
@@ -91,8 +91,8 @@ namespace Aladdin.VendorCenter.FactoryDB
 		/// </summary>
 		public FdbReturnCode HaspFinalizeOrder(ref IOrder refIOrder)
 		{
-			List<int> outMismachKeysList = new List<int>();
-			FdbReturnCode rc = HaspFinalizeOrder(ref refIOrder, out outMismachKeysList);
+			List<int> outMismatchKeysList = new List<int>();
+			FdbReturnCode rc = HaspFinalizeOrder(ref refIOrder, out outMismatchKeysList);
 			return rc;
 		}
 

@@ -733,7 +733,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <summary>
         /// Implements HaspSrmDB::HaspGetProducts()
         /// </summary>
-        public FdbReturnCode HaspGetProducts(List<StatusType> statusList, ref IVendor refIVendor, bool inAloowImports)
+        public FdbReturnCode HaspGetProducts(List<StatusType> statusList, ref IVendor refIVendor, bool inAllowImports)
         {
             FdbReturnCode Rescd = FdbReturnCode.FDB_INVALID_INPUT;
             Hash reqHash = new Hash();
@@ -753,7 +753,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     }
 
                     // HideAuto is the inverse of the flag: allowing imports sends "0".
-                    if (inAloowImports)
+                    if (inAllowImports)
                     {
                         reqHash.Add("HideAuto", "0");
                     }
@@ -793,12 +793,12 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <summary>
         /// Implements HaspSrmDB::HaspGetProducts()
         /// </summary>		
-        public FdbReturnCode HaspGetProducts(StatusType filterStatus, ref IVendor refIVendor, bool inAloowImports)
+        public FdbReturnCode HaspGetProducts(StatusType filterStatus, ref IVendor refIVendor, bool inAllowImports)
         {
             List<StatusType> statusList = new List<StatusType>();
             statusList.Add(filterStatus);
 
-            return HaspGetProducts(statusList, ref refIVendor, inAloowImports);
+            return HaspGetProducts(statusList, ref refIVendor, inAllowImports);
         }
 
         /// <summary>
