@@ -1177,7 +1177,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         {
             FdbReturnCode ret = FdbReturnCode.FDB_INVALID_INPUT;
 
-            ArrayList dates = new ArrayList();
+            ArrayList data = new ArrayList();
             PRILEREN.CCF.Hash hash = new PRILEREN.CCF.Hash();
 
             outDS = null;
@@ -1192,11 +1192,11 @@ namespace Aladdin.VendorCenter.FactoryDB
                 {
                     // The order of these two Add calls must match the column indexes above.
                     // Swapping them misaligns every row.
-                    dates.Add(act.feature.ID.ToString());
-                    dates.Add(act.Action);
+                    data.Add(act.feature.ID.ToString());
+                    data.Add(act.Action);
                 }
 
-                outDS = new PRILEREN.CCF.DataSet(hash, dates);
+                outDS = new PRILEREN.CCF.DataSet(hash, data);
 
                 ret = FdbReturnCode.HASPSRMDB_OK;
             }

@@ -1114,7 +1114,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         {
             Hash hashMessage = new Hash();
             Hash hashResponse = null;
-            DataSet dataSetRoles = null;
+            DataSet dataSet = null;
             FdbReturnCode fdbReturnCode = FdbReturnCode.FDB_GENERAL_ERROR;
 
             // The request carries no parameters; all reference data comes back in one response as
@@ -1135,38 +1135,38 @@ namespace Aladdin.VendorCenter.FactoryDB
 
                 // Each reference list is loaded from its own named data set, one after another,
                 // reusing a single variable.
-                dataSetRoles = hashResponse.GetValueDataSet("RolesDS");
-                fdbReturnCode = LoadRolesFromDS(dataSetRoles);
+                dataSet = hashResponse.GetValueDataSet("RolesDS");
+                fdbReturnCode = LoadRolesFromDS(dataSet);
 
-                dataSetRoles = hashResponse.GetValueDataSet("StatusTypesDS");
-                fdbReturnCode = LoadStatusTypesFromDS(dataSetRoles);
+                dataSet = hashResponse.GetValueDataSet("StatusTypesDS");
+                fdbReturnCode = LoadStatusTypesFromDS(dataSet);
 
-                dataSetRoles = hashResponse.GetValueDataSet("LockTypesDS");
-                fdbReturnCode = LoadProductLockTypeFromDS(dataSetRoles);
+                dataSet = hashResponse.GetValueDataSet("LockTypesDS");
+                fdbReturnCode = LoadProductLockTypeFromDS(dataSet);
 
-                dataSetRoles = hashResponse.GetValueDataSet("FeatureVersionDS");
-                fdbReturnCode = LoadFeatureVersionsFromDS(dataSetRoles);
+                dataSet = hashResponse.GetValueDataSet("FeatureVersionDS");
+                fdbReturnCode = LoadFeatureVersionsFromDS(dataSet);
 
-                dataSetRoles = hashResponse.GetValueDataSet("OrderStatusesDS");
-                fdbReturnCode = LoadOrderStatusesFromDS(dataSetRoles);
+                dataSet = hashResponse.GetValueDataSet("OrderStatusesDS");
+                fdbReturnCode = LoadOrderStatusesFromDS(dataSet);
 
-                dataSetRoles = hashResponse.GetValueDataSet("OrderTypesDS");
-                fdbReturnCode = LoadOrderTypesFromDS(dataSetRoles);
+                dataSet = hashResponse.GetValueDataSet("OrderTypesDS");
+                fdbReturnCode = LoadOrderTypesFromDS(dataSet);
 
-                dataSetRoles = hashResponse.GetValueDataSet("MemoryTypesDS");
-                fdbReturnCode = LoadMemoryTypesFromDS(dataSetRoles);
+                dataSet = hashResponse.GetValueDataSet("MemoryTypesDS");
+                fdbReturnCode = LoadMemoryTypesFromDS(dataSet);
 
-                dataSetRoles = hashResponse.GetValueDataSet("ActivityTypesDS");
-                fdbReturnCode = LoadActivityTypesFromDS(dataSetRoles);
+                dataSet = hashResponse.GetValueDataSet("ActivityTypesDS");
+                fdbReturnCode = LoadActivityTypesFromDS(dataSet);
 
-                dataSetRoles = hashResponse.GetValueDataSet("KeyTypesDS");
-                fdbReturnCode = LoadKeyTypesFromDS(dataSetRoles);
+                dataSet = hashResponse.GetValueDataSet("KeyTypesDS");
+                fdbReturnCode = LoadKeyTypesFromDS(dataSet);
 
-                dataSetRoles = hashResponse.GetValueDataSet("FormatTypesDS");
-                fdbReturnCode = LoadFormatTypesFromDS(dataSetRoles);
+                dataSet = hashResponse.GetValueDataSet("FormatTypesDS");
+                fdbReturnCode = LoadFormatTypesFromDS(dataSet);
 
-                dataSetRoles = hashResponse.GetValueDataSet("DeviceTypesDS");
-                fdbReturnCode = LoadDeviceTypesFromDS(dataSetRoles);
+                dataSet = hashResponse.GetValueDataSet("DeviceTypesDS");
+                fdbReturnCode = LoadDeviceTypesFromDS(dataSet);
 
                 // Report metadata is read from the same response and has no return code to check.
                 LoadReportMetaData(hashResponse);

@@ -39,11 +39,11 @@ namespace Aladdin.VendorCenter.FactoryDB
                 // customer belongs to this vendor and the output list stays empty.
                 retValue = FdbReturnCode.HASPSRMDB_OK;
 
-                foreach (Customer Customer in _customers)
+                foreach (Customer customer in _customers)
                 {
-                    if ((Customer).VendorID == inVendorID)
+                    if (customer.VendorID == inVendorID)
                     {
-                        outCustomers.Add(Customer);
+                        outCustomers.Add(customer);
                     }
                 }
             }

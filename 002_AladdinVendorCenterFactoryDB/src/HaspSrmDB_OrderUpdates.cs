@@ -112,8 +112,8 @@ namespace Aladdin.VendorCenter.FactoryDB
                 if (retCode == FdbReturnCode.HASPSRMDB_OK)
                 {
                     hParams.Add("OrderID", refIOrder.ID.ToString());
-                    PRILEREN.CCF.DataSet dsLicenseData = null;
-                    System.Collections.ArrayList listLicenseData = new System.Collections.ArrayList();
+                    PRILEREN.CCF.DataSet dsMemorySegments = null;
+                    System.Collections.ArrayList listMemorySegments = new System.Collections.ArrayList();
                     //creating the order CCF command format
                     PRILEREN.CCF.Hash h1 = new PRILEREN.CCF.Hash();
                     // Six columns per row. The cells appended in each loop must follow exactly
@@ -129,26 +129,26 @@ namespace Aladdin.VendorCenter.FactoryDB
                     // lists when there is nothing to delete or add.
                     foreach (MemorySegment curDeleteSegment in segmentsToDelete)
                     {
-                        listLicenseData.Add(curDeleteSegment.OrderMemorySegmentID.ToString());
-                        listLicenseData.Add(curDeleteSegment.ID.ToString());
-                        listLicenseData.Add(curDeleteSegment.MemoryData);
-                        listLicenseData.Add(curDeleteSegment.MemorySize.ToString());
-                        listLicenseData.Add(curDeleteSegment.MemoryOffset.ToString());
-                        listLicenseData.Add("Delete");
+                        listMemorySegments.Add(curDeleteSegment.OrderMemorySegmentID.ToString());
+                        listMemorySegments.Add(curDeleteSegment.ID.ToString());
+                        listMemorySegments.Add(curDeleteSegment.MemoryData);
+                        listMemorySegments.Add(curDeleteSegment.MemorySize.ToString());
+                        listMemorySegments.Add(curDeleteSegment.MemoryOffset.ToString());
+                        listMemorySegments.Add("Delete");
                     }
 
                     foreach (MemorySegment currAddSegment in segmentsToAdd)
                     {
-                        listLicenseData.Add(currAddSegment.OrderMemorySegmentID.ToString());
-                        listLicenseData.Add(currAddSegment.ID.ToString());
-                        listLicenseData.Add(currAddSegment.MemoryData);
-                        listLicenseData.Add(currAddSegment.MemorySize.ToString());
-                        listLicenseData.Add(currAddSegment.MemoryOffset.ToString());
-                        listLicenseData.Add("Add");
+                        listMemorySegments.Add(currAddSegment.OrderMemorySegmentID.ToString());
+                        listMemorySegments.Add(currAddSegment.ID.ToString());
+                        listMemorySegments.Add(currAddSegment.MemoryData);
+                        listMemorySegments.Add(currAddSegment.MemorySize.ToString());
+                        listMemorySegments.Add(currAddSegment.MemoryOffset.ToString());
+                        listMemorySegments.Add("Add");
                     }
 
-                    dsLicenseData = new DataSet(h1, listLicenseData);
-                    hParams.Add("MemorySegmentsDS", dsLicenseData);
+                    dsMemorySegments = new DataSet(h1, listMemorySegments);
+                    hParams.Add("MemorySegmentsDS", dsMemorySegments);
 
 
                     retCode = this.InvokeCommand("HASPOrder", "HASPOrderUpdateOrder", hParams, out hIn);
