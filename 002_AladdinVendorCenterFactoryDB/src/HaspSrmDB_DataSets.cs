@@ -944,9 +944,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                         curMemoryColumn = new Memory();
                         curMemoryColumn.Name = PrilerenGetValueString("MemoryName", inMemoriesDS);
                         curMemoryColumn.ID = inMemoriesDS.GetValueInt("MemoryID");
-                        // The value is cast to int even though GetValueInt already returns an int
-                        // here.
-                        curMemoryColumn.MemoryFileName = (int)inMemoriesDS.GetValueInt("MemoryFileName");
+                        curMemoryColumn.MemoryFileName = inMemoriesDS.GetValueInt("MemoryFileName");
                         curMemoryColumn.Type = inMemoriesDS.GetValueInt("MemoryType");
                         // The product ID comes from the product being filled, not from the row.
                         curMemoryColumn.ProductID = refProduct.ID;

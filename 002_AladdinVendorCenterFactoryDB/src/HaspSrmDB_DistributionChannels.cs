@@ -327,8 +327,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 							}
 							distributionChannel.AssociatedProductsNumber = PrilerenGetValuePositiveInt("NumberOfProducts", channelsDS);
 							distributionChannel.AssociatedUsersNumber = PrilerenGetValuePositiveInt("NumberOfUsers", channelsDS);
-							IDistributionChanel tempDc = distributionChannel as IDistributionChanel;
-							outChannelsList.Add(tempDc);
+							outChannelsList.Add(distributionChannel);
 							channelsDS.MoveNext();
 						}
 					}
@@ -828,7 +827,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 									{
 										break;
 									}
-									outOrdersList.Add(order as IOrder);
+									outOrdersList.Add(order);
 									ordersDS.MoveNext();
 								}
 							}

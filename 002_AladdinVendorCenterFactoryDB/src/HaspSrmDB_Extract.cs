@@ -410,7 +410,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     }
                 }
 
-                outKeyInfo = (IKeyInfo)myKeyInfo;
+                outKeyInfo = myKeyInfo;
             }
 
             return fdbReturnCode;
@@ -528,7 +528,7 @@ namespace Aladdin.VendorCenter.FactoryDB
             // code is returned unchanged.
             if (fdbReturnCode == FdbReturnCode.HASPSRMDB_OK && vendor != null)
             {
-                outIVendor = (IVendor)vendor;
+                outIVendor = vendor;
             }
             return fdbReturnCode;
         }
@@ -901,7 +901,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                 {
                     Customer localCustomer = new Customer();                    
                     ExtractCustomerData(ref localCustomer, hashResponse);
-                    customer = (ICustomer)localCustomer;
+                    customer = localCustomer;
                 }
             }
             return fdbReturnCode;

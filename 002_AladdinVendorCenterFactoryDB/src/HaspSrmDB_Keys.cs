@@ -482,7 +482,7 @@ namespace Aladdin.VendorCenter.FactoryDB
             FdbReturnCode retValue = FdbReturnCode.HASPSRMDB_OK;
 
             // A null production comment means no ProductionComment field is sent.
-            retValue = HASPProduceOrder(inOrderID, inPublisherData, inC2V, inKeyIdentifier, inCleanKey, inDismissPending, (string)null, out outV2C, out outPendingOrders);
+            retValue = HASPProduceOrder(inOrderID, inPublisherData, inC2V, inKeyIdentifier, inCleanKey, inDismissPending, null, out outV2C, out outPendingOrders);
 
             return retValue;
         }

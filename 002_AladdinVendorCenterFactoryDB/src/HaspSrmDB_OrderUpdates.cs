@@ -436,8 +436,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                                 currMemorySegment.ProductMemoryData = retDataSet.GetValueString("ProductMemoryData");
 
 
-                                outFreeMemorySegments.Add(
-                                    (IMemorySegment)currMemorySegment);
+                                outFreeMemorySegments.Add(currMemorySegment);
 
                                 retDataSet.MoveNext();
                             }
@@ -900,7 +899,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                                     curMasterLicense.ProvisionalUnlimited = true;
                                 }
 
-                                inMastersList.Add((IMasterLicense)curMasterLicense);
+                                inMastersList.Add(curMasterLicense);
                             }
                             retDataSet.MoveNext();
                         }
