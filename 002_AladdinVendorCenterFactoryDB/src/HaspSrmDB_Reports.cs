@@ -244,7 +244,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                     // The server returns the summary hash under the key "Summery", so the spelling
                     // must match the server.
                     var summary = receivingArguments.GetValueHash("Summery");
-                    if ((object)summary != null && summary.Count() > 0)
+                    if (summary != null && summary.Count() > 0)
                     {
                         int outputNumber;
                         for (uint i = 0; i < summary.Count(); i++)
