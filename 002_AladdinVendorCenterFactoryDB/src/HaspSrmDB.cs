@@ -321,9 +321,7 @@ namespace Aladdin.VendorCenter.FactoryDB
             requestHash.Add("ReturnSubData", "1");
             ret = InvokeCommand("HASPAdmin","HASPAdminGetCurrentUserData", requestHash, out responseHash);
 
-            // The comparison with 0 assumes HASPSRMDB_OK has value 0. This holds throughout the
-            // class.
-            if (ret == 0)
+            if (ret == FdbReturnCode.HASPSRMDB_OK)
             {
                 // The current user is taken out of _users and re-added at the end of the block,
                 // after all fields are refreshed. This keeps one entry, because the same
@@ -431,7 +429,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
             ret = InvokeCommand("HASPAdmin","HASPAdminGetVendorsList", requestHash, out responseHash);
 
-            if (ret == 0)
+            if (ret == FdbReturnCode.HASPSRMDB_OK)
             {
                 PRILEREN.CCF.DataSet vendorsDS = responseHash.GetValueDataSet("VendorsDS");
                 if (vendorsDS != null)
@@ -493,7 +491,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
             FdbReturnCode ret = InvokeCommand("HASPAdmin", "HASPAdminGetUsersList", requestHash, out responseHash);
 
-            if (ret == 0)
+            if (ret == FdbReturnCode.HASPSRMDB_OK)
             {
                 PRILEREN.CCF.DataSet fdb = responseHash.GetValueDataSet("UsersDS");
                 if (fdb != null)
@@ -518,7 +516,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                         for (int j = 0; j < i && fdb.Eof() == 0; j++)
                         {
                             ret = ExtractUserFromDS(out user, ref fdb);
-                            if (ret == 0)
+                            if (ret == FdbReturnCode.HASPSRMDB_OK)
                             {
                                 // The current user is matched by UserName, not by ID. The fresh
                                 // row object replaces _currentUser, and GetUserData then refills
@@ -568,7 +566,7 @@ namespace Aladdin.VendorCenter.FactoryDB
             }
 
             ret = InvokeCommand("HASPOrder","HASPOrderGetCustomersList", requestHash, out responseHash);
-            if (ret == 0)
+            if (ret == FdbReturnCode.HASPSRMDB_OK)
             {
                 ExtractPagingDataFromHash(responseHash, ref refPagingData);
 
@@ -591,7 +589,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                         for (int j = 0; j < i && fdb.Eof() == 0; j++)
                         {
                             ret = ExtractCustomerFromDS(out customer, ref fdb);
-                            if (ret == 0)
+                            if (ret == FdbReturnCode.HASPSRMDB_OK)
                             {
                                 _customers.Add(customer);
                             }
@@ -612,7 +610,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
             ret = InvokeCommand("HASPAdmin","HASPAdminGetRoles", requestHash, out responseHash);
 
-            if (ret == 0)
+            if (ret == FdbReturnCode.HASPSRMDB_OK)
             {
                 PRILEREN.CCF.DataSet rolesDS = responseHash.GetValueDataSet("RolesDS");
                 ret = LoadRolesFromDS(rolesDS);
@@ -671,7 +669,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
             ret = InvokeCommand("HASPDefine","HASPDefineGetLockTypes", requestHash, out responseHash);
 
-            if (ret == 0)
+            if (ret == FdbReturnCode.HASPSRMDB_OK)
             {
                 PRILEREN.CCF.DataSet lockTypesDS = responseHash.GetValueDataSet("LockTypesDS");
                 ret = LoadProductLockTypeFromDS(lockTypesDS);
@@ -726,7 +724,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
             ret = InvokeCommand("HASPDefine","HASPDefineGetFeatureVersion", requestHash, out responseHash);
 
-            if (ret == 0)
+            if (ret == FdbReturnCode.HASPSRMDB_OK)
             {
                 PRILEREN.CCF.DataSet featureVersionDS = responseHash.GetValueDataSet("FeatureVersionDS");
                 ret = LoadFeatureVersionsFromDS(featureVersionDS);
@@ -775,7 +773,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
             ret = InvokeCommand("HASPOrder","HASPOrderGetOrderStatuses", requestHash, out responseHash);
 
-            if (ret == 0)
+            if (ret == FdbReturnCode.HASPSRMDB_OK)
             {
                 PRILEREN.CCF.DataSet orderStatusDS = responseHash.GetValueDataSet("OrderStatusesDS");
                 ret = LoadOrderStatusesFromDS(orderStatusDS);
@@ -824,7 +822,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
             ret = InvokeCommand("HASPOrder","HASPOrderGetOrderTypes", requestHash, out responseHash);
 
-            if (ret == 0)
+            if (ret == FdbReturnCode.HASPSRMDB_OK)
             {
                 PRILEREN.CCF.DataSet orderTypesDS = responseHash.GetValueDataSet("OrderTypesDS");
                 ret = LoadOrderTypesFromDS(orderTypesDS);
@@ -874,7 +872,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
             ret = InvokeCommand("HASPDefine","HASPDefineGetStatusTypes", requestHash, out responseHash);
 
-            if (ret == 0)
+            if (ret == FdbReturnCode.HASPSRMDB_OK)
             {
                 PRILEREN.CCF.DataSet statusTypesDS = responseHash.GetValueDataSet("StatusTypesDS");
                 ret = LoadStatusTypesFromDS(statusTypesDS);
@@ -923,7 +921,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
             ret = InvokeCommand("HASPDefine","HASPDefineGetMemoryTypes", requestHash, out responseHash);
 
-            if (ret == 0)
+            if (ret == FdbReturnCode.HASPSRMDB_OK)
             {
                 PRILEREN.CCF.DataSet MemoryTypesDS = responseHash.GetValueDataSet("MemoryTypesDS");
                 ret = LoadMemoryTypesFromDS(MemoryTypesDS);
@@ -973,7 +971,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
             ret = InvokeCommand("HASPRnD","HASPRnDGetActivityTypes", requestHash, out responseHash);
 
-            if (ret == 0)
+            if (ret == FdbReturnCode.HASPSRMDB_OK)
             {
                 PRILEREN.CCF.DataSet ActivityTypesDS = responseHash.GetValueDataSet("ActivityTypesDS");
                 ret = LoadActivityTypesFromDS(ActivityTypesDS);
@@ -1024,7 +1022,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
             // The null check on responseHash never fails, because InvokeCommand always assigns a
             // new hash.
-            if (ret == 0 && responseHash != null)
+            if (ret == FdbReturnCode.HASPSRMDB_OK && responseHash != null)
             {
                 PRILEREN.CCF.DataSet keyTypesDS = null;
                 keyTypesDS = responseHash.GetValueDataSet("GetKeyTypesDS");
@@ -1042,7 +1040,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
             ret = InvokeCommand("HASPOrder","HASPOrderGetFormatTypes", requestHash, out responseHash);
 
-            if (ret == 0 && responseHash != null)
+            if (ret == FdbReturnCode.HASPSRMDB_OK && responseHash != null)
             {
                 PRILEREN.CCF.DataSet formatTypesDS = null;
                 formatTypesDS = responseHash.GetValueDataSet("FormatTypesDS");
@@ -1060,7 +1058,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
             ret = InvokeCommand("HASPSupport","HASPSupportGetDeviceTypes", requestHash, out responseHash);
 
-            if (ret == 0 && responseHash != null)
+            if (ret == FdbReturnCode.HASPSRMDB_OK && responseHash != null)
             {
                 PRILEREN.CCF.DataSet deviceTypesDS = null;
                 deviceTypesDS = responseHash.GetValueDataSet("GetDeviceTypesDS");

@@ -746,10 +746,10 @@ namespace Aladdin.VendorCenter.FactoryDB
                 fdbReturnCode = FdbReturnCode.HASPSRMDB_OK;
 
                 user.AccountID = response.GetValueInt("AccountID");
-                // HasChannel equal to 1 maps to type value 1, and anything else maps to 0.
-                // ChannelID is read only for distribution-channel users; for other users
+                // HasChannel equal to 1 maps to DistributionChannel, and anything else maps to
+                // System. ChannelID is read only for distribution-channel users; for other users
                 // DistributionChannelID is left untouched.
-                user.Type = (UserType)((response.GetValueInt("HasChannel") == 1) ? 1 : 0);
+                user.Type = (response.GetValueInt("HasChannel") == 1) ? UserType.DistributionChannel : UserType.System;
                 if (user.Type == UserType.DistributionChannel)
                 {
                     user.DistributionChannelID = response.GetValueInt("ChannelID");
