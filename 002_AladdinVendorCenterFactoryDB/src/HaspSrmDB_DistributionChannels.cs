@@ -110,8 +110,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 		///<returns>Distribution channel instance</returns>
 		public IDistributionChanel HaspGetNewDistributionChannel()
 		{
-			IDistributionChanel distributionChannel = new DistributionChanel();
-			return distributionChannel;
+			return new DistributionChanel();
 		}
 
 
@@ -482,8 +481,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 			Hash request = new Hash();
 			request.Add("Switch", (dcEnabled ? "1" : "0"));
 			Hash response;
-			FdbReturnCode res = InvokeCommand("HASPAdmin", "HASPAdminSetDCAbility", request, out response);
-			return res;
+			return InvokeCommand("HASPAdmin", "HASPAdminSetDCAbility", request, out response);
 		}
 
 		#endregion

@@ -479,12 +479,8 @@ namespace Aladdin.VendorCenter.FactoryDB
         public FdbReturnCode HASPProduceOrder(int inOrderID, int inPublisherData, string inC2V, ulong inKeyIdentifier, 
             bool inCleanKey, bool inDismissPending, out string outV2C, out List<IPendingOrder> outPendingOrders)
         {
-            FdbReturnCode retValue = FdbReturnCode.HASPSRMDB_OK;
-
             // A null production comment means no ProductionComment field is sent.
-            retValue = HASPProduceOrder(inOrderID, inPublisherData, inC2V, inKeyIdentifier, inCleanKey, inDismissPending, null, out outV2C, out outPendingOrders);
-
-            return retValue;
+            return HASPProduceOrder(inOrderID, inPublisherData, inC2V, inKeyIdentifier, inCleanKey, inDismissPending, null, out outV2C, out outPendingOrders);
         }
 
 
@@ -1071,11 +1067,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
         public FdbReturnCode HASPCleanKeyFeatures(string inC2V, out string outV2C)
         {
-            FdbReturnCode retValue = FdbReturnCode.FDB_INVALID_INPUT;
-
-            retValue = HASPCleanKeyFeatures(inC2V, out outV2C, false);
-
-            return retValue;
+            return HASPCleanKeyFeatures(inC2V, out outV2C, false);
         }
 
 

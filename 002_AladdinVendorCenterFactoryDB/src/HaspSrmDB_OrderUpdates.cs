@@ -400,7 +400,6 @@ namespace Aladdin.VendorCenter.FactoryDB
         {
             FdbReturnCode retCode = FdbReturnCode.FDB_INVOKER_GENERAL_ERROR;
             outFreeMemorySegments = new List<IMemorySegment>();
-            List<Memory> buildCell = new List<Memory>();
             MemorySegment currMemorySegment = null;
             if (inOrderID > 0)
             {

@@ -92,8 +92,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 		public FdbReturnCode HaspFinalizeOrder(ref IOrder refIOrder)
 		{
 			List<int> outMismatchKeysList = new List<int>();
-			FdbReturnCode rc = HaspFinalizeOrder(ref refIOrder, out outMismatchKeysList);
-			return rc;
+			return HaspFinalizeOrder(ref refIOrder, out outMismatchKeysList);
 		}
 
 		/// <summary>
@@ -241,8 +240,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 		{
 			List<IOrder> outOrders;
 			// Provisional orders are always hidden here, and no external reference is sent.
-			FdbReturnCode rc = HaspGetOrdersByFilter(ref refIVendor, ObjectFilter.HIDE_PROVISIONAL, String.Empty, statusList, ref refPagingData, out outOrders);
-			return rc;
+			return HaspGetOrdersByFilter(ref refIVendor, ObjectFilter.HIDE_PROVISIONAL, String.Empty, statusList, ref refPagingData, out outOrders);
 		}
 
 		public FdbReturnCode HaspGetOrders(List<OrderStatusType> statusList, ref IVendor refIVendor)
@@ -552,8 +550,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
 		public FdbReturnCode HaspGetProductsByFilter(int inVendorID, ObjectFilter inFilter, out List<IProduct> outProducts, bool inAllowImports)
 		{
-			FdbReturnCode rc = HaspGetProductsByFilter(inVendorID, inFilter, String.Empty, out outProducts, inAllowImports);
-			return rc;
+			return HaspGetProductsByFilter(inVendorID, inFilter, String.Empty, out outProducts, inAllowImports);
 		}
 
 		public FdbReturnCode HaspGetProductsByFilter(int inVendorID, ObjectFilter inFilter, string inRef, out List<IProduct> outProducts, bool inAllowImports)

@@ -138,10 +138,8 @@ namespace Aladdin.VendorCenter.FactoryDB
             Args.Add("TaskID", inScheduleReportID.ToString());
 
             Hash ReturnArgs;
-            FdbReturnCode FDRetCode =
-                InvokeCommand("HASPAdmin", "HASPAdminRunScheduledTask", Args,
-                              out ReturnArgs);
-            return FDRetCode;
+            return InvokeCommand("HASPAdmin", "HASPAdminRunScheduledTask", Args,
+                                 out ReturnArgs);
         }
 
         /// <summary>

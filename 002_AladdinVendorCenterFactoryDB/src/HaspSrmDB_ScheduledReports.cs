@@ -825,8 +825,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 							{
 								report.Category = (ReportCategory)reportCategory;
 							}
-							IReport iReport = report;
-							availableReports.Add(iReport);
+							availableReports.Add(report);
 							availableReportsTypeDS.MoveNext();
 						}
 					}
@@ -844,8 +843,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 		/// <returns> New scheduled report instance.</returns>
 		public IScheduledReport HASPGetNewScheduledReport(IReport inReport, IVendor inVendor)
 		{
-			IScheduledReport scheduledReport = new ScheduledReport(inReport);
-			return scheduledReport;
+			return new ScheduledReport(inReport);
 		}
 
 		/// <summary>
@@ -1021,11 +1019,10 @@ namespace Aladdin.VendorCenter.FactoryDB
 			Hash reqScheduledParams = new Hash();
 			reqScheduledParams.Add("ScheduledReportID", inScheduledReportID.ToString());
 			Hash respScheduledParams;
-			FdbReturnCode ret = InvokeCommand("HASPAdmin",
-											"HASPAdminDeleteScheduledReport",
-											reqScheduledParams,
-											out respScheduledParams);
-			return ret;
+			return InvokeCommand("HASPAdmin",
+								"HASPAdminDeleteScheduledReport",
+								reqScheduledParams,
+								out respScheduledParams);
 		}
 
 		/// <summary>
@@ -1141,8 +1138,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 							{
 								report.Type = (ReportType) reportID;
 							}
-							IReport iReport = report;
-							ScheduledReport scheduledReport = new ScheduledReport(iReport);
+							ScheduledReport scheduledReport = new ScheduledReport(report);
 							// A missing or non-positive ID is taken as -1, the same marker that
 							// HASPUpdateScheduledReport and HASPGetScheduledReportData reject.
 							scheduledReport.ID = PrilerenGetValuePositiveInt("ScheduledReportID", scheduledReportsDS);
@@ -1152,8 +1148,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 							scheduledReport.Suspended = !(scheduledReportsDS.GetValueInt("Active") == 1);
 							scheduledReport.LastExecution = scheduledReportsDS.GetValueString("LastRun");
 							scheduledReport.TimeZoneId = scheduledReportsDS.GetValueInt("Timezone");
-							IScheduledReport iScheduledReport = scheduledReport;
-							scheduledReports.Add(iScheduledReport);
+							scheduledReports.Add(scheduledReport);
 							scheduledReportsDS.MoveNext();
 						}
 					}

@@ -372,15 +372,13 @@ namespace Aladdin.VendorCenter.FactoryDB
 
         public IFeature HaspGetNewFeature()
         {
-            IFeature feature = new Feature();
-            return feature;
+            return new Feature();
         }
 
 
         public IKey HaspGetNewKey()
         {
-            IKey key = new Key();
-            return key;
+            return new Key();
         }
 
 
@@ -406,44 +404,37 @@ namespace Aladdin.VendorCenter.FactoryDB
 
         public IMemory HaspGetNewMemory()
         {
-            IMemory mem = new Memory();
-            return mem;
+            return new Memory();
         }
 
         public IMemory HaspGetNewMemory(int inID)
         {
-            IMemory mem = new Memory(inID);
-            return mem;
+            return new Memory(inID);
         }
 
         public IMemorySegment HaspGetNewMemorySegment()
         {
-            IMemorySegment memSeq = new MemorySegment();
-            return memSeq;
+            return new MemorySegment();
         }
 
         public IMemorySegment HaspGetNewMemorySegment(int inID)
         {
-            IMemorySegment memSeq = new MemorySegment(inID);
-            return memSeq;
+            return new MemorySegment(inID);
         }
 
 
         public IOrder HaspGetNewOrder()
         {
-            IOrder order = new Order();
-            return order;
+            return new Order();
         }
         public IUser HaspGetNewUser()
         {
-            IUser user = new User();
-            return user;
+            return new User();
         }
 
         public ICustomer HaspGetNewCustomer()
         {
-            ICustomer cust = new Customer();
-            return cust;
+            return new Customer();
         }
 
         public ICustomer HaspGetNewCustomer(int inId)
@@ -455,8 +446,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 
         public ICustomerItem HaspGetNewCustomerItem()
         {
-            ICustomerItem custItem = new CustomerItem();
-            return custItem;
+            return new CustomerItem();
         }
 
         #endregion DomainObjects
@@ -487,44 +477,37 @@ namespace Aladdin.VendorCenter.FactoryDB
         
         public FdbReturnCode HaspGetMemoryTypeDisplayNameById(int inId, out string outName)
         {
-            FdbReturnCode rc = GetDisplayNameByID(inId, _memoryTypes, out outName);
-            return rc;
+            return GetDisplayNameByID(inId, _memoryTypes, out outName);
         }
 
         public FdbReturnCode HaspGetStatusTypeDisplayNameById(int inId, out string outName)
         {
-            FdbReturnCode rc = GetDisplayNameByID(inId, _statusTypes, out outName);
-            return rc;
+            return GetDisplayNameByID(inId, _statusTypes, out outName);
         }
 
         public FdbReturnCode HaspGetFeatureVersionDisplayNameById(int inId, out string outName)
         {
-            FdbReturnCode rc = GetDisplayNameByID(inId, _featureVersions, out outName);
-            return rc;
+            return GetDisplayNameByID(inId, _featureVersions, out outName);
         }
 
         public FdbReturnCode HaspGetProductLockTypeDisplayNameById(int inId, out string outName)
         {
-            FdbReturnCode rc = GetDisplayNameByID(inId, _lockTypes, out outName);
-            return rc;
+            return GetDisplayNameByID(inId, _lockTypes, out outName);
         }
 
         public FdbReturnCode HaspGetOrderStatusDisplayNameById(int inId, out string outName)
         {
-            FdbReturnCode rc = GetDisplayNameByID(inId, _orderStatuses, out outName);
-            return rc;
+            return GetDisplayNameByID(inId, _orderStatuses, out outName);
         }
 
         public FdbReturnCode HaspGetOrderTypeDisplayNameById(int inId, out string outName)
         {
-            FdbReturnCode rc = GetDisplayNameByID(inId, _orderTypes, out outName);
-            return rc;
+            return GetDisplayNameByID(inId, _orderTypes, out outName);
         }
 
         public FdbReturnCode HaspGetActivityTypeDisplayNameById(int inId, out string outName)
         {
-            FdbReturnCode rc = GetDisplayNameByID(inId, _activityTypes, out outName);
-            return rc;
+            return GetDisplayNameByID(inId, _activityTypes, out outName);
         }
 
 
