@@ -11,7 +11,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 	public partial class HaspSrmDB
 	{
 
-		#region Reports12
+		#region Report metadata
 		private void SaveOutputParameters(Dictionary<ReportType, SortedDictionary<int, OutputName>> outputs,
 											ReportRepresentationType reportRepresentationType,
 											params List<ReportOutputType>[] multipliableColumns)
@@ -382,7 +382,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 			}
 			return null;
 		}
-		#endregion Reports12
+		#endregion Report metadata
 
 		#region Reports
 		private void CreateScheduledReportParametersDS(
