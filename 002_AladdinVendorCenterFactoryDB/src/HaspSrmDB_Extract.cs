@@ -224,7 +224,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <summary>
         /// Extract customer info from data set.
         /// </summary>
-        /// <param name="Customer"< The extracted customer parameters</param>
+        /// <param name="Customer"> The extracted customer parameters</param>
         /// <param name="inDataSet"> Source data set containing the customer's parameters</param>
         /// <returns>Operation success/failure status</returns>
         private FdbReturnCode ExtractCustomerFromDS(out Customer outCustomer, ref DataSet inDataSet)
@@ -436,7 +436,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         /// <summary>
         /// Extract product feature information from a dataset.
         /// </summary>
-        /// <param name="dataSet"><5ource dataset</param>
+        /// <param name="dataSet">Source dataset</param>
         /// <param name="vendorID"> </param>
         /// <param name="productFeature"> The extracted features.</param>
         /// <returns>Operation success/failure status</returns>
@@ -1019,8 +1019,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                             tmpString = PrilerenGetValueString("ProductKey", pProductKeysDS);
 
                             // Every key, the last one included, is followed by CRLF. For keys "A"
-                            // and "B" the output is "A\r\nB\r\nB"-free, that is "A\r\nB\r\n", 6
-                            // characters.
+                            // and "B" the output is "A\r\nB\r\n", 6 characters.
                             outProductKeysString.Append(tmpString);
                             outProductKeysString.Append("\r\n");
 
