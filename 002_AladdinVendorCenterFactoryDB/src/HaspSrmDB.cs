@@ -493,15 +493,15 @@ namespace Aladdin.VendorCenter.FactoryDB
 
             if (ret == FdbReturnCode.HASPSRMDB_OK)
             {
-                PRILEREN.CCF.DataSet fdb = responseHash.GetValueDataSet("UsersDS");
-                if (fdb != null)
+                PRILEREN.CCF.DataSet usersDS = responseHash.GetValueDataSet("UsersDS");
+                if (usersDS != null)
                 {
                     // The list is cleared before the row count is checked. An empty but present
                     // UsersDS therefore leaves _users empty and still returns OK. A missing
                     // UsersDS keeps the old list.
                     _users.Clear();
 
-                    uint i = fdb.Rows();
+                    uint i = usersDS.Rows();
 
                     if (i > 0)
                     {
@@ -513,9 +513,9 @@ namespace Aladdin.VendorCenter.FactoryDB
                         // overwritten on each row, so the result reflects the last row read. If
                         // every row fails, the call reports an error even though earlier rows were
                         // added.
-                        for (int j = 0; j < i && fdb.Eof() == 0; j++)
+                        for (int j = 0; j < i && usersDS.Eof() == 0; j++)
                         {
-                            ret = ExtractUserFromDS(out user, ref fdb);
+                            ret = ExtractUserFromDS(out user, ref usersDS);
                             if (ret == FdbReturnCode.HASPSRMDB_OK)
                             {
                                 // The current user is matched by UserName, not by ID. The fresh
@@ -531,7 +531,7 @@ namespace Aladdin.VendorCenter.FactoryDB
                                 _users.Add(user);
                             }
 
-                            fdb.MoveNext();
+                            usersDS.MoveNext();
                         }
                     }
                 }
@@ -570,14 +570,14 @@ namespace Aladdin.VendorCenter.FactoryDB
             {
                 ExtractPagingDataFromHash(responseHash, ref refPagingData);
 
-                PRILEREN.CCF.DataSet fdb = responseHash.GetValueDataSet("CustomersDS");
-                if (fdb != null)
+                PRILEREN.CCF.DataSet customersDS = responseHash.GetValueDataSet("CustomersDS");
+                if (customersDS != null)
                 {
                     // The list is cleared when the dataset is present, even if it is empty. The
                     // second clear inside the block has no further effect.
                     _customers.Clear();
 
-                    i = fdb.Rows();
+                    i = customersDS.Rows();
                     if (i > 0)
                     {
                         _customers.Clear();
@@ -586,14 +586,14 @@ namespace Aladdin.VendorCenter.FactoryDB
                         // loop never runs.
                         ret = FdbReturnCode.FDB_NO_CUSTOMERS;
 
-                        for (int j = 0; j < i && fdb.Eof() == 0; j++)
+                        for (int j = 0; j < i && customersDS.Eof() == 0; j++)
                         {
-                            ret = ExtractCustomerFromDS(out customer, ref fdb);
+                            ret = ExtractCustomerFromDS(out customer, ref customersDS);
                             if (ret == FdbReturnCode.HASPSRMDB_OK)
                             {
                                 _customers.Add(customer);
                             }
-                            fdb.MoveNext();
+                            customersDS.MoveNext();
                         }
                     }
                 }
@@ -933,7 +933,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         private FdbReturnCode LoadMemoryTypesFromDS(PRILEREN.CCF.DataSet MemoryTypesDS)
         {
             FdbReturnCode ret = FdbReturnCode.HASPSRMDB_OK;
-            DomainObject memory = null;
+            DomainObject memoryType = null;
 
             if (MemoryTypesDS != null)
             {
@@ -942,14 +942,14 @@ namespace Aladdin.VendorCenter.FactoryDB
                 {
                     for (int i = 0; i < rows && MemoryTypesDS.Eof() == 0; i++)
                     {
-                        memory = new DomainObject();
+                        memoryType = new DomainObject();
                         // Memory types have no Name column, so Name stays at its DomainObject
                         // default.
-                        memory.ID = MemoryTypesDS.GetValueInt("PMemoryTypeID");
-                        memory.Description = PrilerenGetValueString("Description", MemoryTypesDS);
-                        memory.DisplayName = PrilerenGetValueString("DisplayName", MemoryTypesDS);
+                        memoryType.ID = MemoryTypesDS.GetValueInt("PMemoryTypeID");
+                        memoryType.Description = PrilerenGetValueString("Description", MemoryTypesDS);
+                        memoryType.DisplayName = PrilerenGetValueString("DisplayName", MemoryTypesDS);
 
-                        _memoryTypes.Add(memory);
+                        _memoryTypes.Add(memoryType);
 
                         MemoryTypesDS.MoveNext();
                     }
