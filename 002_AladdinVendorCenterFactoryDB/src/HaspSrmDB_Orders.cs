@@ -751,7 +751,7 @@ namespace Aladdin.VendorCenter.FactoryDB
 					rc = FdbReturnCode.FDB_USER_NOT_IN_EDIT_MODE;
 					if (tempUser.EditMode == true)
 					{
-						tempUser.EditMode = false;;
+						tempUser.EditMode = false;
 						tempUser.DeleteUserActions();
 						rc = FdbReturnCode.HASPSRMDB_OK;
 					}
