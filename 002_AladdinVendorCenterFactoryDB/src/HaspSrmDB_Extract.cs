@@ -230,7 +230,6 @@ namespace Aladdin.VendorCenter.FactoryDB
         private FdbReturnCode ExtractCustomerFromDS(out Customer outCustomer, ref DataSet inDataSet)
         {
             FdbReturnCode fdbRc = FdbReturnCode.FDB_INVALID_INPUT;
-            string str = string.Empty;
             outCustomer = null;
 
             if (inDataSet != null)
@@ -1042,7 +1041,6 @@ namespace Aladdin.VendorCenter.FactoryDB
         {
             byte[] pFile = null;
             String rFileName = String.Empty;
-            String tempstr = String.Empty;
 
             FdbReturnCode fdbReturnCode = HaspGetVendorFile(inVendor, FileTypes.FullHVC, out pFile, out rFileName);
             if (fdbReturnCode == FdbReturnCode.HASPSRMDB_OK)
