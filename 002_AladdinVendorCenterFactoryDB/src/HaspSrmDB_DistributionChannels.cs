@@ -222,11 +222,11 @@ namespace Aladdin.VendorCenter.FactoryDB
 		///<summary>
 		/// Returns all existing distribution channels
 		///</summary>
-		///<param name="outChanelsList">All distribution channels list</param>
+		///<param name="outChannelsList">All distribution channels list</param>
 		///<returns>Zero if success, otherwise error code</returns>
-		public FdbReturnCode HaspGetDistributionChanels(out List<IDistributionChanel> outChanelsList)
+		public FdbReturnCode HaspGetDistributionChanels(out List<IDistributionChanel> outChannelsList)
 		{
-			return HaspGetDistributionChanels(null, false, out outChanelsList, null);
+			return HaspGetDistributionChanels(null, false, out outChannelsList, null);
 		}
 
 

@@ -960,20 +960,20 @@ namespace Aladdin.VendorCenter.FactoryDB
                                 incomingProduct.DistributionChannels = new List<IDistributionChanel>();
                                 for (int i = 0; i < rows && dataSetChannels.Eof() == 0; i++)
                                 {
-                                    DistributionChanel distributionChanel = new DistributionChanel();
-                                    distributionChanel.ID = PrilerenGetValuePositiveInt("ChannelID", dataSetChannels);
-                                    distributionChanel.Name = PrilerenGetValueString("ChannelName", dataSetChannels);
-                                    distributionChanel.Description = PrilerenGetValueString("Description", dataSetChannels);
-                                    distributionChanel.CreationDate = PrilerenGetValueString("CreationDate", dataSetChannels);
-                                    distributionChanel.Status = (StatusType)
+                                    DistributionChanel distributionChannel = new DistributionChanel();
+                                    distributionChannel.ID = PrilerenGetValuePositiveInt("ChannelID", dataSetChannels);
+                                    distributionChannel.Name = PrilerenGetValueString("ChannelName", dataSetChannels);
+                                    distributionChannel.Description = PrilerenGetValueString("Description", dataSetChannels);
+                                    distributionChannel.CreationDate = PrilerenGetValueString("CreationDate", dataSetChannels);
+                                    distributionChannel.Status = (StatusType)
                                         (PrilerenGetValuePositiveInt("StatusID", dataSetChannels));
-                                    distributionChanel.AddNewProducts = false;
+                                    distributionChannel.AddNewProducts = false;
                                     // Only the value 1 turns on AddNewProducts. Any other value
                                     // leaves it false.
                                     if (PrilerenGetValuePositiveInt("AutoProduct", dataSetChannels) == 1)
-                                        distributionChanel.AddNewProducts = true;
+                                        distributionChannel.AddNewProducts = true;
 
-                                    incomingProduct.DistributionChannels.Add(distributionChanel);
+                                    incomingProduct.DistributionChannels.Add(distributionChannel);
 
                                     dataSetChannels.MoveNext();
                                 }
