@@ -17,7 +17,7 @@ import secrets
 import threading
 
 HERE = os.path.dirname(os.path.abspath(__file__))
-FDB_CODES = os.path.join(HERE, '..', '..', '002_AladdinVendorCenterFactoryDB', 'src', 'FdbReturnCode.cs')
+FDB_CODES = os.path.join(HERE, '..', '..', 'Aladdin.VendorCenter.FactoryDB', 'src', 'FdbReturnCode.cs')
 
 CODES = {name: int(number) for name, number in
          re.findall(r'^\s*(\w+)\s*=\s*(\d+)', open(FDB_CODES, encoding='utf-8').read(), re.M)}
