@@ -31,7 +31,7 @@ namespace Aladdin.VendorCenter.FactoryDB
         string ProductScopeName { get; set; }
         int VendorID { get; }
         /// <summary>
-        /// Plain int, apparently holding a ProductLockType value.
+        /// A ProductLockType value, held as a plain int.
         /// </summary>
         int LockType { get; set; }
         string Name { get; set; }
